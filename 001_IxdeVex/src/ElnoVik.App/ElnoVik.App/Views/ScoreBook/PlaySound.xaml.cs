@@ -1,0 +1,90 @@
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Essentials;
+using IxdeVex.Services.User;
+using IxdeVex.Models.Users;
+using IxdeVex.Services.ClassGroup;
+using IxdeVex.Views;
+using IxdeVex.Models;
+using static IxdeVex.Views.GridCollectionView;
+using IxdeVex.Services.StaffService;
+using System.IO;
+using Acr.UserDialogs;
+using Plugin.XamarinFileEncryptorDecryptor;
+
+namespace IxdeVex.Views.ScoreBook
+{
+    public partial class PlaySound : ContentPage
+    {
+        public ScoreBookItemModel SoundFile { get; set; }
+        public string TempFileUrl { get; set; }
+        public MediaSource MediaSource { get; set; }
+        public bool TryDecrypt { get; set; }
+        public PlaySound(ScoreBookItemModel file)
+        {
+            InitializeComponent();
+            SoundFile = file;
+            title.Text = file.Title;
+            DeviceDisplay.KeepScreenOn = true;
+            InitPage();
+            Utils.DeleteUnwantedFiles();
+        }
+
+        
+
+        private async void InitPage()
+        {
+            try
+            {
+                await Task.Run(() => { CPUWork(); });
+                if (!TryDecrypt)
+                {
+                    ActionSheetConfig config = new ActionSheetConfig();
+                    config.SetTitle("Sorry, there was a problem with this file download.");
+                    config.Add("Download file now", () => RestoreFile(), "grp.png");
+                    config.Add("Close", null, "close.png");
+
+                    UserDialogs.Instance.ActionSheet(config);
+                    return;
+                }
+                player.Source = MediaSource;
+                player.Play();
+                loader.IsRunning = false;
+            }
+            catch (Exception e)
+            {
+                await DisplayAlert("Error", "Audio player failed", "OK");
+            }           
+        }
+        void CPUWork()
+        {
+            var tempFolder = Utils.GetAppLocalPath();
+            var encryptedFile = Utils.GetBasePath() + "/ElnoVik/" + SoundFile.EncryptedFile;
+            var fi = new FileInfo(encryptedFile);
+            string ext = fi.Extension;
+            var fname = DateTime.Now.Ticks.ToString() + ext;
+            string _url = tempFolder + "/TEMP_" + fname;
+            this.TempFileUrl = _url;
+            this.TryDecrypt = EncryptorDemo.DecryptFile(encryptedFile, _url);
+            this.MediaSource = MediaSource.FromUri(new Uri(_url));
+           
+        }
+
+        void RestoreFile()
+        {
+            if (!App.IsConnected())
+            {
+                DisplayAlert("No connection", "No connection to server. Please check your internet connection", "OK");
+                return;
+            }
+
+            Navigation.PushModalAsync(new RestoreFile(SoundFile));
+        }
+        protected override void OnDisappearing()
+        {
+            player.Stop();
+            Utils.DeleteUnwantedFiles();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace IxdeVex
+{
+    public interface ISQLiteDb
+    {
+        SQLiteAsyncConnection GetConnection();
+    }
+}

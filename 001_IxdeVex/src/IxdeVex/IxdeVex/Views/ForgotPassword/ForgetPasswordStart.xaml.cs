@@ -1,0 +1,65 @@
+namespace IxdeVex.Views.ForgotPassword
+{
+    using Acr.UserDialogs;
+    using System;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ForgetPasswordStart : ContentPage
+    {
+        public bool SMSSent { get; set; }
+
+        public string OtpCode { get; set; }
+
+        public ForgetPasswordStart()
+        {
+            this.InitializeComponent();
+        }
+
+        private async void continueBtn_Clicked(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(usernameTxt.Text))
+            {
+                await DisplayAlert("Error", "Missing username\nPlease provide data for all fields", "OK");
+                Utils.IndicateFieldError(usernameTxt);
+                return;
+            }
+
+            if (string.IsNullOrEmpty(emailTxt.Text))
+            {
+                await DisplayAlert("Error", "Missing email address\nPlease provide data for all fields", "OK");
+                Utils.IndicateFieldError(emailTxt);
+                return;
+            }
+
+            if (string.IsNullOrEmpty(phoneTxt.Text))
+            {
+                await DisplayAlert("Error", "Missing phone number\nPlease provide data for all fields", "OK");
+                Utils.IndicateFieldError(phoneTxt);
+                return;
+            }
+
+            UserDialogs.Instance.ShowLoading("validating details...", MaskType.Clear);
+            var getUser = await Utils.GetUserByUsernameAndPhone(usernameTxt.Text.Trim(), phoneTxt.Text.Trim(), emailTxt.Text.Trim());
+            UserDialogs.Instance.HideLoading();
+
+            if (getUser.Error == false)
+            {
+                UserDialogs.Instance.ShowLoading("Sending OTP to phone, please wait...", MaskType.Clear);
+                var newGen = Utils.GetRandomNumber(1000, 9999);
+                OtpCode = newGen;
+                string message = "Your OTP for ElnoVik Sign Up is: " + newGen + "\nDon’t share this code with others!";
+                await Utils.SendSMS(phoneTxt.Text.Trim(), message, null);
+                SMSSent = true;
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("OTP sent", "an OTP has been sent to " + getUser.Phone, "OK");
+                await Navigation.PushModalAsync(new NavigationPage(new SetNewPinNow(getUser, OtpCode)));
+            }
+            else
+            {
+                await DisplayAlert("User not found", getUser.Message, "OK");
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using PCLStorage;
+using IxdeVex.Helpers;
+using IxdeVex.Models.API;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace IxdeVex
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OpenScore : ContentPage
+    {
+        public ScoreModel score { get; set; }
+        public OpenScore(ScoreModel model)
+        {
+            InitializeComponent();
+            score = model;
+
+            title.Text = score.Title;
+
+            if (Device.RuntimePlatform == Device.Android) //Android
+            {
+                pdfView.Uri = "https://scores.example/Images/735029637392839115656250Me-kra-Cantat-No-4.pdf";
+                pdfView.On<Android>().EnableZoomControls(true);
+                pdfView.On<Android>().DisplayZoomControls(false);
+            }
+
+        }
+    }
+}

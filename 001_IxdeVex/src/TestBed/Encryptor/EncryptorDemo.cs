@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace TestBed
+{
+    public static class EncryptorDemo
+    {
+        public static void EncryptFile(string inputFile, string outputFile)
+        {
+            try
+            {
+                string key = "KEY_HERE";
+                UnicodeEncoding UE = new UnicodeEncoding();
+                byte[] bKey = UE.GetBytes(key);
+                FileStream fsIn = new FileStream(outputFile, FileMode.Create);
+                RijndaelManaged RMCrypto = new RijndaelManaged();
+
+                CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
+                   CryptoStreamMode.Write);
+                FileStream fsOut = new FileStream(inputFile, FileMode.Open);
+
+                int data;
+                while ((data = fsOut.ReadByte()) != -1)
+                {
+                    cs.WriteByte((byte)data);
+                }
+
+                fsOut.Close();
+                cs.Close();
+                fsIn.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+        public static void DecryptFile(string inputFile, string outputFile)
+        {
+            string key = "KEY_HERE";
+            UnicodeEncoding UE = new UnicodeEncoding();
+            byte[] bKey = UE.GetBytes(key);
+
+            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+            RijndaelManaged RMCrypto = new RijndaelManaged();
+
+            CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
+               CryptoStreamMode.Read);
+
+            FileStream fsOut = new FileStream(outputFile, FileMode.Create);
+
+            int data;
+            while ((data = cs.ReadByte()) != -1)
+            {
+                fsOut.WriteByte((byte)data);
+            }
+            fsOut.Close();
+            cs.Close();
+            fsIn.Close();
+        }
+    }
+}

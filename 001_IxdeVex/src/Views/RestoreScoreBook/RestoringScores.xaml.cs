@@ -1,0 +1,187 @@
+using IxdeVex.interfaces;
+using SQLite;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxdeVex.Views.RestoreScoreBook
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RestoringScores : ContentPage
+    {
+        public List<ScoreBookPurchaseModel> ScoreItems { get; set; }
+        private static SQLiteAsyncConnection _connection;
+        public static int TotalFilesCount { get; set; }
+        public bool ErrorInDownload { get; set; }
+        public bool AllDownloadsCompleted { get; set; }
+
+        IDownloader downloader =
+            DependencyService.Get<IDownloader>(DependencyFetchTarget.GlobalInstance);
+
+        public RestoringScores(List<ScoreBookPurchaseModel> _items)
+        {
+            InitializeComponent();
+            ScoreItems = _items;
+            ErrorInDownload = false;
+            AllDownloadsCompleted = false;
+
+            _connection = DependencyService.Get<ISQLiteDb>().GetConnection();
+
+            //register a callback to be applied when file is downloaded
+            downloader.OnFileDownloaded += FileDownloaded;
+            InitPage();
+        }
+
+        protected override void OnDisappearing()
+        {
+            downloader = null;
+            progressBarCtrl.Progress = 0;
+            progressBarCtrl = null;
+
+        }
+
+        private async void InitPage()
+        {
+            try
+            {
+                await Task.Delay(1000);
+                TotalFilesCount = 0;
+                foreach (var item in ScoreItems.ToList())
+                {
+                    var filePath = App.ApiUrl + "/Images/" + item.FileUrl;
+
+                    //start the file download process
+                    downloader.DownloadFile(filePath, "ElnoVik");
+                    progressBarCtrl.Progress += 0.01;
+                }
+                if (ErrorInDownload)
+                {
+                    messageTxt.Text = "Download failed, please try again";
+                    await DisplayAlert("Download Error",
+                        "Error encountered in file download. Possible causes are as follows:\n" +
+                        "1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device",
+                        "OK");
+                    RetryBtn.IsVisible = true;
+                }
+
+            }
+            catch (Exception e)
+            {
+                ErrorInDownload = true;
+            }
+        }
+
+        async Task SaveToDBAndEncryptFiles()
+        {
+            string _basePath = Utils.GetBasePath();
+
+            Random rnd = new Random();
+
+            foreach (var s in ScoreItems)
+            {
+                string _fileName = _basePath + "/ElnoVik/" + s.FileUrl;
+                var sourceFile = new FileInfo(_fileName);
+                string ext = sourceFile.Extension;
+                string modFileName = "ENC_"+s.FileUrl.Substring(0, 5) + "_";
+                int id = rnd.Next(100000, 999999);
+                modFileName += id.ToString();
+                string destFilePath = _basePath + "/ElnoVik/" + modFileName + ext;
+
+                EncryptorDemo.EncryptFile(_fileName, destFilePath);
+                
+                
+                ScoreBookItem newItem = new ScoreBookItem
+                {
+                    AmountPaid = s.AmountDue ?? decimal.Zero,
+                    CardExpiryDate = null,
+                    CreatedDate = DateTime.Now.ToString(),
+                    DebitPhoneNumber = s.DebitNumber,
+                    CardName = s.CardName,
+                    CardNumber = s.CardNumber,
+                    CCV = "",
+                    PaidBy = s.PaidBy,
+                    Price = (s.Discount ?? decimal.Zero) + (s.AmountDue ?? decimal.Zero),
+                    ScoreId = s.ScoreId.ToString(),
+                    Discount = decimal.Zero,
+                    ResourceServerReference = s.FileUrl,
+                    Title = s.ScoreTitle,
+                    Expiry = s.Expiry,
+                    EncryptedFileName = modFileName + ext,
+                    GenreId = s.GenreId
+                };
+
+                await _connection.InsertAsync(newItem);
+
+                progressBarCtrl.Progress += 0.01;
+                await Task.Delay(3000);
+            }
+        }
+
+        public static void DeleteFile(string fileName)
+        {
+            string _basePath = Utils.GetBasePath();
+
+            string _fileName = _basePath + "/ElnoVik/" + fileName;
+
+            File.Delete(_fileName);
+        }
+
+        private async void FileDownloaded(Object sender, DownloadEventArgs e)
+        {
+            try
+            {
+                if (!App.IsConnected())
+                {
+                    await DisplayAlert("No connection", "Connection to server failed", "OK");
+                    return;
+                }
+                if (e.FileSaved)
+                {
+                    TotalFilesCount++;
+                    if (ScoreItems.Count() == TotalFilesCount ||
+                        TotalFilesCount > ScoreItems.Count())
+                    {
+                        //save to db
+                        await SaveToDBAndEncryptFiles();
+                        progressBarCtrl.Progress = 0.6;
+                        await Task.Delay(3000);
+
+                        foreach (var item in ScoreItems)
+                        {
+                            DeleteFile(item.FileUrl);
+                            progressBarCtrl.Progress += 0.01;
+                            await Task.Delay(3000);
+                        }
+                        AllDownloadsCompleted = true;
+                        messageTxt.Text = "Success! All downloads completed";
+                        BackBtn.IsEnabled = true;
+                        progressBarCtrl.Progress = 1;
+                    }
+                }
+                else
+                {
+                    ErrorInDownload = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "OK");
+            }
+        }
+
+        private void RetryBtn_OnClicked(object sender, EventArgs e)
+        {
+            InitPage();
+        }
+
+        private async void BackBtn_OnClicked(object sender, EventArgs e)
+        {
+            await Navigation.PushModalAsync(
+                new NavigationPage(new BottomNav.BottomNavigationPage(0)));
+        }
+    }
+}
