@@ -1,4 +1,3 @@
-using IxdeVex.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

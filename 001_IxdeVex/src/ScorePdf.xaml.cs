@@ -1,5 +1,4 @@
 using IxdeVex.Views.Partials;
-using IxdeVex.Views.User;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 using IxdeVex.interfaces;
-using IxdeVex.API;
 using IxdeVex.Views.BottomNav.Dashboard01;
 using PCLStorage;
 using System.Net.Http;
@@ -545,7 +543,7 @@ namespace IxdeVex
 
 		private async void ScoreComments(ScoreModel item)
 		{
-			await Navigation.PushModalAsync(new NavigationPage(new Views.BottomNav.Dashboard01.ScoreComments(item)));
+			await Navigation.PushModalAsync(new NavigationPage(new ScoreComments(item)));
 		}
 
 		private async void GetHardCopiesOfScore(ScoreModel item)

@@ -1,7 +1,5 @@
 using System;
-using Plugin.Connectivity;
-using IxdeVex.Models;
-using IxdeVex.Views.MyShop;
+using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -12,20 +10,46 @@ namespace IxdeVex
 {
     public partial class App : Application
     {
-        public const string BaseUrl = "http://203.0.113.10/midi";
-        public const string ApiUrl = "https://www.elnovik.example/api/app/";
+        public static string ApiUrl = "https://www.elnovik.example/";
+        public static string PayStackBaseUrl = "https://api.paystack.co/";
+        public static string FlutterWaveBaseUrl = "https://api.flutterwave.com/";
         public const string CancelName = "Cancel";
         public const string OkName = "Ok";
-        public static User CurrentUser { get; set; }
-        public static APISession CurrentSession { get; set; }
-        public static BackupDevice BackupDevice { get; set; }
+        public const string AppName = "ElnoVik";
+        public static SignUpModel CurrentUser { get; set; }
+        public static bool? IsGhanaUser { get; set; }
+        public static List<ScoreModel> AdvancedSearchResults { get; set; }
+        public static NameValuePair CurrentSubscriptionProfile { get; set; }
+        public static decimal ScoreUSDPrice { get; set; }
+        public static bool HasSubscriptionExpired { get; set; }
+        public static List<SubscribtionTypeModel> SubscriptionTypes { get; set; }
+        public static bool HasPendingPurchases { get; set; }
+        public static bool HasGroups { get; set; }
+        public static bool ExpiryPromptAnswered { get; set; }
+        public static bool ShowHomePageLoader { get; set; } = true;
+        public static NameValuePair TempSelectedStyle { get; set; }
+        public static ShopRequestModel ClientShopRequest { get; set; }
+        public static string TempPINCode { get; set; }
+        public static readonly List<int> ForbiddenPins = new List<int> { 123456, 654321, 111111, 222222, 333333, 444444, 555555, 666666, 777777, 888888, 999999 };
 
-        public static MobilePaymentRequest CurrentPaymentRequest { get; set; }
-        public static MobilePaymentIntegrationModel PaymentIntegration { get; set; }
         public static string PaystackAccessCode { get; set; }
-        public static string PaystackPublicKey { get; set; }
+        public static string PayStackPublicKey { get; set; }
+        public static string PayStackSecretKey { get; set; }
+        public static string FlutterWaveSecretKey { get; set; }
 
-        public static SQLiteRepository LocalDb { get; set; }
+        public static string SMSBaseUrl { get; set; }
+        public static string SMSApi { get; set; }
+        public static string SMSHeader { get; set; }
+
+        public static string TempTransactionReference { get; set; }
+        public static bool MomoPaymentSuccessful { get; set; }
+        public static int MomoPayType { get; set; }
+        public static PaymentOrder MomoPayTempPaymentOrder { get; set; }
+        public static PurchaseModel MomoPayTempPurchaseModel { get; set; }
+        public static List<string> MomoPayTempfileList { get; set; }
+        public static bool MomoPayTempBuyingOtherFormats { get; set; }
+        public static ScoreModel MomoPayTempScore { get; set; }
+
         public static bool IsAuthenticated { get; set; }
 
         public static string AuthHash { get; set; }
@@ -35,61 +59,7 @@ namespace IxdeVex
         {
             InitializeComponent();
             SyncfusionLicenseProvider.RegisterLicense("YOUR_SYNCFUSION_LICENSE_KEY");
-            try
-            {
-                CurrentUser = BackupDevice.GetSavedLoginDetails();
-                CrossConnectivity.Current.ConnectivityChanged += CurrentOnConnectivityChanged;
-                if (CurrentUser != null)
-                {
-
-                    if (CurrentUser.Password != null)
-                    {
-                        var response = Utils.AuthenticateSignToNetwork(CurrentUser.MobileNo, Utils.StrToByteArray(CurrentUser.Password)).Result;
-                        MobilePaymentRequest request = null;
-                        if (response.DataItems != null)
-                        {
-                            BackupDevice.SaveDeviceCredential(Utils.StrToByteArray(CurrentUser.Password), CurrentUser);
-                            CurrentSession = (APISession)response.DataItems[(int)LocalDataStores.CurrentSessionObject];
-                            request = (MobilePaymentRequest)response.DataItems[(int)LocalDataStores.CurrentPaymentRequest];
-                        }
-                        else
-                        {
-                            // If password has been changed then unable to authenticate, this code line performs auto logout for mobile security reasons.
-                            CurrentUser = null;
-                            BackupDevice.SaveDeviceCredential(Utils.StrToByteArray(null), null);
-
-                            MainPage = new NavigationPage(new SignInPage());
-                            return;
-                        }
-
-                        if (request != null)
-                        {
-                            CurrentPaymentRequest = request;
-                            MainPage = CurrentPaymentRequest == null ? new NavigationPage(new Dashboard()) : new NavigationPage(new BillPayment());
-                            return;
-                        }
-
-                        // Means there are no payments pending
-                        MainPage = CurrentPaymentRequest == null ? new NavigationPage(new Dashboard()) : new NavigationPage(new BillPayment());
-
-                    }
-                }
-                else
-                {
-                    
-                    MainPage = new NavigationPage(new SignInPage());
-                }
-            }
-            catch (Exception e)
-            {
-              
-            }
-        }
-        public static NetworkReport GetCurrentNetworkReport()
-        {
-            var network = Connectivity.NetworkAccess;
-            var profiles = Connectivity.ConnectionProfiles;
-            return new NetworkReport { Access = network, Profiles = profiles };
+            MainPage = new StartTempPage();
         }
         protected override void OnStart()
         {
@@ -102,24 +72,6 @@ namespace IxdeVex
             }
             
         }
-
-        private void CurrentOnConnectivityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
-        {
-            try
-            {
-                if(!IsConnected())
-                {
-                    //Displays a red bar at the bottom to indicate that user has no connection
-                    SignInPage.BackupPageDesignerRef.Flyout.IsVisible = true;
-                    SignInPage.BackupPageDesignerRef.Flyout.BackgroundColor = Xamarin.Forms.Color.Red;
-                }
-            }
-            catch(Exception ex)
-            {
-               
-            }
-        }
-
 
         protected override void OnSleep()
         {
@@ -149,13 +101,6 @@ namespace IxdeVex
         {
             var connected = Connectivity.NetworkAccess;
             return connected == NetworkAccess.Internet;
-        }
-
-        public class JsonResponse
-        {
-            public bool Error { get; set; }
-            public string Message { get; set; }
-            public string ResponseData { get; set; }
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using IxdeVex.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

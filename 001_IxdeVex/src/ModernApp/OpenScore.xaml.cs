@@ -1,6 +1,4 @@
 using PCLStorage;
-using IxdeVex.Helpers;
-using IxdeVex.Models.API;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;

@@ -1,4 +1,3 @@
-using IxdeVex.Helpers;
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -22,7 +21,7 @@ namespace IxdeVex
                         payClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", App.PayStackSecretKey);
                     }
                     var payStackJson = Newtonsoft.Json.JsonConvert.SerializeObject(model);
-                    var output = payClient.PostAsync("https://api.paystack.co/transaction/initialize", new StringContent(payStackJson, Encoding.UTF8, "application/json")).Result;
+                    var output = payClient.PostAsync(App.PayStackBaseUrl + "transaction/initialize", new StringContent(payStackJson, Encoding.UTF8, "application/json")).Result;
 
                     var res = await output.Content.ReadAsStringAsync();
 
@@ -49,7 +48,7 @@ namespace IxdeVex
                         payClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", App.PayStackSecretKey);
                     }
                     var payStackJson = Newtonsoft.Json.JsonConvert.SerializeObject(model);
-                    var output = payClient.PostAsync("https://api.paystack.co/charge/submit_otp", new StringContent(payStackJson, Encoding.UTF8, "application/json")).Result;
+                    var output = payClient.PostAsync(App.PayStackBaseUrl + "charge/submit_otp", new StringContent(payStackJson, Encoding.UTF8, "application/json")).Result;
 
                     var res = await output.Content.ReadAsStringAsync();
 
@@ -76,7 +75,7 @@ namespace IxdeVex
                         payClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                         payClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", App.PayStackSecretKey);
                     }
-                    string payStackUrl = "https://api.paystack.co/charge/" + transactionReference;
+                    string payStackUrl = App.PayStackBaseUrl + "charge/" + transactionReference;
                     var output = await payClient.GetAsync(payStackUrl);
 
                     var res = output.Content.ReadAsStringAsync().Result;
@@ -103,7 +102,7 @@ namespace IxdeVex
                         payClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                         payClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", App.PayStackSecretKey);
                     }
-                    string payStackUrl = "https://api.paystack.co/transaction/verify/" + transactionReference;
+                    string payStackUrl = App.PayStackBaseUrl + "transaction/verify/" + transactionReference;
                     var output = await payClient.GetAsync(payStackUrl);
 
                     var res = output.Content.ReadAsStringAsync().Result;

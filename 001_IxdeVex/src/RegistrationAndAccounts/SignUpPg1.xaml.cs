@@ -1,6 +1,5 @@
 using System;
 using Acr.UserDialogs;
-using IxdeVex.Models;
 using IxdeVex.Views;
 using IxdeVex.Views.ErrorAndEmpty;
 using Xamarin.Forms;

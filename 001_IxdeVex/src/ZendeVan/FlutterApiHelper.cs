@@ -27,7 +27,7 @@ namespace IxdeVex
                     }
                     var json = JsonConvert.SerializeObject(model);
                     var request = new StringContent(json, Encoding.UTF8, "application/json");
-                    string url = "https://api.flutterwave.com/v3/payments?type=card";
+                    string url = App.FlutterWaveBaseUrl + "v3/payments?type=card";
                     HttpResponseMessage response = await paystackClient.PostAsync(url, request);
                     var responsemessage = response.Content.ReadAsStringAsync().Result;
                     var paymentresponse = JsonConvert.DeserializeObject<InitialPaymentResponse>(responsemessage);
@@ -53,7 +53,7 @@ namespace IxdeVex
                         paystackClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", App.FlutterWaveSecretKey);
 
                     }
-                    string url = "https://api.flutterwave.com/v3/transactions/" + transactionId + "/verify";
+                    string url = App.FlutterWaveBaseUrl + "v3/transactions/" + transactionId + "/verify";
                     HttpResponseMessage response = await paystackClient.GetAsync(url);
                     var responsemessage = response.Content.ReadAsStringAsync().Result;
                     var paymentresponse = JsonConvert.DeserializeObject<VerifyResponseModel>(responsemessage);

@@ -51,11 +51,11 @@ namespace IxdeVex
             var orderModel = new PaymentOrder { Narration = "Score Payment", TotalAmt = Purchase.TotalAmtDue };
             if (method.Id == 1)
             {
-                await Navigation.PushModalAsync(new MomoPay(orderModel, null, purchase: Purchase, score: Score));
+                await Navigation.PushModalAsync(new MomoPay(orderModel, null, _purchase: Purchase, _score: Score));
             }
             else
             {
-                await Navigation.PushModalAsync(new Views.CardPayment.AddCardPage(orderModel, null, purchase: Purchase, score: Score));
+                await Navigation.PushModalAsync(new Views.CardPayment.AddCardPage(orderModel, null, _purchase: Purchase, _score: Score));
             }
         }
     }

@@ -1,6 +1,4 @@
 using Plugin.Connectivity;
-using IxdeVex.Models;
-using IxdeVex.Services;
 using IxdeVex.Views.ErrorAndEmpty;
 using IxdeVex.Views.Settings;
 using System;

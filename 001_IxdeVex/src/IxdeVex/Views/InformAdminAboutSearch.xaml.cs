@@ -10,9 +10,9 @@ using Xamarin.Forms.Xaml;
 namespace IxdeVex
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RestoreFile : ContentPage
+    public partial class InformAdminAboutSearch : ContentPage
     {
-        public RestoreFile (string searchKey = null)
+        public InformAdminAboutSearch (string searchKey = null)
 		{
 			InitializeComponent ();
 

@@ -1,5 +1,4 @@
 using Plugin.LocalNotifications;
-using Syncfusion.XForms.DataGrid;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

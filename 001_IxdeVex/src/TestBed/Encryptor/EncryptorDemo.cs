@@ -3,7 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace TestBed
+namespace IxdeVex
 {
     public static class EncryptorDemo
     {
@@ -14,12 +14,12 @@ namespace TestBed
                 string key = "KEY_HERE";
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] bKey = UE.GetBytes(key);
-                FileStream fsIn = new FileStream(outputFile, FileMode.Create);
+                using FileStream fsIn = new FileStream(outputFile, FileMode.Create);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
+                using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
                    CryptoStreamMode.Write);
-                FileStream fsOut = new FileStream(inputFile, FileMode.Open);
+                using FileStream fsOut = new FileStream(inputFile, FileMode.Open);
 
                 int data;
                 while ((data = fsOut.ReadByte()) != -1)
@@ -35,19 +35,21 @@ namespace TestBed
             {
             }
         }
-        public static void DecryptFile(string inputFile, string outputFile)
+        public static bool DecryptFile(string inputFile, string outputFile)
         {
+            try
+            {
             string key = "KEY_HERE";
             UnicodeEncoding UE = new UnicodeEncoding();
             byte[] bKey = UE.GetBytes(key);
 
-            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+            using FileStream fsIn = new FileStream(inputFile, FileMode.Open);
             RijndaelManaged RMCrypto = new RijndaelManaged();
 
-            CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
+            using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
                CryptoStreamMode.Read);
 
-            FileStream fsOut = new FileStream(outputFile, FileMode.Create);
+            using FileStream fsOut = new FileStream(outputFile, FileMode.Create);
 
             int data;
             while ((data = cs.ReadByte()) != -1)
@@ -57,6 +59,12 @@ namespace TestBed
             fsOut.Close();
             cs.Close();
             fsIn.Close();
+            return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

@@ -8,16 +8,7 @@ using Xamarin.Forms.Xaml;
 using System.Net.Http;
 using System.Collections.ObjectModel;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using IxdeVex.Views.StudentProfile;
-using IxdeVex.Views.ParentView.MyProfile;
-using IxdeVex.Views.ParentView.MyProfile.Students;
-using IxdeVex.Views.ParentView.MyProfile.SwitchUser;
-using IxdeVex.Views.GreenSchool;
-using IxdeVex.Views.CanteenSchool.Canteen;
-using System.Runtime.Remoting.Contexts;
 using Xamarin.Essentials;
-using IxdeVex.Services;
-using IxdeVex.ViewModels;
 
 namespace IxdeVex.Views.BottomNav
 {

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using IxdeVex.Views.BottomNav.Popup;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -209,7 +209,7 @@ namespace IxdeVex.Views.CardPayment
                 purchase.CardNumber = CardNumber;
                 purchase.CardExpDate = CardExpiry;
                 purchase.PayBy = "CARD";
-                await Utils.PostPurchaseToBackEnd(purchase, score);
+                await Utils.PostPurchaseToBackEnd(purchase, score, true, false, false, false);
                 await Navigation.PushModalAsync(new DownloadFiles(files, score, purchase));
             }
         }

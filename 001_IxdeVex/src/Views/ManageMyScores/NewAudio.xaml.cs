@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 
 using Newtonsoft.Json;
 
-using IxdeVex.Services;
 
 using System;
 using System.Net;

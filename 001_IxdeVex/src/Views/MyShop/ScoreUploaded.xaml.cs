@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
 using IxdeVex.Views.BottomNav;
-using IxdeVex.Views.ScoreSystem;
-using IxdeVex.ViewModels.MyShop;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxdeVex.AppColor;
 
 namespace IxdeVex.Views.Partials
 {

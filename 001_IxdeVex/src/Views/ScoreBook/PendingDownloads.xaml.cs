@@ -1,13 +1,9 @@
-using IxdeVex.Models;
-using IxdeVex.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxdeVex.Services;
-using IxdeVex.Services.DTO;
 using Newtonsoft.Json;
 using Acr.UserDialogs;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using IxdeVex.Views.Composer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Plugin.LocalNotifications;
-using IxdeVex.Components;
 using SQLite;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using IxdeVex.API;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace MemberApp.Views.SignUpSimple
+namespace IxdeVex.Views.Settings.ChangePin
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\Settings\\ChangePin\\Styles.xaml")]
@@ -11,6 +11,11 @@ namespace MemberApp.Views.SignUpSimple
         public Styles()
         {
             InitializeComponent();
+        }
+
+        private void __InitComponentRuntime()
+        {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(Styles));
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxdeVex.ViewModels.Start;
 using Acr.UserDialogs;
 using IxdeVex.Views.Start;
 using IxdeVex.Views.ForgotPassword;

@@ -9,6 +9,10 @@ using Xamarin.Forms.Internals;
 
 namespace IxdeVex.Views.Start {
 	public partial class Styles : ResourceDictionary {
+		public Styles () {
+			InitializeComponent ();
+		}
+
 		[global::System.CodeDom.Compiler.GeneratedCode ("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
 		private void InitializeComponent () {
 			Color entryPlaceholderColor = Color.FromRgba (255, 255, 255, 160);

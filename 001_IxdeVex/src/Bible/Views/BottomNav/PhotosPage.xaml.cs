@@ -292,7 +292,7 @@ namespace IxdeVex.Views.BottomNav
 
         private async void InformAdminAboutSearch(string text)
         {
-            await Navigation.PushModalAsync(new RestoreFile(text));
+            await Navigation.PushModalAsync(new InformAdminAboutSearch(text));
         }
 
         private async void TopScoreListView_OnItemSelected(object sender, ItemTappedEventArgs e)

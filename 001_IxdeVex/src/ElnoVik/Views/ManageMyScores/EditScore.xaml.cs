@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using IxdeVex.Controls;
-using IxdeVex.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

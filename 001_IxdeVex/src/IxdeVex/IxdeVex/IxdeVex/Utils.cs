@@ -68,7 +68,7 @@ namespace IxdeVex
                         payClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", App.PayStackSecretKey);
                     }
 
-                    HttpResponseMessage httpResponse = await payClient.GetAsync("https://api.paystack.co/charge/" + transactionReference);
+                    HttpResponseMessage httpResponse = await payClient.GetAsync(App.PayStackBaseUrl + "charge/" + transactionReference);
                     var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                     var resp = Newtonsoft.Json.JsonConvert.DeserializeObject<PayStackResponse>(jsonString);
                     return resp;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using IxdeVex.Models;
 using SQLite;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Acr.UserDialogs;
-using IxdeVex.Classes;
-using IxdeVex.Models;
 using IxdeVex.Views.MyShop;
 using IxdeVex.Views.ScoreBook;
-using IxdeVex.Views.ShopRequest;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using IxdeVex.ViewModels.MyShop;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,9 +7,7 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using IxdeVex.Payment;
 using IxdeVex.Views.CardPayment;
-using IxdeVex.Views.MomoPayment;
 
 namespace IxdeVex
 {
@@ -176,7 +174,7 @@ namespace IxdeVex
 
                 var voice = filesList.Any(x => x.ToString() == score.HumanAudio);
 
-                await Utils.PostPurchaseToBackEnd(purchase: purch, score: score, HM: false, Sol: solfa, Lyr: lyrics, Vc: voice, IsComplementary: false, trans: null);
+                await Utils.PostPurchaseToBackEnd(purchase: purch, score: score, isStaff: false, isSolfa: solfa, isLyrics: lyrics, isHumanRecording: voice, isGift: false, beneficiaryId: null);
 #endregion
 
                 await Navigation.PushModalAsync(new DownloadFiles(filesList, score, purch));
@@ -186,11 +184,11 @@ namespace IxdeVex
                 //Momo payment
                 if (selectedOption.Id == 1)
                 {
-                    await Navigation.PushModalAsync(new MomoPay(order, null, purchase, score, publicPay: true, filesList: filesList, HM:false, trans:null, isComplementary:false, null));
+                    await Navigation.PushModalAsync(new MomoPay(order, null, purchase, score, buyingOtherFormats: true, _fileList: filesList, isRenewal:false, renewalModel:null, isUpgrade:false, null));
                 }
                 else //Card Payment
                 {                    
-                    await Navigation.PushModalAsync(new AddCardPage(order, null, purchase, score, publicPay: true, filesList: filesList, false, null, false, null));
+                    await Navigation.PushModalAsync(new AddCardPage(order, null, purchase, score, buyingOtherFormats: true, _fileList: filesList, false, null, false, null));
                 }
             }
            

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using IxdeVex.Helper;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;

@@ -2,8 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxdeVex.SqlLite;
-using IxdeVex.Models;
 using IxdeVex.Views.Partials;
 using Acr.UserDialogs;
 

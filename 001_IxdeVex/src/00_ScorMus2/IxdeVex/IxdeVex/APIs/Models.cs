@@ -668,4 +668,61 @@ namespace IxdeVex
         public decimal Amt { get; set; }
         public string Description { get; set; }
     }
+
+    public class GroupSummary
+    {
+        public Guid GroupId { get; set; }
+        public string GroupName { get; set; }
+        public int MemberCount { get; set; }
+        public string Details { get; set; }
+        public decimal Price { get; set; }
+        public decimal Discount { get; set; }
+        public decimal Subtotal { get; set; }
+    }
+
+    public class AppUser
+    {
+        public Guid UserId { get; set; }
+        public string Username { get; set; }
+        public int SubscriberTypeId { get; set; }
+        public string SubscriberTypeName { get; set; }
+        public decimal Price { get; set; }
+        public decimal Discount { get; set; }
+        public decimal Subtotal { get; set; }
+    }
+
+    public class TabListItem
+    {
+        public string Title { get; set; }
+        public string Details { get; set; }
+        public string Img { get; set; }
+        public string CommandText { get; set; }
+        public int Order { get; set; }
+        public int FileCount { get; set; }
+        public bool IsOn { get; set; }
+    }
+
+    public class ContactUsModel
+    {
+        public string Phone { get; set; }
+        public string Email { get; set; }
+        public string WhatsappLine { get; set; }
+        public string Twitter { get; set; }
+        public string Facebook { get; set; }
+        public string Telegram { get; set; }
+    }
+
+    public class AppSettingsModel
+    {
+        public string Privacy { get; set; }
+        public string TermsAndConditions { get; set; }
+    }
+
+    public class AppSmsModel
+    {
+        public string Message { get; set; }
+        public string ClientId { get; set; }
+        public string Phone { get; set; }
+        public bool IsSent { get; set; }
+    }
 }

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using IxdeVex.Services;
 
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static IxdeVex.Common.ElnoVikEnums;
 
 namespace IxdeVex.Views.MyShop.Settlements
 {

@@ -1,8 +1,5 @@
-using IxdeVex.Models;
-using IxdeVex.Resources.language;
 using IxdeVex.Views;
 using IxdeVex.Views.MyShop;
-using IxdeVex.Views.MyShop.BottomPages;
 using IxdeVex.Views.Start;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using global::Xamarin.Forms;
 using global::Xamarin.Forms.Internals;
 using global::Xamarin.Forms.Xaml;
 
-namespace MemberApp.Views.SignUpSimple
+namespace IxdeVex.Views.Settings.ChangePin
 {
 	public partial class Styles : global::Xamarin.Forms.ResourceDictionary
 	{

@@ -1,5 +1,3 @@
-using IxdeVex.Helpers;
-using IxdeVex.SQLite;
 using IxdeVex.Views.BottomNav;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace IxdeVex
@@ -56,5 +57,38 @@ namespace IxdeVex
     }
 
     public class VerifyMomoSplit { }
+
+    public class VerifyMomoData
+    {
+        public string status { get; set; }
+        public VerifyMomoAuthorization authorization { get; set; }
+    }
+
+    public class VerifyMomoAuthorization
+    {
+        public string bin { get; set; }
+        public string last4 { get; set; }
+        public string brand { get; set; }
+        public string bank { get; set; }
+    }
+
+    public class PayStackResponse
+    {
+        public bool status { get; set; }
+        public string message { get; set; }
+        public VerifyMomoData data { get; set; }
+    }
+
+    public class OtpResponseData { }
+
+    public class InitiateMomoPayModel
+    {
+        public decimal amount { get; set; }
+        public string currency { get; set; }
+        public string reference { get; set; }
+        public string email { get; set; }
+        public List<string> channels { get; set; }
+        public string callback_url { get; set; }
+    }
 
 }

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using IxdeVex.Views.ManageMyScores.ManageMyCollection;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using static IxdeVex.Views.ManageMyScores.ManageMyCollection.WebViewScore;
 
 namespace IxdeVex.Views.ManageMyScores
 {

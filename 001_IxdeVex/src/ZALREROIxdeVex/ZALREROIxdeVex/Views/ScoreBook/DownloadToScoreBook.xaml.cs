@@ -1,6 +1,5 @@
 using Plugin.LocalNotifications;
 using IxdeVex.interfaces;
-using IxdeVex.Models.Inits;
 using IxdeVex.Views.BottomNav;
 using SQLite;
 using System;

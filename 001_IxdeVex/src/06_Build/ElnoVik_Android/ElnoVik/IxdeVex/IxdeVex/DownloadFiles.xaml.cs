@@ -1,5 +1,4 @@
 using IxdeVex.interfaces;
-using IxdeVex.Library;
 using IxdeVex.Views.BottomNav;
 using SQLite;
 using System;

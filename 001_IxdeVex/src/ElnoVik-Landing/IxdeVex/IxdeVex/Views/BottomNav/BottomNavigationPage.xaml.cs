@@ -1,8 +1,6 @@
 using MemberApp.Views.Dashboard01;
 using Newtonsoft.Json;
-using IxdeVex.Queries;
 using IxdeVex.Views.BottomNav;
-using IxdeVex.Views.Chorus;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

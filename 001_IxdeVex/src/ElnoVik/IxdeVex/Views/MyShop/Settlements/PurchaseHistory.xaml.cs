@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Acr.UserDialogs;
-using IxdeVex.Models;
 
 namespace IxdeVex.Views.MyShop.Settlements
 {

@@ -1,6 +1,5 @@
 using Plugin.LocalNotifications;
 using IxdeVex.interfaces;
-using IxdeVex.Models;
 using SQLite;
 using System;
 using System.Collections.Generic;

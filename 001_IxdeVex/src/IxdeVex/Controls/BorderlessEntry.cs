@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace IxdeVex.Controls
+{
+    public class BorderlessEntry : Entry
+    {
+    }
+}

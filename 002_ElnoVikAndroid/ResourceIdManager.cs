@@ -1,0 +1,10 @@
+// Stand-in for Mono.Android (Android.Runtime.ResourceIdManager): called by the static constructors of the three Resource.Designer.cs fragments; ids are fixed here, so there is nothing to update.
+namespace Android.Runtime
+{
+	public static class ResourceIdManager
+	{
+		public static void UpdateIdValues()
+		{
+		}
+	}
+}
