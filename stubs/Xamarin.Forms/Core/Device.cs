@@ -49,6 +49,17 @@ namespace Xamarin.Forms
 			timer.Change(interval, interval);
 		}
 
+		// A new launch of the app (host start) ends the timers of the one before, as a new process would.
+		public static void StopTimers()
+		{
+			lock (timers)
+			{
+				foreach (var timer in timers)
+					timer.Dispose();
+				timers.Clear();
+			}
+		}
+
 		// Android sizes (sp).
 		public static double GetNamedSize(NamedSize size, Type targetElementType)
 		{

@@ -27,7 +27,7 @@ namespace IxdeVex.Views.BottomNav
             }
 
             groupGrid.ItemsSource = Groups;
-
+            groupGrid.IsRefreshing = false;
 
         }
 
@@ -120,7 +120,7 @@ namespace IxdeVex.Views.BottomNav
 
         private void groupGrid_Refreshing(object sender, EventArgs e)
         {
-
+            InitPage();
         }
     }
 }

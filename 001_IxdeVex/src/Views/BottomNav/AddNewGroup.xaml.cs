@@ -84,8 +84,8 @@ namespace IxdeVex.Views.BottomNav
             GroupMembers.Remove(user);
             Users.Add(user);
 
-            usersGrid.SelectedItem = null;
-            userSearchTxt.Text = string.Empty;
+            beneficiaryUsersGrid.SelectedItem = null;
+            beneficiarySearchTxt.Text = string.Empty;
         }
 
         private async void continueBtn_Clicked(object sender, EventArgs e)

@@ -79,14 +79,14 @@ namespace IxdeVex.Views.BottomNav
                 case "Cancel":
                     break;
                 case "Yes, remove":
-                    this.Members.Remove(data);
-                    var suffix = this.Members.Count() == 1 ? " Member" : " Members";
                 var response1 = await Utils.RemoveMemberFromGroup(this.Group.GroupId,data.ClientId);
                 if (response1.Error)
                 {
                     await DisplayAlert("Error!", response1.Message, "OK");
                     return;
                 }
+                    this.Members.Remove(data);
+                    var suffix = this.Members.Count() == 1 ? " Member" : " Members";
                     this.groupNameTxt.Text = this.Group.GroupName + "-" + this.Members.Count().ToString()+suffix;
                     await DisplayAlert("Success!", "member removed from group", "OK");
 
