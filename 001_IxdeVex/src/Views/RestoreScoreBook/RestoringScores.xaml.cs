@@ -38,9 +38,8 @@ namespace IxdeVex.Views.RestoreScoreBook
 
         protected override void OnDisappearing()
         {
-            downloader = null;
+            downloader.OnFileDownloaded -= FileDownloaded;
             progressBarCtrl.Progress = 0;
-            progressBarCtrl = null;
 
         }
 
@@ -57,15 +56,6 @@ namespace IxdeVex.Views.RestoreScoreBook
                     //start the file download process
                     downloader.DownloadFile(filePath, "ElnoVik");
                     progressBarCtrl.Progress += 0.01;
-                }
-                if (ErrorInDownload)
-                {
-                    messageTxt.Text = "Download failed, please try again";
-                    await DisplayAlert("Download Error",
-                        "Error encountered in file download. Possible causes are as follows:\n" +
-                        "1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device",
-                        "OK");
-                    RetryBtn.IsVisible = true;
                 }
 
             }
@@ -162,9 +152,15 @@ namespace IxdeVex.Views.RestoreScoreBook
                         progressBarCtrl.Progress = 1;
                     }
                 }
-                else
+                else if (!ErrorInDownload)
                 {
                     ErrorInDownload = true;
+                    messageTxt.Text = "Download failed, please try again";
+                    await DisplayAlert("Download Error",
+                        "Error encountered in file download. Possible causes are as follows:\n" +
+                        "1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device",
+                        "OK");
+                    RetryBtn.IsVisible = true;
                 }
             }
             catch (Exception ex)
@@ -175,6 +171,8 @@ namespace IxdeVex.Views.RestoreScoreBook
 
         private void RetryBtn_OnClicked(object sender, EventArgs e)
         {
+            ErrorInDownload = false;
+            RetryBtn.IsVisible = false;
             InitPage();
         }
 

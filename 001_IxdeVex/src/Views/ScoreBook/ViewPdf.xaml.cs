@@ -52,7 +52,7 @@ namespace IxdeVex.Views.ScoreBook
             }
             catch (Exception e)
             {
-                await DisplayAlert("Error", "Audio player failed", "OK");
+                await DisplayAlert("Error", "PDF viewer failed", "OK");
             }
         }
 

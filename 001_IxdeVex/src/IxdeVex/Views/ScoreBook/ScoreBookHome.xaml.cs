@@ -44,7 +44,7 @@ namespace IxdeVex.Views.ScoreBook
                 {
                     fileLabel = "file";
                 }
-                Tabs.Add(new TabListItem { Details = allUserGenreSong.Any() ? allUserGenreSong.Count() + fileLabel : "no file found", Img = "folder.png", Order = item.Id, Title = item.Name, FileCount = allUserGenreSong.Count() });
+                Tabs.Add(new TabListItem { Details = allUserGenreSong.Any() ? allUserGenreSong.Count() + " " + fileLabel : "no file found", Img = "folder.png", Order = item.Id, Title = item.Name, FileCount = allUserGenreSong.Count() });
             }
             list.ItemsSource = Tabs.OrderBy(x => x.Title);
             UserDialogs.Instance.HideLoading();

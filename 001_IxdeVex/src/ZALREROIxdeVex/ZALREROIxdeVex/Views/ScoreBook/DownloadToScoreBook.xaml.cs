@@ -33,6 +33,7 @@ namespace IxdeVex.Views.ScoreBook
         protected override void OnDisappearing()
         {
             t.Dispose();
+            downloader.OnFileDownloaded -= OnFileDownloaded;
         }
 
         private async void InitPage()
@@ -49,13 +50,6 @@ namespace IxdeVex.Views.ScoreBook
                     var url = App.ApiUrl + "Images/" + item.ServerUrl;
                     downloader.DownloadFile(url, "ElnoVik");
                 } 
-                if (ErrorInDownload)
-                {
-                    messageTxt.Text = "Download failed, please try again";
-                    await DisplayAlert("Download Error", "Error encountered in file download. Possible causes are as follows:\n1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device", "OK");
-                    RetryBtn.IsVisible = true;
-
-                }
             }
             catch (Exception)
             {
@@ -145,9 +139,12 @@ namespace IxdeVex.Views.ScoreBook
                         progressBarCtrl.Progress = 1;
                     }
                 }
-                else
+                else if (!ErrorInDownload)
                 {
                     ErrorInDownload = true;
+                    messageTxt.Text = "Download failed, please try again";
+                    await DisplayAlert("Download Error", "Error encountered in file download. Possible causes are as follows:\n1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device", "OK");
+                    RetryBtn.IsVisible = true;
                 }
             }
             catch (Exception ex)
@@ -158,6 +155,8 @@ namespace IxdeVex.Views.ScoreBook
         }
         private void RetryBtn_Clicked(object sender, EventArgs e)
         {
+            ErrorInDownload = false;
+            RetryBtn.IsVisible = false;
             InitPage();
         }
         private async void BackBtn_Clicked(object sender, EventArgs e)

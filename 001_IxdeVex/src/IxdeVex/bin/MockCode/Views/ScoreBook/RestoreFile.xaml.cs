@@ -43,6 +43,11 @@ namespace IxdeVex.Views.ScoreBook
 
         }
 
+        protected override void OnDisappearing()
+        {
+            downloader.OnFileDownloaded -= Downloader_OnFileDownloaded;
+        }
+
         private void updateProgressBar(Object source, ElapsedEventArgs e)
         {
             if (AllDownloadsCompleted)
@@ -56,7 +61,7 @@ namespace IxdeVex.Views.ScoreBook
 
             if(newProgress >= .7)
             {
-                newProgress = progress + .05;
+                newProgress = progress + .01;
             }
 
            
@@ -81,13 +86,6 @@ namespace IxdeVex.Views.ScoreBook
                     var downLoadUrl = $@"{App.ApiUrl}/Images/" + file;
                    
                     downloader.DownloadFile(downLoadUrl, "ElnoVik");
-                }
-
-                if (ErrorInDownload)
-                {
-                    messageTxt.Text = "Download failed, please try again";
-                    await DisplayAlert("Download Error", $"Error encountered in file download. Possible causes are as follows:\n1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device", "OK");
-                    RetryBtn.IsVisible = true;
                 }
 
             }
@@ -136,9 +134,12 @@ namespace IxdeVex.Views.ScoreBook
                         progressBarCtrl.Progress = 1; 
                     }
                 }
-                else
+                else if (!ErrorInDownload)
                 {
                     ErrorInDownload = true;
+                    messageTxt.Text = "Download failed, please try again";
+                    await DisplayAlert("Download Error", $"Error encountered in file download. Possible causes are as follows:\n1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device", "OK");
+                    RetryBtn.IsVisible = true;
                 }
 
             }
@@ -194,6 +195,9 @@ namespace IxdeVex.Views.ScoreBook
 
         private void RetryBtn_Clicked(object sender, EventArgs e)
         {
+            ErrorInDownload = false;
+            RetryBtn.IsVisible = false;
+            t.Elapsed -= updateProgressBar;
             InitPage();
         }
 
