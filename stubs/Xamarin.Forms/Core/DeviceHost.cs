@@ -190,15 +190,17 @@ namespace Xamarin.Forms.Internals
 
 	public static partial class UiThread
 	{
-		public static readonly UiContext Context = new UiContext();
+		public static UiContext Context { get; private set; } = new UiContext();
 
 		// How long the app must stay idle to count as quiet: an awaited delay inside an async Task started from a
 		// constructor (StartTempPage.Loading) is invisible to the context, so the console host waits longer.
 		public static TimeSpan QuietWindow = TimeSpan.FromMilliseconds(100);
 
+		// Each launch of the app (host start) gets its own queue: what the launch before left running (polls, delays)
+		// ends with it, as with a new process.
 		public static void Install()
 		{
-			Context.Thread = Thread.CurrentThread;
+			Context = new UiContext { Thread = Thread.CurrentThread };
 			SynchronizationContext.SetSynchronizationContext(Context);
 		}
 

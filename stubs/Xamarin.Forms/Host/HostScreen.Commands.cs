@@ -108,6 +108,17 @@ namespace Xamarin.Forms.Host
 
 		void TypeText(Target t, string text)
 		{
+			if (t.Item is TimePicker tp)
+			{
+				// the phone's time dial: "type N 18:30"
+				if (!tp.IsEnabled)
+					Say("? [" + t.Number + "] is read-only");
+				else if (TimeSpan.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, out var time) && time >= TimeSpan.Zero && time < TimeSpan.FromDays(1))
+					tp.Time = time;
+				else
+					Say("? give a time as hh:mm");
+				return;
+			}
 			var prop = FindProp(t.Item, "Text");
 			if (!(t.Item is VisualElement ve) || prop == null || !prop.CanWrite || prop.PropertyType != typeof(string) || IsForeignButton(t.Item) || t.Item is Button || t.Item is Label)
 			{

@@ -33,7 +33,7 @@ namespace Xamarin.Forms.Host
 				var titleView = NavigationPage.GetTitleView(p);
 				if (titleView != null && inNavigation && NavigationPage.GetHasNavigationBar(p))
 					Walk(titleView);
-				inNavigation |= p is NavigationPage;
+				inNavigation = p is NavigationPage;
 			}
 			foreach (var item in top.ToolbarItems)
 				Add(item, null, "toolbar " + Quote(item.Text));

@@ -39,6 +39,7 @@ namespace Xamarin.Forms.Host
 		public static HostScreen Start(Func<Application> createApp)
 		{
 			var host = new HostScreen();
+			Device.StopTimers();
 			UiThread.Install();
 			host.logSeen = DeviceHost.Log.Count;
 			Application app = null;

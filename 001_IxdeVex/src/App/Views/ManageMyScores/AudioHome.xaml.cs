@@ -47,6 +47,7 @@ namespace IxdeVex.Views.ManageMyScores
         async void newUploadBtn_Clicked(object sender, System.EventArgs e)
         {
             player.Stop();
+            IsPlaying = false;
             await Navigation.PushModalAsync(new NavigationPage(new NewAudio(this.Score.ScoreId)));
         }
 
@@ -91,6 +92,7 @@ namespace IxdeVex.Views.ManageMyScores
                 
                 case "Yes, remove":
                     player.Stop();
+                    IsPlaying = false;
                     UserDialogs.Instance.ShowLoading("sending request, please wait...", MaskType.Black);
                     var resp = await Utils.DeleteScoreAudio(this.Score.ScoreId);
                     UserDialogs.Instance.HideLoading();

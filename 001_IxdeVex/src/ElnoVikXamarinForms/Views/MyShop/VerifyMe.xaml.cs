@@ -96,7 +96,7 @@ namespace IxdeVex.Views.MyShop
 
 
                     //retrieve user service info again to update UI
-                    await Utils.GetClientShopServiceRequest(App.CurrentUser.UserId);
+                    App.ClientShopRequest = await Utils.GetClientShopServiceRequest(App.CurrentUser.UserId);
 
                     //go to feed
                     await Navigation.PushModalAsync(new NavigationPage(new BottomNavigationPage(0)));
@@ -154,9 +154,8 @@ namespace IxdeVex.Views.MyShop
                 }
                 client.Timeout = TimeSpan.FromMinutes(10);
                 var multiContent = new MultipartFormDataContent();
-                multiContent.Add(new StringContent("ClientId"), App.CurrentUser.UserId.ToString());
                 multiContent.Add(new StringContent(ActivePhoneTxt.Text), "Phone");
-                multiContent.Add(new StringContent(ActiveEmail.Text), "Email");
+                multiContent.Add(new StringContent(ActiveEmail.Text ?? ""), "Email");
                 multiContent.Add(new StringContent(ActiveWhatsappTxt.Text), "Whatspp");
                 multiContent.Add(new StringContent(App.CurrentUser.UserId.ToString()), "ClientId");
                 multiContent.Add(new StreamContent(argMediaFile.GetStream()), "FileName", argMediaFile.Path);
