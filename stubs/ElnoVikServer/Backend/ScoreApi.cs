@@ -100,11 +100,12 @@ namespace ElnoVikServer
 			};
 		}
 
-		/// <summary>The three most viewed published scores of the last seven days.</summary>
+		/// <summary>The three published scores most viewed and bought in the last seven days.</summary>
 		public static HashSet<Guid> TopOfWeek(Store s)
 		{
 			var since = DateTime.Now.AddDays(-7);
-			return s.ViewLog.Where(v => v.Date >= since).GroupBy(v => v.ScoreId)
+			return s.ViewLog.Where(v => v.Date >= since).Select(v => v.ScoreId)
+				.Concat(s.Sales.Where(p => p.CreatedDate >= since).Select(p => p.ScoreId)).GroupBy(id => id)
 				.Where(g => s.FindScore(g.Key) is Score sc && IsPublished(sc))
 				.OrderByDescending(g => g.Count()).Take(3).Select(g => g.Key).ToHashSet();
 		}

@@ -50,7 +50,7 @@ namespace IxdeVex
             if (string.IsNullOrEmpty(TitleTxt.Text))
             {
                 await DisplayAlert("Error", "Please enter title of score", "OK");
-                Utils.IndicateFieldError(genrePicker);
+                Utils.IndicateFieldError(TitleTxt);
                 return;
             }
 

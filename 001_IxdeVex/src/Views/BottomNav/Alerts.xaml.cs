@@ -28,7 +28,6 @@ namespace IxdeVex.Views.BottomNav
             Notifications = new ObservableCollection<ClientNotificationModel>();
             Take = 50;
             Skip = 0;
-            InitPage();
         }
 
         protected override void OnAppearing()

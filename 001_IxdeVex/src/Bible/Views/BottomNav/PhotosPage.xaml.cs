@@ -23,6 +23,7 @@ namespace IxdeVex.Views.BottomNav
         public List<ScoreModel> AllScores { get; set; }
         public List<CaroselItem> CaroselCollection { get; set; }
         public string DeviceId { get; set; }
+        bool slideTimerStarted;
         public System.Timers.Timer t = new System.Timers.Timer(TimeSpan.FromSeconds(3.0).TotalMilliseconds);
         public PhotosPage()
         {
@@ -165,6 +166,7 @@ namespace IxdeVex.Views.BottomNav
                 }
                 favoriteGenreTab.BindingContext = CaroselCollection.FirstOrDefault(x=>x.GenreId == App.CurrentUser.GenreId);
                 int SlidePosition = 1;
+                if (!slideTimerStarted)
                 Device.StartTimer(TimeSpan.FromSeconds(5), () =>
                 {
                     SlidePosition = SlidePosition + 1;
@@ -173,6 +175,7 @@ namespace IxdeVex.Views.BottomNav
                     carousel.Position = SlidePosition;
                     return true; // True = Repeat again, False = Stop the timer
                 });
+                slideTimerStarted = true;
                 if (App.IsConnected())
                 {
                     if (!Top5ScoresForWeek.Any())
@@ -364,6 +367,7 @@ namespace IxdeVex.Views.BottomNav
                     : "Top Scores of the Week";
 
                 Top5ScoresForWeek = await Utils.GetTopScoresForWeek();
+                AllScores = Top5ScoresForWeek;
                 topScoreListView.ItemsSource = Top5ScoresForWeek.OrderByDescending(x => x.UploadDate);
                 if (!CaroselCollection.Any())
                 {
@@ -403,7 +407,7 @@ namespace IxdeVex.Views.BottomNav
         public Action ShowAbout(ScoreModel score)
         {
             var about = $"{score.About}\nDate uploaded: {score.UploadDate.ToString()}";
-            DisplayAlert("About Score", score.About, "OK");
+            DisplayAlert("About Score", about, "OK");
             return null;
         }
         public  async void AboutComposer(ScoreModel score)

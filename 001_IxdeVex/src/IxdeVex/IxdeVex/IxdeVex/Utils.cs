@@ -582,7 +582,7 @@ namespace IxdeVex
         private static string GetScoreIcon()
         {
             Random random = new Random();
-            Int32 numRnd = random.Next(0, 9);
+            Int32 numRnd = random.Next(0, 10);
             List<string> arr = new List<string>() { "score1.png", "score2.png", "score3.png", "score4.png", "score5.png", "score6.png", "score7.png", "score8.png", "score9.png", "score10.png" };
             return arr[numRnd];
         }
@@ -1155,7 +1155,7 @@ namespace IxdeVex
             }
             catch (Exception)
             {
-                return new SignUpModel();
+                return new SignUpModel() { Error = true, Message = "Connection error" };
             }
         }
         public static async Task<SignUpModel> GetUserByUsernameAndPhone(string username, string phone, string email)
@@ -1593,6 +1593,7 @@ namespace IxdeVex
             }
             catch (Exception)
             {
+                App.IsGhanaUser = true;
                 return true;
             }
 
@@ -1718,7 +1719,7 @@ namespace IxdeVex
                         pairList.Add(new NameValuePair()
                         {
                             Id = item.GenreId,
-                            Img = App.ApiUrl + "Images/" + item.Img,
+                            Img = item.Img,
                             Name = item.Name,
                             Value = decimal.Zero
                         });

@@ -77,6 +77,7 @@ namespace IxdeVex.Views.BottomNav
                     if (shopService == null)
                     {
                         await DisplayAlert("No connection", "No connection to server", "OK");
+                        return;
                     }
                     App.ClientShopRequest = shopService;
                     if (shopService.IsSuspended)
