@@ -19,13 +19,13 @@ namespace IxdeVex
             try
             {
                 InitializeComponent();
+                NewUser = newUser;
                 if (!App.IsConnected())
                 {
                     Navigation.PushModalAsync(new NoInternetConnectionPage());
                     return;
                 }
                 InitPage();
-                NewUser = newUser;
             }
             catch (Exception ex)
             {
@@ -82,7 +82,7 @@ namespace IxdeVex
                         UserDialogs.Instance.HideLoading();
 
                         await Task.Delay(20000);
-                        if (NewUser.CountryId == 81)
+                        if ((countryPicker.SelectedItem as NameValuePair).Id == 81)
                         {
                             return;
                         }
@@ -142,6 +142,7 @@ namespace IxdeVex
             try
             {
                 var phone = ccCode.Text + phoneTxt.Text.Trim();
+                phone = phone.Replace("+", "").Trim();
                 UserDialogs.Instance.ShowLoading("Sending OTP to phone, please wait...", MaskType.Gradient);
                 string message = $"Your OTP for ElnoVik Sign Up is: {OtpCode}\nDon’t share this code with others!";
                 await Utils.SendSMS(phone.Trim(), message);
