@@ -78,7 +78,7 @@ namespace ElnoVikServer
 		public bool Events { get; set; } = true;
 		public bool ReminderOn { get; set; }
 		public string ReminderTime { get; set; } = "08:00:00";
-		public int ReminderOffset { get; set; }
+		public double ReminderOffset { get; set; }
 		public DateTime? DailyReminders { get; set; }
 	}
 

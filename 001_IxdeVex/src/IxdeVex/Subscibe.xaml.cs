@@ -44,6 +44,27 @@ namespace IxdeVex
             InitPage();
 
             _subscribtion = new NewSubscriberModel();
+        }
+
+        private async void InitPage()
+        {
+            if (!App.IsConnected())
+            {
+                await Navigation.PushModalAsync(new Views.ErrorAndEmpty.NoInternetConnectionPage());
+                return;
+            }
+
+            List<SubscribtionTypeModel> x;
+            if (App.SubscriptionTypes != null && App.SubscriptionTypes.Any())
+            {
+                x = App.SubscriptionTypes;
+            }
+            else
+            {
+                x = await Utils.GetSubscriberTypes();
+            }
+
+            SubscriptionTypes = x;
 
             if(App.IsGhanaUser.HasValue && !App.IsGhanaUser.Value)
             {
@@ -56,27 +77,6 @@ namespace IxdeVex
                 price2.Text = SubscriptionTypes.ElementAt(2).Price.ToString() + "ghs \nper month";
                 price3.Text = SubscriptionTypes.ElementAt(3).Price.ToString() + "ghs \nper month";
             }
-        }
-
-        private async void InitPage()
-        {
-            if (!App.IsConnected())
-            {
-                await Navigation.PushModalAsync(new Views.ErrorAndEmpty.NoInternetConnectionPage());
-                return;
-            }
-
-            List<SubscribtionTypeModel> x;
-            if (App.SubscriptionTypes.Any())
-            {
-                x = App.SubscriptionTypes;
-            }
-            else
-            {
-                x = await Utils.GetSubscriberTypes();
-            }
-
-            SubscriptionTypes = x;
             PaymentMethods = Utils.GetPaymentMethods();
 
             PayByPicker.ItemsSource = PaymentMethods;

@@ -22,7 +22,7 @@ namespace ElnoVikServer
 		public Guid ClientId { get; set; }
 		public bool IsEnabled { get; set; }
 		public string TimeString { get; set; }
-		public int Offset { get; set; }
+		public double Offset { get; set; }
 	}
 
 	public class PersonalizationBody
@@ -71,7 +71,9 @@ namespace ElnoVikServer
 					return Api.Json(Api.Fail("User not found"), 404);
 				}
 				var n = u.Notify;
-				return new { n.Id, ClientId = u.UserId, n.NewFollower, n.ScoreAddedToFavorites, n.ScoreComment, n.ScorePurchased, n.Events, n.DailyReminders, n.ReminderOn, n.ScoreViewed, n.ReminderTime };
+				// the app shows DailyReminders' time of day as the reminder's time
+				var daily = n.ReminderOn ? DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Unspecified).Add(TimeSpan.Parse(n.ReminderTime, CultureInfo.InvariantCulture)) : (DateTime?)null;
+				return new { n.Id, ClientId = u.UserId, n.NewFollower, n.ScoreAddedToFavorites, n.ScoreComment, n.ScorePurchased, n.Events, DailyReminders = daily, n.ReminderOn, n.ScoreViewed, n.ReminderTime };
 			});
 
 			Api.Post<NotifyBody>(app, "UpdateNotificationSettings", (s, b, c) =>

@@ -58,7 +58,7 @@ namespace IxdeVex.Views.Settings
             UserDialogs.Instance.ShowLoading("updating reminder settings, please wait...",MaskType.Clear);
             await Task.Delay(1000);
             var timeOffset = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
-            var offset = timeOffset.Hours;
+            var offset = timeOffset.TotalHours;
             var time = timer.Time.ToString();
             var response = await Utils.UpdateReminder(new UpdateReminder
             {

@@ -309,7 +309,7 @@ namespace IxdeVex
         public Guid ClientId { get; set; }
         public bool IsEnabled { get; set; }
         public string TimeString { get; set; }
-        public int Offset { get; set; }
+        public double Offset { get; set; }
     }
 
     public class StartEndOfMonth

@@ -89,7 +89,8 @@ namespace IxdeVex.Views.Settings.ChangePin
                         if (otpTxt.Text == OtpCode)
                         {
                             UserDialogs.Instance.ShowLoading("changing phone number, please wait...", MaskType.Black);
-                            var result = await Utils.ChangePhoneNumber(App.CurrentUser.UserId, phoneTxt.Text);
+                            var phoneNumber = (ccCode2.Text + phoneTxt.Text.Trim()).Replace("+", "").Trim();
+                            var result = await Utils.ChangePhoneNumber(App.CurrentUser.UserId, phoneNumber);
                             if (result.Error)
                             {
                                 UserDialogs.Instance.HideLoading();
@@ -98,7 +99,7 @@ namespace IxdeVex.Views.Settings.ChangePin
                             else
                             {
                                 var s3 = _connection.Table<SignUpModel>().ToListAsync().Result.FirstOrDefault();
-                                s3.Phone = phoneTxt.Text;
+                                s3.Phone = phoneNumber;
                                 await _connection.UpdateAsync(s3);
                                 App.CurrentUser = s3;
                                 UserDialogs.Instance.HideLoading();
@@ -164,13 +165,13 @@ namespace IxdeVex.Views.Settings.ChangePin
                     Utils.IndicateFieldError(phoneTxt);
                     return false;
                 }
-                if ((ccCode1.Text.Trim() + oldPhone.Text.Trim()) != App.CurrentUser.Phone)
+                if ((ccCode1.Text.Trim() + oldPhone.Text.Trim()).Replace("+", "") != App.CurrentUser.Phone)
                 {
                     DisplayAlert("Error", "Old number is invalid", "OK");
                     Utils.IndicateFieldError(oldPhone);
                     return false;
                 }
-                if ((ccCode1.Text.Trim() + oldPhone.Text.Trim()) == phoneTxt.Text.Trim())
+                if ((ccCode1.Text.Trim() + oldPhone.Text.Trim()) == (ccCode2.Text.Trim() + phoneTxt.Text.Trim()))
                 {
                     DisplayAlert("Error", "Old number and new number cannot be the same", "OK");
                     Utils.IndicateFieldError(phoneTxt);
