@@ -40,7 +40,18 @@ namespace Xamarin.Forms
 
 		public NavigationProxy(VisualElement owner) { this.owner = owner; }
 
-		static Application App => Application.Current ?? throw new InvalidOperationException("There is no Application.Current to navigate in.");
+		// The application the page belongs to (a page of an earlier launch navigates in that launch, not the current
+		// one), else the current one.
+		Application App
+		{
+			get
+			{
+				for (Element e = owner; e != null; e = e.Parent)
+					if (e is Application app)
+						return app;
+				return Application.Current ?? throw new InvalidOperationException("There is no Application.Current to navigate in.");
+			}
+		}
 
 		NavigationPage NavPage
 		{
