@@ -99,7 +99,7 @@ namespace IxdeVex.Tests
 			Assert.Contains("Amazing Grace", text);
 			Assert.Contains("Christmas Anthem", text);
 
-			screen.Execute("type filterText anthem");
+			screen.Execute("type filterText christmas");
 			screen.Execute("row topScoreListView 1");
 			Assert.IsType<ScorePdf>(HostScreen.TopPage);
 			Assert.Contains("christmas-anthem-staff.pdf", screen.Text);
@@ -387,7 +387,7 @@ namespace IxdeVex.Tests
 			Assert.Contains("click to retry", screen.Text);
 			screen.Execute("online");
 			Assert.Contains("Christmas Anthem", screen.Execute("tap click to retry"));
-			var text = screen.Execute("type filterText anthem");
+			var text = screen.Execute("type filterText christmas");
 			Assert.Null(HostScreen.PendingPrompt);
 			Assert.Contains("Christmas Anthem", text);
 			Assert.DoesNotContain("Yesu Ye Ohene", text);
