@@ -38,7 +38,6 @@ namespace IxdeVex
 				InitializeComponent();
 				score = model;
 				BindingContext = this;
-				downloader.OnFileDownloaded += OnFileDownloaded;
 
 				scoreTitle.Text = score != null ? score.Title : "";
 
@@ -79,6 +78,7 @@ namespace IxdeVex
 
 		protected override void OnAppearing()
 		{
+			downloader.OnFileDownloaded += OnFileDownloaded;
 			InitPage();
 			Utils.DeleteUnwantedFiles();
 
@@ -115,6 +115,7 @@ namespace IxdeVex
 
 		protected override void OnDisappearing()
 		{
+			downloader.OnFileDownloaded -= OnFileDownloaded;
 			player.Stop();
 		}
 
@@ -282,7 +283,7 @@ namespace IxdeVex
 		public Action ShowAbout(ScoreModel score)
 		{
 			string message = score.About + "\nDate uploaded: " + score.UploadDate.ToString();
-			DisplayAlert("About Score", score.About, "OK");
+			DisplayAlert("About Score", message, "OK");
 			return null;
 		}
 
@@ -320,6 +321,8 @@ namespace IxdeVex
 
 			UserDialogs.Instance.HideLoading();
 			await DisplayAlert("Success", response.Message, "OK");
+			score.IsFav = true;
+			favTab.IsVisible = false;
 
 			return null;
 		}

@@ -113,7 +113,6 @@ namespace IxdeVex.Views.CardPayment
                 {
                     CardName = response.data.customer.name + ", " + response.data.customer.email;
                     CardNumber = response.data.card.first_6digits + "****" + response.data.card.last_4digits;
-                    CCV = response.data.card.type;
                     CardType = response.data.card.type;
                     CardExpiry = response.data.card.expiry;
                     OfferValue();
@@ -221,12 +220,12 @@ namespace IxdeVex.Views.CardPayment
                 isLyrics = fileList.Any(x => x.ToString() == score.Lyrics.ToString());
 
             bool isHumanAudio = fileList.Any(x => x.ToString() == score.HumanAudio);
-            await Utils.PostPurchaseToBackEnd(purchase, score, false, isSolfa, isLyrics, isHumanAudio);
             purchase.CardCVV = CCV;
             purchase.CardName = CardName;
             purchase.CardNumber = CardNumber;
             purchase.CardExpDate = CardExpiry;
             purchase.PayBy = "CARD";
+            await Utils.PostPurchaseToBackEnd(purchase, score, false, isSolfa, isLyrics, isHumanAudio);
 
             await Navigation.PushModalAsync(new DownloadFiles(fileList, score, purchase));
         }

@@ -127,6 +127,12 @@ namespace IxdeVex.Views.GiftPayments
                     string result = response.Content.ReadAsStringAsync().Result;
 
                     var resMsg = JsonConvert.DeserializeObject<ApiResponse>(result);
+                    if (resMsg.Error)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        await DisplayAlert("Error", resMsg.Message, "OK");
+                        return;
+                    }
                 }
             }
 
@@ -172,6 +178,12 @@ namespace IxdeVex.Views.GiftPayments
                 string result = response.Content.ReadAsStringAsync().Result;
 
                 var resMsg = JsonConvert.DeserializeObject<ApiResponse>(result);               
+                if (resMsg.Error)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Error", resMsg.Message, "OK");
+                    return;
+                }
             }
 
             UserDialogs.Instance.HideLoading();

@@ -65,7 +65,7 @@ namespace IxdeVex
                     await Task.Delay(2000);
                     foreach (var beneficiary in Beneficiaries)
                     {
-                        var posted = Utils.PostPurchaseToBackEnd(new PurchaseModel
+                        var posted = await Utils.PostPurchaseToBackEnd(new PurchaseModel
                         {
                             CardCVV = null,
                             CardExpDate = null,
@@ -82,6 +82,12 @@ namespace IxdeVex
                             SubscriberType = beneficiary.SubscriberTypeId,
                             TotalAmtDue = 0.00m
                         }, Score, true, false, false, false, true, beneficiary.UserId.ToString());
+                        if (posted.Error)
+                        {
+                            Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                            await DisplayAlert("Error", posted.Message, "OK");
+                            return;
+                        }
                     }
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     await DisplayAlert("Success", "All beneficiaries have been notified by SMS", "OK");

@@ -137,12 +137,6 @@ namespace IxdeVex
             var selectedOption = this.PayByPicker.SelectedItem as NameValuePair;
 
 
-            PaymentOrder order = new PaymentOrder()
-            {
-                Narration = "Score Payment",
-                TotalAmt = Amt
-            };
-
             PurchaseModel purchase = new PurchaseModel()
             {
                 ClientId = App.CurrentUser.UserId,
@@ -150,6 +144,12 @@ namespace IxdeVex
             };
 
             purchase.TotalAmtDue = Amt - purchase.Discount;
+
+            PaymentOrder order = new PaymentOrder()
+            {
+                Narration = "Score Payment",
+                TotalAmt = purchase.TotalAmtDue
+            };
 
             //Save purchase and then a new screen for downloading
             if (this.score.PriceId == 1)

@@ -122,6 +122,11 @@ namespace IxdeVex
                     var responseModel = JsonConvert.DeserializeObject<ApiResponse>(resStr);
 
                     UserDialogs.Instance.HideLoading();
+                    if (responseModel.Error)
+                    {
+                        await DisplayAlert("Error", responseModel.Message, "OK");
+                        return;
+                    }
                     await DisplayAlert("Success", "Thanks for the purchase, all beneficiaries have been notified by SMS", "OK");
                     await Navigation.PushModalAsync(new NavigationPage(new Views.BottomNav.BottomNavigationPage(0)));
                     return;

@@ -263,7 +263,7 @@ namespace IxdeVex
                 UserDialogs.Instance.ShowLoading("Updating subscription, please wait...", MaskType.Black);
                 var update = await Utils.UpdateSubscription(new UpdateClientSubscriptionModel()
                 {
-                    AmountPaid = _subscribtion.TotalAmtDue,
+                    AmountPaid = Payment.TotalAmt,
                     ClientId = App.CurrentUser.UserId,
                     CreatedDate = DateTime.Now,
                     DebitPhoneNumber = _subscribtion.MomoNumber,

@@ -124,7 +124,6 @@ namespace IxdeVex.Views.GiftPayments
                     {
                         this.CardName = $"{response.data.customer.name}, {response.data.customer.email}";
                         this.CardNumber = $"{response.data.card.first_6digits}****{response.data.card.last_4digits}";
-                        CCV = response.data.card.type;
                         CardType = response.data.card.type;
                         CardExpiry = response.data.card.expiry;
                         await OfferValue();
@@ -160,7 +159,7 @@ namespace IxdeVex.Views.GiftPayments
                     AmountDue = TotalAmtDue,
                     CardName = this.CardName,
                     CardNumber = this.CardNumber,
-                    CardType = "",
+                    CardType = CardType,
                     CCV = CCV,
                     CreatedDate = DateTime.Now,
                     DebitNumber = null,
@@ -178,7 +177,7 @@ namespace IxdeVex.Views.GiftPayments
                     TransReference = Guid.NewGuid().ToString(),
                     Redeemed = false,
                     GiftBy = App.CurrentUser.UserId,
-                    IsDollarPayment = true,
+                    IsDollarPayment = !App.IsGhanaUser.Value,
                     GroupIds = new List<Guid>(),
                 };
 
@@ -193,6 +192,11 @@ namespace IxdeVex.Views.GiftPayments
                 var response = await _client.PostAsync(_client.BaseAddress + "/api/App/AddGroupPurchase", new StringContent(json, Encoding.UTF8, "application/json"));
                 var o = JsonConvert.DeserializeObject<ApiResponse>(response.Content.ReadAsStringAsync().Result);
                 UserDialogs.Instance.HideLoading();
+                if (o.Error)
+                {
+                    await DisplayAlert("Error", o.Message, "OK");
+                    return;
+                }
                 await DisplayAlert("Success", "Thanks for the purchase, all beneficiaries have been notified by SMS", "OK");
                 await Navigation.PushModalAsync(new NavigationPage(new BottomNavigationPage(0)));
             }
@@ -211,7 +215,7 @@ namespace IxdeVex.Views.GiftPayments
                         AmountDue = item.Subtotal,
                         CardName = this.CardName,
                         CardNumber = this.CardNumber,
-                        CardType = "",
+                        CardType = CardType,
                         CCV = CCV,
                         ClientId = item.UserId,
                         CreatedDate = DateTime.Now,
@@ -233,7 +237,7 @@ namespace IxdeVex.Views.GiftPayments
                         Redeemed = false,
                         GiftBy = App.CurrentUser.UserId,
                         GroupIds = new List<Guid>(),
-                        IsDollarPayment = true,
+                        IsDollarPayment = !App.IsGhanaUser.Value,
                     };
 
                     Init();
@@ -241,6 +245,12 @@ namespace IxdeVex.Views.GiftPayments
 
                     var response = await _client.PostAsync(_client.BaseAddress + "/api/App/AddPurchase", new StringContent(json, Encoding.UTF8, "application/json"));
                     var o = JsonConvert.DeserializeObject<ApiResponse>(response.Content.ReadAsStringAsync().Result);
+                    if (o.Error)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        await DisplayAlert("Error", o.Message, "OK");
+                        return;
+                    }
                 }
                 UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Success", "Thanks for the purchase, all beneficiaries have been notified by SMS", "OK");

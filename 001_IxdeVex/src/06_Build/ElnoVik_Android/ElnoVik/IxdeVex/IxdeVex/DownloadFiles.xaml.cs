@@ -38,6 +38,7 @@ namespace IxdeVex
         protected override void OnDisappearing()
         {
             this.t.Dispose();
+            downloader.OnFileDownloaded -= FileDownloaded;
         }
         async void InitPage()
         {
@@ -51,12 +52,6 @@ namespace IxdeVex
                     await Task.Delay(2000);
                     string requestUrl = App.ApiUrl + "/Images/" + item;
                     downloader.DownloadFile(requestUrl, "ElnoVik");
-                }
-                if (ErrorInDownload)
-                {
-                    messageTxt.Text = "Download failed, please try again";
-                    await DisplayAlert("Download Error", "Error encountered in file download. Possible causes are as follows:\n1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device", "OK");
-                    RetryBtn.IsVisible = true;
                 }
             }
             catch (Exception)
@@ -135,6 +130,9 @@ namespace IxdeVex
                 else
                 {
                     ErrorInDownload = true;
+                    messageTxt.Text = "Download failed, please try again";
+                    await DisplayAlert("Download Error", "Error encountered in file download. Possible causes are as follows:\n1. Unstable internet connection\n2.App does not have the necessary permission to access your storage device", "OK");
+                    RetryBtn.IsVisible = true;
                 }
             }
             catch (Exception ex)
