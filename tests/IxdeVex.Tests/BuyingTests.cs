@@ -116,6 +116,7 @@ namespace IxdeVex.Tests
 			var screen = LogInAndOpen(free, "Yesu Ye Ohene");
 			Assert.Contains("Images/yesu-ye-ohene-page1.pdf", screen.Text);
 			Assert.Contains("Subscribe to view all pages", screen.Text);
+			screen.Execute("back"); // the page stops listening to the downloader when it leaves
 
 			var u = NewUser(2);
 			screen = LogInAndOpen(u, "Yesu Ye Ohene");
