@@ -190,6 +190,13 @@ namespace Xamarin.Forms
 			}
 		}
 
+		// A new launch of the app (host start) makes its services anew, as a new process would.
+		public static void ResetInstances()
+		{
+			lock (gate)
+				globals.Clear();
+		}
+
 		public static void Register<T>() where T : class => Register<T, T>();
 
 		public static void Register<T, TImpl>() where T : class where TImpl : class, T

@@ -40,6 +40,7 @@ namespace Xamarin.Forms.Host
 		{
 			var host = new HostScreen();
 			Device.StopTimers();
+			DependencyService.ResetInstances();
 			UiThread.Install();
 			host.logSeen = DeviceHost.Log.Count;
 			Application app = null;
