@@ -1,6 +1,6 @@
 // Stand-in for the Flutterwave v3 API ({root}flutterwave/): v3/payments (hosted card checkout), v3/transactions/{id}/verify,
 // v3/transactions/verify_by_reference and a checkout page. It records each transaction and leaves it unpaid: only a
-// test's own call (POST flutterwave/test/mark-paid/{tx_ref}) marks one paid.
+// test's own call, in-process on the server's state, marks one paid.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -32,14 +32,6 @@ namespace ElnoVikServer
 		public string redirect_url { get; set; }
 		public FlutterCustomerBody customer { get; set; }
 		public FlutterCustomizationsBody customizations { get; set; }
-	}
-
-	public class MarkPaidCard
-	{
-		public string first_6digits { get; set; }
-		public string last_4digits { get; set; }
-		public string type { get; set; }
-		public string expiry { get; set; }
 	}
 
 	public static class Flutterwave
@@ -198,29 +190,6 @@ namespace ElnoVikServer
 						body += "<p><a href=\"" + Api.Enc(url) + "\">Continue</a></p>";
 					}
 					return Api.Html(body);
-				}
-			});
-
-			// TEST ONLY: the test's own call that marks a transaction paid. The app never calls it, and nothing else marks a
-			// transaction paid. Optional JSON body {"first_6digits":"553188","last_4digits":"2950","type":"MASTERCARD","expiry":"09/32"}.
-			app.MapPost("/flutterwave/test/mark-paid/{txRef}", async (HttpContext c, string txRef) =>
-			{
-				var b = (c.Request.ContentLength ?? 0) > 0 ? await Api.Body<MarkPaidCard>(c) : null;
-				var s = Api.StoreOf(c);
-				lock (s.Sync)
-				{
-					var tx = s.FlutterTransactions.FirstOrDefault(x => x.TxRef == txRef);
-					if (tx == null)
-					{
-						return Error("No transaction was found for this tx_ref", 404);
-					}
-					tx.First6 = b?.first_6digits ?? "553188";
-					tx.Last4 = b?.last_4digits ?? "2950";
-					tx.CardType = b?.type ?? "MASTERCARD";
-					tx.CardExpiry = b?.expiry ?? "09/32";
-					tx.Status = "successful";
-					tx.PaidAt = DateTime.Now;
-					return Verify(tx);
 				}
 			});
 		}

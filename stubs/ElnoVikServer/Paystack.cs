@@ -1,6 +1,6 @@
 // Stand-in for the Paystack API ({root}paystack/): transaction/initialize, transaction/verify/{ref}, charge/{ref},
 // charge/submit_otp and a hosted checkout page. It records each transaction and leaves it unpaid: only a test's own
-// call (POST paystack/test/mark-paid/{reference}) marks one paid.
+// call, in-process on the server's state, marks one paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,12 +23,6 @@ namespace ElnoVikServer
 	{
 		public string otp { get; set; }
 		public string reference { get; set; }
-	}
-
-	public class MarkPaidMomo
-	{
-		public string phone { get; set; }
-		public string network { get; set; }
 	}
 
 	public static class Paystack
@@ -217,28 +211,6 @@ namespace ElnoVikServer
 						body += "<p><a href=\"" + Api.Enc(url) + "\">Continue</a></p>";
 					}
 					return Api.Html(body);
-				}
-			});
-
-			// TEST ONLY: the test's own call that marks a transaction paid. The app never calls it, and nothing else marks a
-			// transaction paid. Optional JSON body {"phone":"0241234567","network":"mtn"} (the paying wallet).
-			app.MapPost("/paystack/test/mark-paid/{reference}", async (HttpContext c, string reference) =>
-			{
-				var b = (c.Request.ContentLength ?? 0) > 0 ? await Api.Body<MarkPaidMomo>(c) : null;
-				var s = Api.StoreOf(c);
-				lock (s.Sync)
-				{
-					var tx = s.PaystackTransactions.FirstOrDefault(x => x.Reference == reference);
-					if (tx == null)
-					{
-						return Error("Transaction reference not found", 404);
-					}
-					string phone = Store.Digits(b?.phone);
-					tx.Phone = phone.Length >= 7 ? phone : "0241234567";
-					tx.Network = string.IsNullOrWhiteSpace(b?.network) ? "mtn" : b.network.Trim().ToLowerInvariant();
-					tx.Status = "success";
-					tx.PaidAt = DateTime.Now;
-					return Api.Json(new { status = true, message = "Marked paid", data = TxData(tx) });
 				}
 			});
 		}

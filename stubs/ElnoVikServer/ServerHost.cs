@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -16,12 +15,6 @@ namespace ElnoVikServer
 {
 	public static class ServerHost
 	{
-		/// <summary>The state of the last started server (tests assert on it); see also <see cref="StoreOf"/>.</summary>
-		public static Store Store { get; private set; }
-
-		/// <summary>The value the last started backend expects after "Authorization: Basic " (ELNOVIK_AUTH_HASH, default "dev-auth-hash").</summary>
-		public static string AuthHash { get; private set; }
-
 		/// <summary>The state of a given server.</summary>
 		public static Store StoreOf(WebApplication app)
 		{
@@ -41,8 +34,6 @@ namespace ElnoVikServer
 
 			var env = Environment.GetEnvironmentVariable("ELNOVIK_AUTH_HASH");
 			string authHash = string.IsNullOrEmpty(env) ? "dev-auth-hash" : env;
-			Store = store;
-			AuthHash = authHash;
 
 			// Callers build "{root}/api/App/X" and "{root}/Images/x": fold repeated slashes before routing.
 			app.Use((ctx, next) =>
@@ -86,8 +77,6 @@ namespace ElnoVikServer
 			app.MapFallback("/api/{**rest}", () => Api.Json(new { Error = true, Message = "Unknown endpoint" }, 404));
 
 			app.StartAsync().GetAwaiter().GetResult();
-			var reminders = new Timer(_ => SettingsApi.SendDueReminders(store), null, TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(30));
-			app.Lifetime.ApplicationStopping.Register(() => reminders.Dispose());
 			Console.WriteLine("ElnoVik stand-in server on " + BaseUrl(app));
 			return app;
 		}

@@ -79,7 +79,6 @@ namespace ElnoVikServer
 		public bool ReminderOn { get; set; }
 		public string ReminderTime { get; set; } = "08:00:00";
 		public double ReminderOffset { get; set; }
-		public DateTime? DailyReminders { get; set; }
 	}
 
 	public class Score

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using IxdeVex.Views.BottomNav;
 using IxdeVex.Views.BottomNav.Dashboard01;
 using IxdeVex.Views.CardPayment;
@@ -17,25 +16,9 @@ namespace IxdeVex.Tests
 	// and DownloadFiles. Each test uses its own users: purchases, favourites and gifts change server state.
 	public class BuyingTests
 	{
-		const string Pin = "246810";
 		static readonly Guid AmazingGrace = Guid.Parse("a1000000-0000-4000-8000-000000000001");
 		static readonly Guid Yesu = Guid.Parse("a1000000-0000-4000-8000-000000000002");
 		static readonly Guid Highlife = Guid.Parse("a1000000-0000-4000-8000-000000000003");
-
-		static SUser NewUser(int plan, int country = 81)
-		{
-			var id = Guid.NewGuid();
-			string name = "buyer" + id.ToString("N").Substring(0, 8);
-			var u = new SUser
-			{
-				UserId = id, Username = name, Pin = Pin, Fname = "Buyer", Lname = name, Email = name + "@mail.example",
-				Phone = (country == 81 ? "23320" : "1555") + new Random().Next(1000000, 9999999), CountryId = country, GenreId = 1, MusicLevel = 1,
-				ComposerId = 1, SubscriberTypeId = plan, SubscriptionExpiry = plan > 1 ? DateTime.Now.AddDays(60) : (DateTime?)null, CreatedDate = DateTime.Now.AddDays(-10)
-			};
-			lock (Phone.Store.Sync)
-				Phone.Store.Users.Add(u);
-			return u;
-		}
 
 		static ElnoVikServer.Sale[] Sales(Guid clientId)
 		{
@@ -48,12 +31,6 @@ namespace IxdeVex.Tests
 			var db = DependencyService.Get<ISQLiteDb>().GetConnection();
 			db.CreateTableAsync<ScoreBookItem>().Wait();
 			return db.Table<ScoreBookItem>().ToListAsync().Result.Where(r => r.ScoreId == scoreId.ToString()).ToArray();
-		}
-
-		static void MarkPaid(string path)
-		{
-			using (var client = new HttpClient())
-				Assert.True(client.PostAsync(Phone.Root + path, null).Result.IsSuccessStatusCode);
 		}
 
 		// Opens the score from the home page's top scores list (the list order follows the views).
@@ -70,7 +47,7 @@ namespace IxdeVex.Tests
 
 		static HostScreen LogInAndOpen(SUser u, string title)
 		{
-			var screen = Phone.LogIn(u.Username, Pin);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			OpenScore(screen, title);
 			return screen;
 		}
@@ -81,15 +58,6 @@ namespace IxdeVex.Tests
 			screen.Execute(choice);
 			if (target != null)
 				screen.Execute(target);
-		}
-
-		static void Alert(HostScreen screen, string title, string text = null)
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null, 40);
-			Assert.Equal(title, HostScreen.PendingPrompt.Title);
-			if (text != null)
-				Assert.Contains(text, HostScreen.PendingPrompt.Message);
-			screen.Execute("1");
 		}
 
 		// Waits for DownloadFiles to finish and returns to the home tabs (the page then stops listening to the downloader).
@@ -112,13 +80,13 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void ScorePdfShowsThePlanPagesCountsTheViewAndRunsItsActions()
 		{
-			var free = NewUser(1);
+			var free = Phone.NewUser("buyer", 1);
 			var screen = LogInAndOpen(free, "Yesu Ye Ohene");
 			Assert.Contains("Images/yesu-ye-ohene-page1.pdf", screen.Text);
 			Assert.Contains("Subscribe to view all pages", screen.Text);
 			screen.Execute("back"); // the page stops listening to the downloader when it leaves
 
-			var u = NewUser(2);
+			var u = Phone.NewUser("buyer", 2);
 			screen = LogInAndOpen(u, "Yesu Ye Ohene");
 			Assert.Contains("Images/yesu-ye-ohene-staff.pdf", screen.Text);
 			Assert.DoesNotContain("Subscribe to view all pages", screen.Text);
@@ -126,17 +94,17 @@ namespace IxdeVex.Tests
 				Assert.Contains(Phone.Store.ViewLog, v => v.ClientId == u.UserId && v.ScoreId == Yesu);
 
 			screen.Execute("tap fav.png");
-			Alert(screen, "Success");
+			Phone.Alert(screen, "Success");
 			Assert.DoesNotContain("fav.png", screen.Text);
 			screen.Execute("tap wishlist.png");
-			Alert(screen, "Success");
+			Phone.Alert(screen, "Success");
 			lock (Phone.Store.Sync)
 			{
 				Assert.Single(Phone.Store.Favorites, f => f.ClientId == u.UserId && f.ScoreId == Yesu);
 				Assert.Single(Phone.Store.WishList, f => f.ClientId == u.UserId && f.ScoreId == Yesu);
 			}
 			screen.Execute("tap wishlist.png");
-			Alert(screen, "Info", "already in your wishlist");
+			Phone.Alert(screen, "Info", "already in your wishlist");
 			Assert.Contains("Share \"Share App\"", screen.Execute("tap share.png"));
 
 			screen.Execute("tap mp3.png");
@@ -147,7 +115,7 @@ namespace IxdeVex.Tests
 			Assert.Contains("yesu-ye-ohene.mid (Stopped)", screen.Text);
 
 			Sheet(screen, "About the song");
-			Alert(screen, "About Score", "Date uploaded:");
+			Phone.Alert(screen, "About Score", "Date uploaded:");
 			Sheet(screen, "About the composer/author");
 			Phone.Until(() => HostScreen.TopPage is AboutComposer && screen.Text.Contains("Yaw Boateng"));
 			Assert.Contains("yaw@mail.example", screen.Text);
@@ -160,7 +128,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void FreeStaffPdfIsRecordedDownloadedAndStoredEncrypted()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("buyer", 2);
 			var screen = LogInAndOpen(u, "Amazing Grace (SATB)");
 			int before = LocalRows(AmazingGrace).Length;
 			screen.Execute("tap download.png");
@@ -177,7 +145,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void PaidStaffPdfByMobileMoneyIsRecordedOnceTheTransactionIsPaid()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("buyer", 2);
 			var screen = LogInAndOpen(u, "Highlife Medley");
 			screen.Execute("tap download.png");
 			Assert.IsType<GetStaffForSelf>(HostScreen.TopPage);
@@ -191,7 +159,7 @@ namespace IxdeVex.Tests
 			Phone.Until(() => HostScreen.TopPage is MomoPay && (tx = Phone.Store.PaystackTransactions.LastOrDefault(t => t.Email == u.Email)) != null);
 			Assert.Equal((900m, "GHS"), (tx.Amount, tx.Currency));
 			Assert.Contains("paystack/checkout/" + tx.AccessCode, screen.Text);
-			MarkPaid("paystack/test/mark-paid/" + tx.Reference);
+			Phone.MarkPaid(tx);
 			DownloadsCompleted(screen);
 
 			var sale = Assert.Single(Sales(u.UserId));
@@ -204,7 +172,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void OtherFormatsFreeAreDownloadedAndPaidOnesGoThroughCardWithTheDiscount()
 		{
-			var u = NewUser(4, 227);
+			var u = Phone.NewUser("buyer", 4, 227);
 			var screen = LogInAndOpen(u, "Amazing Grace (SATB)");
 			Sheet(screen, "Get other formats(mp3,xml,solfa,lyrics,etc)");
 			Assert.IsType<BuyOtherFormats>(HostScreen.TopPage);
@@ -229,7 +197,7 @@ namespace IxdeVex.Tests
 			ElnoVikServer.FlutterTx tx = null;
 			Phone.Until(() => HostScreen.TopPage is AddCardPage && (tx = Phone.Store.FlutterTransactions.LastOrDefault(t => t.CustomerEmail == u.Email)) != null);
 			Assert.Equal((1.40m, "USD"), (tx.Amount, tx.Currency));
-			MarkPaid("flutterwave/test/mark-paid/" + tx.TxRef);
+			Phone.MarkPaid(tx);
 			DownloadsCompleted(screen);
 
 			var sale = Sales(u.UserId).Single(s => s.ScoreId == Yesu);
@@ -257,14 +225,14 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void GiftsToUsersFreeAndPaidByCardPostOnePurchasePerUser()
 		{
-			var giver = NewUser(4, 227);
-			var basic = NewUser(2);
-			var freeUser = NewUser(1);
+			var giver = Phone.NewUser("buyer", 4, 227);
+			var basic = Phone.NewUser("buyer", 2);
+			var freeUser = Phone.NewUser("buyer", 1);
 			var screen = LogInAndOpen(giver, "Amazing Grace (SATB)");
 			Sheet(screen, "Get staff PDF for other user(s) or group(s)", "Individual Users");
 			PickBeneficiaries(screen, basic, freeUser);
 			screen.Execute("tap Continue");
-			Alert(screen, "Success", "notified by SMS");
+			Phone.Alert(screen, "Success", "notified by SMS");
 			Assert.IsType<BottomNavigationPage>(((NavigationPage)HostScreen.RootPage).CurrentPage);
 			foreach (var b in new[] { basic, freeUser })
 				Assert.Equal(("Free", true, giver.UserId), Sales(b.UserId).Select(s => (s.PaidBy, s.IsGift, s.GiftBy.Value)).Single());
@@ -281,8 +249,8 @@ namespace IxdeVex.Tests
 			ElnoVikServer.FlutterTx tx = null;
 			Phone.Until(() => HostScreen.TopPage is GiftCardPay && (tx = Phone.Store.FlutterTransactions.LastOrDefault(t => t.CustomerEmail == giver.Email)) != null);
 			Assert.Equal((3.80m, "USD"), (tx.Amount, tx.Currency));
-			MarkPaid("flutterwave/test/mark-paid/" + tx.TxRef);
-			Alert(screen, "Success", "notified by SMS");
+			Phone.MarkPaid(tx);
+			Phone.Alert(screen, "Success", "notified by SMS");
 
 			var paid = new[] { basic, freeUser }.Select(b => Sales(b.UserId).Single(s => s.ScoreId == Yesu)).ToArray();
 			Assert.All(paid, s => Assert.Equal(("Card", "MASTERCARD", true, true), (s.PaidBy, s.CardType, s.IsDollarPayment, s.IsGift)));
@@ -294,8 +262,8 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void GiftsToGroupsFreeAndPaidByMobileMoneyReachEveryMember()
 		{
-			var owner = NewUser(2);
-			var members = new[] { NewUser(2), NewUser(1) };
+			var owner = Phone.NewUser("buyer", 2);
+			var members = new[] { Phone.NewUser("buyer", 2), Phone.NewUser("buyer", 1) };
 			var group = new ElnoVikServer.Group { GroupId = Guid.NewGuid(), CreatedBy = owner.UserId, GroupName = "Choir " + owner.Username, CreatedDate = DateTime.Now };
 			group.Members.AddRange(members.Select(m => new ElnoVikServer.GroupMember { Id = Guid.NewGuid(), ClientId = m.UserId, CreatedDate = DateTime.Now }));
 			lock (Phone.Store.Sync)
@@ -308,7 +276,7 @@ namespace IxdeVex.Tests
 			screen.Execute("tap Continue");
 			Phone.Until(() => HostScreen.TopPage is ConfirmGroupPurchase);
 			screen.Execute("tap Continue");
-			Alert(screen, "Success", "notified by SMS");
+			Phone.Alert(screen, "Success", "notified by SMS");
 			Assert.All(members, m => Assert.Equal("Free", Sales(m.UserId).Single(s => s.ScoreId == AmazingGrace).PaidBy));
 
 			OpenScore(screen, "Highlife Medley");
@@ -324,8 +292,8 @@ namespace IxdeVex.Tests
 			ElnoVikServer.PaystackTx tx = null;
 			Phone.Until(() => HostScreen.TopPage is GiftMomoPay && (tx = Phone.Store.PaystackTransactions.LastOrDefault(t => t.Email == owner.Email)) != null);
 			Assert.Equal(1900m, tx.Amount);
-			MarkPaid("paystack/test/mark-paid/" + tx.Reference);
-			Alert(screen, "Success", "notified by SMS");
+			Phone.MarkPaid(tx);
+			Phone.Alert(screen, "Success", "notified by SMS");
 			Assert.All(members, m => Assert.Equal(("Momo", "0241234567", owner.UserId),
 				Sales(m.UserId).Where(s => s.ScoreId == Highlife).Select(s => (s.PaidBy, s.DebitNumber, s.GiftBy.Value)).Single()));
 		}
@@ -333,7 +301,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void HardCopyRequestIsSent()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("buyer", 2);
 			var screen = LogInAndOpen(u, "Yesu Ye Ohene");
 			Sheet(screen, "Get hard copy of score");
 			Phone.Until(() => HostScreen.TopPage is GetHardCopies && screen.Text.Contains("-Composer-"));
@@ -341,7 +309,7 @@ namespace IxdeVex.Tests
 			screen.Execute("type copies 3");
 			screen.Execute("pick genrePicker 1");
 			screen.Execute("tap Send Request");
-			Alert(screen, "Success!");
+			Phone.Alert(screen, "Success!");
 			Assert.IsType<ScorePdf>(HostScreen.TopPage);
 			lock (Phone.Store.Sync)
 				Assert.Single(Phone.Store.Requests, r => r.Kind == "HardCopy" && r.ClientId == u.UserId && r.TitleOfScore == "Yesu Ye Ohene" && r.NumberOfCopies == 3 && r.GenreId != null);
@@ -351,51 +319,51 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void BuyingRefusalsAndAnUnpaidMobileMoneyPaymentThatKeepsWaiting()
 		{
-			var free = NewUser(1);
+			var free = Phone.NewUser("buyer", 1);
 			lock (Phone.Store.Sync)
 				Phone.Store.Groups.Add(new ElnoVikServer.Group { GroupId = Guid.NewGuid(), CreatedBy = free.UserId, GroupName = "Empty " + free.Username, CreatedDate = DateTime.Now });
 			var screen = LogInAndOpen(free, "Amazing Grace (SATB)");
 			screen.Execute("tap download.png");
-			Alert(screen, "Not allowed", "Free scores are for subscribed users only");
+			Phone.Alert(screen, "Not allowed", "Free scores are for subscribed users only");
 			Sheet(screen, "Get other formats(mp3,xml,solfa,lyrics,etc)");
-			Alert(screen, "Not allowed");
+			Phone.Alert(screen, "Not allowed");
 			// the server refuses a gift to a group without members: the page says so instead of "Success"
 			Sheet(screen, "Get staff PDF for other user(s) or group(s)", "Groups");
 			Phone.Until(() => HostScreen.TopPage is GetScoreForGroup && screen.Text.Contains("Empty " + free.Username));
 			screen.Execute("tap Continue");
-			Alert(screen, "No beneficiary");
+			Phone.Alert(screen, "No beneficiary");
 			screen.Execute("tap Add");
 			screen.Execute("tap Continue");
 			Phone.Until(() => HostScreen.TopPage is ConfirmGroupPurchase);
 			screen.Execute("tap Continue");
-			Alert(screen, "Error", "no members");
+			Phone.Alert(screen, "Error", "no members");
 			Assert.Empty(Sales(free.UserId));
 
-			var u = NewUser(2);
+			var u = Phone.NewUser("buyer", 2);
 			screen = LogInAndOpen(u, "Highlife Medley");
 			Sheet(screen, "Get other formats(mp3,xml,solfa,lyrics,etc)");
-			Alert(screen, "No other format exist");
+			Phone.Alert(screen, "No other format exist");
 			Sheet(screen, "Get staff PDF for other user(s) or group(s)", "Groups");
-			Alert(screen, "No group", "No group found");
+			Phone.Alert(screen, "No group", "No group found");
 			Sheet(screen, "Get staff PDF for other user(s) or group(s)", "Individual Users");
 			Phone.Until(() => screen.Text.Contains("button \"Add\""));
 			screen.Execute("tap Continue");
-			Alert(screen, "No beneficiary");
+			Phone.Alert(screen, "No beneficiary");
 			screen.Execute("back");
 
 			Sheet(screen, "Get hard copy of score");
 			Phone.Until(() => HostScreen.TopPage is GetHardCopies && screen.Text.Contains("-Composer-"));
 			screen.Execute("type TitleTxt ");
 			screen.Execute("tap Send Request");
-			Alert(screen, "Error", "title of score");
+			Phone.Alert(screen, "Error", "title of score");
 			screen.Execute("type TitleTxt Highlife Medley");
 			screen.Execute("tap Send Request");
-			Alert(screen, "Error", "number of copies");
+			Phone.Alert(screen, "Error", "number of copies");
 			foreach (var bad in new[] { "0", "-2", "two" })
 			{
 				screen.Execute("type copies " + bad);
 				screen.Execute("tap Send Request");
-				Alert(screen, "Error", "Invalid value for copies");
+				Phone.Alert(screen, "Error", "Invalid value for copies");
 			}
 			screen.Execute("back");
 			screen.Execute("back");
@@ -404,15 +372,15 @@ namespace IxdeVex.Tests
 			Sheet(screen, "Get other formats(mp3,xml,solfa,lyrics,etc)");
 			Phone.Until(() => HostScreen.TopPage is BuyOtherFormats && screen.Text.Contains("GHS2.00"));
 			screen.Execute("tap CONTINUE");
-			Alert(screen, "No selection");
+			Phone.Alert(screen, "No selection");
 			screen.Execute("toggle solfaCkbx");
 			screen.Execute("tap CONTINUE");
-			Alert(screen, "Payment method");
+			Phone.Alert(screen, "Payment method");
 			screen.Execute("back");
 
 			screen.Execute("tap download.png");
 			screen.Execute("tap CONTINUE");
-			Alert(screen, "Info", "Indicate your payment method");
+			Phone.Alert(screen, "Info", "Indicate your payment method");
 			screen.Execute("pick PayByPicker 1");
 			screen.Execute("tap CONTINUE");
 			// unpaid: the page keeps polling the backend and nothing is recorded

@@ -12,22 +12,6 @@ namespace IxdeVex.Tests
 	// Every test works on its own users and groups, so the seed groups (ama.owusu's "Church Choir") stay as they are.
 	public class GroupsTests
 	{
-		static readonly Random random = new Random();
-
-		// A BASIC user of the test's own, sorted after the seed users in the app's user lists.
-		static User NewUser(string tag, int plan = 2)
-		{
-			var u = new User
-			{
-				UserId = Guid.NewGuid(), Username = "zz." + tag + "." + Guid.NewGuid().ToString("N").Substring(0, 6), Pin = "246810",
-				Fname = "Group", Lname = tag, Phone = "23324" + random.Next(1000000, 9999999), CountryId = 81, GenreId = 1, MusicLevel = 1,
-				ComposerId = 1, SubscriberTypeId = plan, SubscriptionExpiry = DateTime.Now.AddDays(30), CreatedDate = DateTime.Now
-			};
-			lock (Phone.Store.Sync)
-				Phone.Store.Users.Add(u);
-			return u;
-		}
-
 		static Group NewGroup(User owner, string name, params User[] members)
 		{
 			var g = new Group { GroupId = Guid.NewGuid(), CreatedBy = owner.UserId, GroupName = name, CreatedDate = DateTime.Now };
@@ -52,14 +36,6 @@ namespace IxdeVex.Tests
 			return screen;
 		}
 
-		// Answers the alert waiting (after checking its text) and lets the app go on.
-		static void Ok(HostScreen screen, string expected)
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null);
-			Assert.Contains(expected, HostScreen.ShowPrompt(HostScreen.PendingPrompt));
-			screen.Execute("1");
-		}
-
 		// The usernames a list on the page on top shows.
 		static string[] Names(string list)
 		{
@@ -69,13 +45,13 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void GroupsTabListsMyGroupsWithCountsAndPullToRefreshReloadsAndStops()
 		{
-			var owner = NewUser("owner");
-			NewGroup(owner, "Altos", NewUser("a1"), NewUser("a2"));
+			var owner = Phone.NewUser("zz.owner.");
+			NewGroup(owner, "Altos", Phone.NewUser("zz.a1."), Phone.NewUser("zz.a2."));
 			var screen = OpenGroups(owner);
 			Assert.Contains("Altos | 2 members", screen.Text);
 			Assert.DoesNotContain("Church Choir", screen.Text);
 
-			NewGroup(owner, "Basses", NewUser("b1"));
+			NewGroup(owner, "Basses", Phone.NewUser("zz.b1."));
 			screen.Execute("refresh groupGrid");
 			Phone.Until(() => screen.Text.Contains("Basses | 1 member"));
 			Assert.False(((SettingsPage)HostScreen.TopPage).FindByName<ListView>("groupGrid").IsRefreshing);
@@ -85,9 +61,9 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void NewGroupTakesANameAndMembersPickedBySearchAddAndRemove()
 		{
-			var owner = NewUser("owner");
-			var tenor = NewUser("tenor");
-			var bass = NewUser("bass");
+			var owner = Phone.NewUser("zz.owner.");
+			var tenor = Phone.NewUser("zz.tenor.");
+			var bass = Phone.NewUser("zz.bass.");
 			var screen = OpenGroups(owner);
 			screen.Execute("tap New Group");
 			Phone.Until(() => HostScreen.TopPage is AddNewGroup && screen.Text.Contains(tenor.Username));
@@ -110,7 +86,7 @@ namespace IxdeVex.Tests
 			Assert.Equal(new[] { tenor.Username }, Names("beneficiaryUsersGrid"));
 
 			screen.Execute("tap continueBtn");
-			Ok(screen, "New group created");
+			Phone.Alert(screen, null, "New group created");
 			Phone.Until(() => HostScreen.TopPage is SettingsPage && screen.Text.Contains("Tenors | 1 member"));
 			Group made;
 			lock (Phone.Store.Sync)
@@ -122,31 +98,31 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void GroupIsRenamedThroughThePromptAndDeletedAfterTheConfirmSheet()
 		{
-			var owner = NewUser("owner");
-			var group = NewGroup(owner, "Sopranos", NewUser("s1"));
+			var owner = Phone.NewUser("zz.owner.");
+			var group = NewGroup(owner, "Sopranos", Phone.NewUser("zz.s1."));
 			var screen = OpenGroups(owner);
 
 			screen.Execute("tap editBtn");
 			Assert.Equal("Edit group name", HostScreen.PendingPrompt.Title);
-			screen.Execute("First Sopranos");
-			Ok(screen, "group name edited");
-			Phone.Until(() => screen.Text.Contains("First Sopranos | 1 member"));
-			Assert.Equal("First Sopranos", Stored(group.GroupId).GroupName);
+			screen.Execute("Altos & Sopranos");
+			Phone.Alert(screen, null, "group name edited");
+			Phone.Until(() => screen.Text.Contains("Altos & Sopranos | 1 member"));
+			Assert.Equal("Altos & Sopranos", Stored(group.GroupId).GroupName);
 
 			screen.Execute("tap deleteBtn");
-			Assert.Contains("Delete group? First Sopranos", HostScreen.ShowPrompt(HostScreen.PendingPrompt));
+			Assert.Contains("Delete group? Altos & Sopranos", HostScreen.ShowPrompt(HostScreen.PendingPrompt));
 			screen.Execute("Yes, delete");
-			Ok(screen, "group deleted");
-			Phone.Until(() => !screen.Text.Contains("First Sopranos"));
+			Phone.Alert(screen, null, "group deleted");
+			Phone.Until(() => !screen.Text.Contains("Altos & Sopranos"));
 			Assert.Null(Stored(group.GroupId));
 		}
 
 		[Fact]
 		public void GroupMembersShowPlansAndAreRemovedAfterConfirmAndAddedFromNonMembers()
 		{
-			var owner = NewUser("owner");
-			var alto = NewUser("alto");
-			var bass = NewUser("bass", 3);
+			var owner = Phone.NewUser("zz.owner.");
+			var alto = Phone.NewUser("zz.alto.");
+			var bass = Phone.NewUser("zz.bass.", 3);
 			var group = NewGroup(owner, "Quartet", alto, bass);
 			var screen = OpenGroups(owner);
 
@@ -156,9 +132,9 @@ namespace IxdeVex.Tests
 			Assert.Contains(bass.Username + " | PREMIUM", screen.Text);
 
 			screen.Execute("tap Remove");
-			Assert.Contains("Remove member from group? Group alto", HostScreen.ShowPrompt(HostScreen.PendingPrompt));
+			Assert.Contains("Remove member from group? " + alto.Fname + " " + alto.Lname, HostScreen.ShowPrompt(HostScreen.PendingPrompt));
 			screen.Execute("Yes, remove");
-			Ok(screen, "member removed from group");
+			Phone.Alert(screen, null, "member removed from group");
 			Assert.Contains("Quartet-1 Member", screen.Text);
 			Assert.DoesNotContain(alto.Username, screen.Text);
 			Assert.Equal(new[] { bass.UserId }, Stored(group.GroupId).Members.Select(m => m.ClientId));
@@ -170,7 +146,7 @@ namespace IxdeVex.Tests
 			screen.Execute("type userSearchTxt " + alto.Username);
 			screen.Execute("tap Add");
 			screen.Execute("tap Continue");
-			Ok(screen, "1 member added to group");
+			Phone.Alert(screen, null, "1 member added to group");
 			Phone.Until(() => HostScreen.TopPage is SettingsPage && screen.Text.Contains("Quartet | 2 members"));
 			Assert.Contains(alto.UserId, Stored(group.GroupId).Members.Select(m => m.ClientId));
 		}
@@ -178,8 +154,8 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void GroupPagesRefuseMissingNameOrMembersEmptyOrTakenNamesAndKeepAMemberTheServerRefused()
 		{
-			var owner = NewUser("owner");
-			var alto = NewUser("alto");
+			var owner = Phone.NewUser("zz.owner.");
+			var alto = Phone.NewUser("zz.alto.");
 			var group = NewGroup(owner, "Choir", alto);
 			NewGroup(owner, "Duet", alto);
 			var screen = OpenGroups(owner);
@@ -188,14 +164,14 @@ namespace IxdeVex.Tests
 			screen.Execute("tap New Group");
 			Phone.Until(() => HostScreen.TopPage is AddNewGroup && screen.Text.Contains(alto.Username));
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing group name");
+			Phone.Alert(screen, null, "Missing group name");
 			screen.Execute("type TitleTxt choir");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Select at least one group member");
+			Phone.Alert(screen, null, "Select at least one group member");
 			screen.Execute("type userSearchTxt " + alto.Username);
 			screen.Execute("tap Add");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "You already have a group named choir");
+			Phone.Alert(screen, null, "You already have a group named choir");
 			screen.Execute("back");
 			Phone.Until(() => HostScreen.TopPage is SettingsPage);
 
@@ -205,7 +181,7 @@ namespace IxdeVex.Tests
 			Assert.Null(HostScreen.PendingPrompt);
 			screen.Execute("tap editBtn");
 			screen.Execute("Duet");
-			Ok(screen, "You already have a group named Duet");
+			Phone.Alert(screen, null, "You already have a group named Duet");
 			Assert.Equal("Choir", Stored(group.GroupId).GroupName);
 
 			// add members: none chosen
@@ -214,7 +190,7 @@ namespace IxdeVex.Tests
 			screen.Execute("tap Add more members");
 			Phone.Until(() => HostScreen.TopPage is AddMembersToGroup);
 			screen.Execute("tap Continue");
-			Ok(screen, "Select at least one beneficiary");
+			Phone.Alert(screen, null, "Select at least one beneficiary");
 			screen.Execute("back");
 
 			// remove: the server no longer has the member → error, and the member stays listed
@@ -223,7 +199,7 @@ namespace IxdeVex.Tests
 				Stored(group.GroupId).Members.Clear();
 			screen.Execute("tap Remove");
 			screen.Execute("Yes, remove");
-			Ok(screen, "Member not found in Choir");
+			Phone.Alert(screen, null, "Member not found in Choir");
 			Assert.Contains(alto.Username, screen.Text);
 			Assert.Single(((GroupMembers)HostScreen.TopPage).Members);
 		}

@@ -21,23 +21,6 @@ namespace IxdeVex.Tests
 		static readonly Guid Anthem = Guid.Parse("a1000000-0000-4000-8000-000000000004");
 		static readonly Guid Ama = Guid.Parse("22222222-2222-4222-8222-222222222222");
 
-		// A user of this test alone (plan 1 FREE … 4 PRO; favourite genre Hymns), kept in the server's store.
-		static User NewUser(int plan, Action<User> more = null)
-		{
-			var id = Guid.NewGuid();
-			var u = new User
-			{
-				UserId = id, Username = "home." + id.ToString("N").Substring(0, 8), Pin = "246810", Fname = "Efua", Lname = "Tetteh",
-				Email = id.ToString("N").Substring(0, 8) + "@mail.example", Phone = "23320" + new Random().Next(1000000, 9999999),
-				CountryId = 81, GenreId = 2, MusicLevel = 1, ComposerId = 1, SubscriberTypeId = plan,
-				SubscriptionExpiry = plan > 1 ? DateTime.Now.AddDays(200) : (DateTime?)null, CreatedDate = DateTime.Now.AddDays(-30)
-			};
-			more?.Invoke(u);
-			lock (Phone.Store.Sync)
-				Phone.Store.Users.Add(u);
-			return u;
-		}
-
 		static HostScreen LogIn(User u)
 		{
 			var screen = Phone.LogIn(u.Username, u.Pin);
@@ -53,19 +36,12 @@ namespace IxdeVex.Tests
 			return screen.Execute("tap scoreEllipse");
 		}
 
-		static void Answer(HostScreen screen, string title, string choice)
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null);
-			Assert.Equal(title, HostScreen.PendingPrompt?.Title);
-			screen.Execute(choice);
-		}
-
 		static int Rows(HostScreen screen) => screen.Text.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^\s+\*?\d+\) "));
 
 		[Fact]
 		public void SearchTabListsFiltersByTitleAndGenreAndOpensAScore()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("home.", 2, more: x => x.GenreId = 2);
 			var screen = LogIn(u);
 			Assert.Contains("Top Scores of the Week", screen.Text);
 
@@ -74,11 +50,11 @@ namespace IxdeVex.Tests
 			Assert.DoesNotContain("Yesu Ye Ohene", text);
 
 			screen.Execute("type filterText zzqx");
-			Answer(screen, "Sorry, your search did not match any score.", "Inform our team now.");
+			Phone.Alert(screen, "Sorry, your search did not match any score.", null, "Inform our team now.");
 			Assert.IsType<InformAdminAboutSearch>(HostScreen.TopPage);
 			Assert.Contains("\"zzqx\"", screen.Text);
 			screen.Execute("tap SendBtn");
-			Answer(screen, "Success!", "OK");
+			Phone.Alert(screen, "Success!", null, "OK");
 			lock (Phone.Store.Sync)
 				Assert.Contains(Phone.Store.Requests, r => r.Kind == "NotFound" && r.TitleOfScore == "zzqx" && r.ClientId == u.UserId);
 
@@ -95,6 +71,14 @@ namespace IxdeVex.Tests
 			Assert.Contains("Highlife Medley", text);
 			Assert.DoesNotContain("Amazing Grace", text);
 
+			// the genre filter holds for that visit only: the next one lists and searches all top scores
+			screen.Execute("tab 2");
+			text = screen.Execute("tab 1");
+			Assert.Contains("Top Scores of the Week", text);
+			Assert.Contains("Christmas Anthem", text);
+			Assert.Contains("Amazing Grace", screen.Execute("type filterText grace"));
+			screen.Execute("type filterText");
+
 			text = screen.Execute("refresh topScoreListView");
 			Assert.Contains("Amazing Grace", text);
 			Assert.Contains("Christmas Anthem", text);
@@ -108,15 +92,15 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void RowMenuAddsToWishListAndFavoritesAndOpensItsPages()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("home.", 2);
 			var screen = LogIn(u);
 
 			Sheet(screen, "yesu");
 			screen.Execute("Add to wishlist(purchase later)");
-			Answer(screen, "Success", "OK");
+			Phone.Alert(screen, "Success", null, "OK");
 			Sheet(screen, "yesu");
 			screen.Execute("Add to favorites");
-			Answer(screen, "Success", "OK");
+			Phone.Alert(screen, "Success", null, "OK");
 			lock (Phone.Store.Sync)
 			{
 				Assert.Contains(Phone.Store.WishList, x => x.ClientId == u.UserId && x.ScoreId == Yesu);
@@ -146,7 +130,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void AdvancedSearchShowsSearchResultsOnTheSearchTab()
 		{
-			var screen = LogIn(NewUser(2));
+			var screen = LogIn(Phone.NewUser("home.", 2));
 			screen.Execute("tap s1.png");
 			Assert.IsType<AdvancedScoreSearch>(HostScreen.TopPage);
 			screen.Execute("pick GenrePicker 3");
@@ -161,7 +145,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void AccountMappedToAnotherDeviceOpensAccountInUseWhoseLoginLogsOut()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("home.", 2);
 			var screen = LogIn(u);
 			lock (Phone.Store.Sync)
 				u.DeviceId = "another-phone";
@@ -169,6 +153,9 @@ namespace IxdeVex.Tests
 			{
 				Phone.Until(() => HostScreen.TopPage is AccountInUse && screen.Text.Contains("Account in use on another device"), 15);
 				Phone.Until(() => DependencyService.Get<ISQLiteDb>().GetConnection().Table<SignUpModel>().CountAsync().Result == 0);
+				// Search tabs of earlier logins in this process keep their 3 s device check: let theirs come in first.
+				var end = DateTime.UtcNow.AddSeconds(4);
+				Phone.Until(() => DateTime.UtcNow > end);
 				screen.Execute("tap loginBtn");
 				Assert.IsType<LoginPage>(HostScreen.TopPage);
 			}
@@ -182,29 +169,29 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void PendingGiftAndExpiryPromptsFollowTheList()
 		{
-			var u = NewUser(1);
+			var u = Phone.NewUser("home.", 1);
 			var gift = new Sale { Id = Guid.NewGuid(), ClientId = u.UserId, ScoreId = Yesu, IsGift = true, GiftBy = Ama, PaidBy = "Free", StaffIncluded = true, CreatedDate = DateTime.Now };
 			lock (Phone.Store.Sync)
 				Phone.Store.Sales.Add(gift);
 			var screen = LogIn(u);
-			Answer(screen, "There are pending score staff for you", "Go to pending List");
+			Phone.Alert(screen, "There are pending score staff for you", null, "Go to pending List");
 			Assert.IsType<PendingDownloads>(HostScreen.TopPage);
 			screen.Execute("back");
 			Phone.Until(() => HostScreen.PendingPrompt != null);
-			Answer(screen, "There are pending score staff for you", "Not interested, Delete All");
-			Answer(screen, "You have chosen to DELETE all your pending scores. Proceed?", "Yes, Delete All");
+			Phone.Alert(screen, "There are pending score staff for you", null, "Not interested, Delete All");
+			Phone.Alert(screen, "You have chosen to DELETE all your pending scores. Proceed?", null, "Yes, Delete All");
 			Assert.True(gift.Rejected);
 
 			App.ExpiryPromptAnswered = false; // a new start of the app
-			screen = LogIn(NewUser(3, x => x.SubscriptionExpiry = DateTime.Now.AddDays(5).AddHours(1)));
-			Answer(screen, "Your account expires in 5 days time. Renew now?", "Renew Now");
+			screen = LogIn(Phone.NewUser("home.", 3, more: x => x.SubscriptionExpiry = DateTime.Now.AddDays(5).AddHours(1)));
+			Phone.Alert(screen, "Your account expires in 5 days time. Renew now?", null, "Renew Now");
 			Assert.IsType<RenewSubsciption>(HostScreen.TopPage);
 		}
 
 		[Fact]
 		public void StoreMenuOpensShopByRequestStateFavoritesWishlistScoreBookOfflineAndHardCopies()
 		{
-			var u = NewUser(3);
+			var u = Phone.NewUser("home.", 3);
 			var screen = LogIn(u);
 			screen.Execute("tab 2");
 			screen.Execute("row list 1");
@@ -236,7 +223,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void FavoritesAndWishListListNewestFirstFilterOpenAndRemove()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("home.", 2);
 			lock (Phone.Store.Sync)
 				foreach (var list in new[] { Phone.Store.Favorites, Phone.Store.WishList })
 				{
@@ -264,7 +251,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void AlertsListFiftyAtATimeLoadMoreFilterAndMarkRead()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("home.", 2);
 			lock (Phone.Store.Sync)
 			{
 				for (int i = 0; i < 54; i++)
@@ -292,24 +279,24 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void ProfileShowsTheServerProfileEditsBioAndOpensItsPages()
 		{
-			var u = NewUser(3, x => { x.About = "Alto in the choir."; x.Followers.Add(Ama); });
+			var u = Phone.NewUser("home.", 3, more: x => { x.About = "Alto in the choir."; x.Followers.Add(Ama); });
 			lock (Phone.Store.Sync)
 				Phone.Store.ShopRequests.Add(new ShopRequest { Id = Guid.NewGuid(), ClientId = u.UserId, RequestDate = DateTime.Now, IsApproved = true });
 			var screen = LogIn(u);
 			var text = screen.Execute("tab 5");
-			Assert.Contains("\"Efua Tetteh\"", text);
+			Assert.Contains("\"" + u.Fname + " " + u.Lname + "\"", text);
 			Assert.Contains("\"Alto in the choir.\"", text);
 			Assert.Contains("\"" + u.Email + "\"", text);
 
 			screen.Execute("tap Alto in the choir.");
-			Answer(screen, "Biography", "OK");
+			Phone.Alert(screen, "Biography", null, "OK");
 			screen.Execute("tap Edit");
 			Assert.IsType<EditAboutMe>(HostScreen.TopPage);
-			screen.Execute("type aboutTxt Soprano and teacher.");
+			screen.Execute("type aboutTxt Alto & soprano coach, 20+ years");
 			screen.Execute("tap SaveBtn");
-			Answer(screen, "Success!", "OK");
-			Assert.Equal("Soprano and teacher.", u.About);
-			Assert.Contains("\"Soprano and teacher.\"", screen.Text);
+			Phone.Alert(screen, "Success!", null, "OK");
+			Assert.Equal("Alto & soprano coach, 20+ years", u.About);
+			Assert.Contains("\"Alto & soprano coach, 20+ years\"", screen.Text);
 
 			var followers = screen.Text.Split('\n').First(l => l.EndsWith("\"1\" (tap)"));
 			screen.Execute("tap " + followers.Substring(1, followers.IndexOf(']') - 1));
@@ -343,7 +330,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void SearchTabRefusalsAndRetry()
 		{
-			var free = NewUser(1);
+			var free = Phone.NewUser("home.", 1);
 			var screen = LogIn(free);
 			Assert.DoesNotContain("Add to favorites", Sheet(screen, "yesu"));
 			screen.Execute("Close");
@@ -352,31 +339,31 @@ namespace IxdeVex.Tests
 			screen.Execute("Inform our team now.");
 			screen.Execute("type TitleTxt");
 			screen.Execute("tap SendBtn");
-			Answer(screen, "Error", "OK");
+			Phone.Alert(screen, "Error", null, "OK");
 			Assert.Equal(Color.DarkKhaki, HostScreen.TopPage.FindByName<VisualElement>("TitleTxt").BackgroundColor);
 			lock (Phone.Store.Sync)
 				Assert.DoesNotContain(Phone.Store.Requests, r => r.ClientId == free.UserId);
 			screen.Execute("back");
 
-			var u = NewUser(2);
+			var u = Phone.NewUser("home.", 2);
 			lock (Phone.Store.Sync)
 				Phone.Store.WishList.Add(new Item { Id = Guid.NewGuid(), ClientId = u.UserId, ScoreId = Yesu, CreatedDate = DateTime.Now });
 			screen = LogIn(u);
 			Sheet(screen, "yesu");
 			screen.Execute("Add to wishlist(purchase later)");
-			Answer(screen, "Info", "OK");
+			Phone.Alert(screen, "Info", null, "OK");
 
 			screen.Execute("tap s1.png");
 			screen.Execute("pick GenrePicker 2");
 			screen.Execute("tap SearchBtn");
-			Answer(screen, "No results", "OK");
+			Phone.Alert(screen, "No results", null, "OK");
 			screen.Execute("offline");
 			screen.Execute("tap SearchBtn");
-			Answer(screen, "Connection Error", "OK");
+			Phone.Alert(screen, "Connection Error", null, "OK");
 			screen.Execute("back");
 			screen.Execute("type filterText");
 			screen.Execute("row topScoreListView 1");
-			Answer(screen, "No connection", "OK");
+			Phone.Alert(screen, "No connection", null, "OK");
 
 			// Started offline with the saved user: the retry line reloads the list, and the search box then finds in it.
 			App.HasSubscriptionExpired = false;
@@ -396,12 +383,12 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void StoreMenuRefusals()
 		{
-			var screen = LogIn(NewUser(1));
+			var screen = LogIn(Phone.NewUser("home.", 1));
 			screen.Execute("tab 2");
 			screen.Execute("row list 2");
-			Answer(screen, "Access denied", "OK");
+			Phone.Alert(screen, "Access denied", null, "OK");
 
-			screen = LogIn(NewUser(2));
+			screen = LogIn(Phone.NewUser("home.", 2));
 			screen.Execute("tab 2");
 			screen.Execute("row list 1");
 			Assert.Equal("You must be a PREMIUM or PRO subscriber to access this feature", HostScreen.PendingPrompt.Message);
@@ -410,7 +397,7 @@ namespace IxdeVex.Tests
 			foreach (var row in new[] { 1, 2, 3, 5 })
 			{
 				screen.Execute("row list " + row);
-				Answer(screen, "No connection", "OK");
+				Phone.Alert(screen, "No connection", null, "OK");
 			}
 			Assert.IsType<AlbumPage>(HostScreen.TopPage);
 		}

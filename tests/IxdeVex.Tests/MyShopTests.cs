@@ -17,29 +17,18 @@ namespace IxdeVex.Tests
 	// settlements). Tests that change a composer's state use their own composer, made in Phone.Store.
 	public class MyShopTests
 	{
-		const string Pin = "135790";
 		static readonly string Files = Path.Combine(Path.GetTempPath(), "elnovik-myshop-" + Guid.NewGuid().ToString("N"));
 
 		static SUser NewComposer(bool shop = true)
 		{
-			var id = Guid.NewGuid();
-			string name = "composer" + id.ToString("N").Substring(0, 8);
-			var u = new SUser
-			{
-				UserId = id, Username = name, Pin = Pin, Fname = "Comp", Lname = name, Email = name + "@mail.example",
-				Phone = "23320" + new Random().Next(1000000, 9999999), CountryId = 81, GenreId = 1, MusicLevel = 1, ComposerId = 1,
-				SubscriberTypeId = 3, SubscriptionExpiry = DateTime.Now.AddDays(60), CreatedDate = DateTime.Now.AddDays(-10)
-			};
-			lock (Phone.Store.Sync)
-			{
-				Phone.Store.Users.Add(u);
-				if (shop)
+			var u = Phone.NewUser("composer", 3);
+			if (shop)
+				lock (Phone.Store.Sync)
 					Phone.Store.ShopRequests.Add(new ElnoVikServer.ShopRequest
 					{
-						Id = Guid.NewGuid(), ClientId = id, Phone = u.Phone, WhatsAppNumber = u.Phone, RequestDate = DateTime.Now.AddDays(-30),
+						Id = Guid.NewGuid(), ClientId = u.UserId, Phone = u.Phone, WhatsAppNumber = u.Phone, RequestDate = DateTime.Now.AddDays(-30),
 						ExpectedApprovalDate = DateTime.Now.AddDays(-23), IsApproved = true, ApprovalDate = DateTime.Now.AddDays(-25), Photo = "user.png"
 					});
-			}
 			return u;
 		}
 
@@ -81,17 +70,6 @@ namespace IxdeVex.Tests
 			var path = Path.Combine(Files, name);
 			File.WriteAllText(path, text);
 			return path;
-		}
-
-		// Answers the alert (or sheet) waiting, after checking its title and text.
-		static void Alert(HostScreen screen, string title, string text = null, string answer = "1")
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null);
-			var p = HostScreen.PendingPrompt;
-			Assert.Equal(title.Trim(), p.Title.Trim());
-			if (text != null)
-				Assert.Contains(text, p.Message);
-			screen.Execute(answer);
 		}
 
 		// Picks a file through the picker behind the button.
@@ -154,7 +132,7 @@ namespace IxdeVex.Tests
 			screen.Execute("type ActiveWhatsappTxt 0201112244");
 			PickFile(screen, "Select picture from gallery", NewFile("id.png", "my id card"));
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Info", "maximum of seven days");
+			Phone.Alert(screen, "Info", "maximum of seven days");
 
 			Phone.Until(() => HostScreen.TopPage is PhotosPage);
 			ElnoVikServer.ShopRequest r;
@@ -237,7 +215,7 @@ namespace IxdeVex.Tests
 			Phone.Until(() => HostScreen.TopPage is EditScore && screen.Text.Contains("About Psalm"));
 			screen.Execute("type scoreTitle Psalm 23");
 			screen.Execute("tap updateBtn");
-			Alert(screen, "Success!", "Psalm Twenty Three");
+			Phone.Alert(screen, "Success!", "Psalm Twenty Three");
 			Phone.Until(() => HostScreen.TopPage is Home && screen.Text.Contains("Gospel |"));
 			lock (Phone.Store.Sync)
 				Assert.Single(Phone.Store.ScoreEdits, e => e.ScoreId == psalm.ScoreId && e.Title == "Psalm 23" && e.StyleId == 1 && e.PriceId == 2);
@@ -247,8 +225,8 @@ namespace IxdeVex.Tests
 			Phone.Until(() => HostScreen.TopPage is DirectoryScores);
 			Assert.Contains("| pending edit approval", screen.Text);
 			screen.Execute("tap " + Icon(screen, "Evening Hymn", 2));
-			Alert(screen, "Delete score from store? Evening Hymn", answer: "Yes, delete");
-			Alert(screen, "Success!", "Evening Hymn");
+			Phone.Alert(screen, "Delete score from store? Evening Hymn", answer: "Yes, delete");
+			Phone.Alert(screen, "Success!", "Evening Hymn");
 			Phone.Until(() => HostScreen.TopPage is Home);
 			Assert.True(Stored(hymn.ScoreId).PendingDelete);
 		}
@@ -275,13 +253,13 @@ namespace IxdeVex.Tests
 			Phone.Until(() => HostScreen.TopPage is NewAudio && screen.Text.Contains("Sing Along"));
 			PickFile(screen, "selectHumanvoiceBtn", NewFile("new-voice.mp3", "new voice"));
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Info", "file upload successful");
+			Phone.Alert(screen, "Info", "file upload successful");
 			Phone.Until(() => HostScreen.TopPage is AudioHome && screen.Text.Contains("Replace audio file"));
 			Assert.Equal("new voice", File.ReadAllText(Phone.Store.FilePath(Stored(s.ScoreId).HumanRecording)));
 
 			screen.Execute("tap deleteBtn");
-			Alert(screen, "Remove audio from score? ", answer: "Yes, remove");
-			Alert(screen, "Success!", "Audio file removed");
+			Phone.Alert(screen, "Remove audio from score? ", answer: "Yes, remove");
+			Phone.Alert(screen, "Success!", "Audio file removed");
 			Phone.Until(() => screen.Text.Contains("Upload new audio file"));
 			Assert.Null(Stored(s.ScoreId).HumanRecording);
 		}
@@ -304,7 +282,7 @@ namespace IxdeVex.Tests
 			PickFile(screen, "btnSelectPic", NewFile("hymn.pdf", "solfa sheet"));
 			screen.Execute("pick transPicker 2");
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Success!");
+			Phone.Alert(screen, "Success!");
 
 			Phone.Until(() => HostScreen.TopPage is TranscriptionRequests && screen.Text.Contains("My hymn"));
 			Assert.Contains(") My hymn | Staff to solfa | pending", screen.Text);
@@ -327,14 +305,14 @@ namespace IxdeVex.Tests
 			AddSettlement(u, 1.00m, paid: true);
 			var screen = LogInToTasks(u);
 			screen.Execute("row tasklistView 4");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			Phone.Until(() => HostScreen.TopPage is SettlementDashboard && screen.Text.Contains("\"GHS 6.50\""));
 			screen.Execute("tap scorePurchaseCashoutBtn");
 			Phone.Until(() => HostScreen.TopPage is InitiateCashout);
 			Assert.Contains("Score Purchases - Balance: 6.50", screen.Text);
 			screen.Execute("type amountTxt 5");
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Success!");
+			Phone.Alert(screen, "Success!");
 			Phone.Until(() => HostScreen.TopPage is PhotosPage);
 			lock (Phone.Store.Sync)
 				Assert.Single(Phone.Store.Settlements, x => x.ClientId == u.UserId && x.Amount == 5m && x.TypeId == 1 && x.IsPending);
@@ -342,7 +320,7 @@ namespace IxdeVex.Tests
 			OpenShop(screen);
 			Phone.Until(() => HostScreen.TopPage is ChooseTask);
 			screen.Execute("row tasklistView 4");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			Phone.Until(() => HostScreen.TopPage is SettlementDashboard && screen.Text.Contains("\"GHS 1.50\""));
 			screen.Execute("tap paymentHistoryBtn");
 			Phone.Until(() => HostScreen.TopPage is SettlementsHistory && screen.Text.Contains("GHS5.00 | Pending"));
@@ -367,13 +345,13 @@ namespace IxdeVex.Tests
 			screen.Execute("tap Verify Me");
 			Phone.Until(() => HostScreen.TopPage is VerifyMe);
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Error", "Missing active phone number");
+			Phone.Alert(screen, "Error", "Missing active phone number");
 			screen.Execute("type ActivePhoneTxt 0201112233");
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Error", "Missing active whatsapp number");
+			Phone.Alert(screen, "Error", "Missing active whatsapp number");
 			screen.Execute("type ActiveWhatsappTxt 0201112244");
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Error", "No image found");
+			Phone.Alert(screen, "Error", "No image found");
 			lock (Phone.Store.Sync)
 				Assert.DoesNotContain(Phone.Store.ShopRequests, r => r.ClientId == u.UserId);
 
@@ -385,7 +363,7 @@ namespace IxdeVex.Tests
 			Assert.IsType<ChooseTask>(HostScreen.TopPage);
 			screen.Execute("row tasklistView 4");
 			screen.Execute("111111");
-			Alert(screen, "Authentication Failed", "Invalid PIN");
+			Phone.Alert(screen, "Authentication Failed", "Invalid PIN");
 			Assert.IsType<ChooseTask>(HostScreen.TopPage);
 		}
 
@@ -399,32 +377,32 @@ namespace IxdeVex.Tests
 			screen.Execute("row tasklistView 2");
 			Phone.Until(() => HostScreen.TopPage is UploadScore && screen.Text.Contains("Gospel"));
 			screen.Execute("tap SubscribeBtn");
-			Alert(screen, "Error", "Missing score title");
+			Phone.Alert(screen, "Error", "Missing score title");
 			screen.Execute("type scoreTitle Song");
 			screen.Execute("tap SubscribeBtn");
-			Alert(screen, "Error", "No score file found");
+			Phone.Alert(screen, "Error", "No score file found");
 			PickFile(screen, "btnSelectPic", NewFile("song.pdf", "pdf"));
-			Alert(screen, "Error, Invalid file format", "Finale .musx");
+			Phone.Alert(screen, "Error, Invalid file format", "Finale .musx");
 			PickFile(screen, "btnSelectPic", NewFile("song.xml", "xml"));
 			PickFile(screen, "selectHumanvoiceBtn", NewFile("song.wav", "wav"));
-			Alert(screen, "Error, Invalid file format", "MP3");
+			Phone.Alert(screen, "Error, Invalid file format", "MP3");
 			foreach (var (picker, message) in new[] { ("stylePicker", "choose style"), ("difficultyPicker", "choose difficulty level"), ("themePicker", "choose theme"), ("pricePicker", "choose price") })
 			{
 				screen.Execute("tap SubscribeBtn");
-				Alert(screen, "Error", message);
+				Phone.Alert(screen, "Error", message);
 				screen.Execute("pick " + picker + " 1");
 			}
 			screen.Execute("tap SubscribeBtn");
-			Alert(screen, "Error", "provide brief information");
+			Phone.Alert(screen, "Error", "provide brief information");
 			screen.Execute("back");
 
 			OpenGospelFolder(screen);
 			screen.Execute("tap " + Icon(screen, "Edited Song", 1));
-			Alert(screen, "Info", "already an edit request");
+			Phone.Alert(screen, "Info", "already an edit request");
 			screen.Execute("tap " + Icon(screen, "Suspended Song", 0));
-			Alert(screen, "Score Suspended");
+			Phone.Alert(screen, "Score Suspended");
 			screen.Execute("tap " + Icon(screen, "Suspended Song", 2));
-			Alert(screen, "Score Suspended");
+			Phone.Alert(screen, "Score Suspended");
 			lock (Phone.Store.Sync)
 				Assert.DoesNotContain(Phone.Store.Scores, x => x.UploadedById == u.UserId && (x.PendingDelete || x.Title == "Song"));
 
@@ -433,11 +411,11 @@ namespace IxdeVex.Tests
 			screen.Execute("tap newUploadBtn");
 			Phone.Until(() => HostScreen.TopPage is NewAudio && screen.Text.Contains("Edited Song"));
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Error", "No file found");
+			Phone.Alert(screen, "Error", "No file found");
 			PickFile(screen, "selectHumanvoiceBtn", NewFile("voice.wav", "wav"));
-			Alert(screen, "Error, Invalid file format", "MP3");
+			Phone.Alert(screen, "Error, Invalid file format", "MP3");
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Error", "No file found");
+			Phone.Alert(screen, "Error", "No file found");
 		}
 
 		[Fact]
@@ -450,31 +428,31 @@ namespace IxdeVex.Tests
 			screen.Execute("row tasklistView 1");
 			Phone.Until(() => HostScreen.TopPage is InitiateTranscription && screen.Text.Contains("Staff to solfa"));
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Error", "Missing title");
+			Phone.Alert(screen, "Error", "Missing title");
 			screen.Execute("type scoreTitle Chant");
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Error", "No file found");
+			Phone.Alert(screen, "Error", "No file found");
 			PickFile(screen, "btnSelectPic", NewFile("chant.mp3", "chant"));
 			screen.Execute("tap UploadBtn");
-			Alert(screen, "Error", "choose transcription type");
+			Phone.Alert(screen, "Error", "choose transcription type");
 			lock (Phone.Store.Sync)
 				Assert.DoesNotContain(Phone.Store.Transcriptions, t => t.ClientId == u.UserId);
 			screen.Execute("back");
 			screen.Execute("back");
 
 			screen.Execute("row tasklistView 4");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			Phone.Until(() => HostScreen.TopPage is SettlementDashboard && screen.Text.Contains("\"GHS 8.00\""));
 			screen.Execute("tap scorePurchaseCashoutBtn");
 			Phone.Until(() => HostScreen.TopPage is InitiateCashout);
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Error", "Missing amount");
+			Phone.Alert(screen, "Error", "Missing amount");
 			screen.Execute("type amountTxt 0");
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Amount exceeded", "greater than 0");
+			Phone.Alert(screen, "Amount exceeded", "greater than 0");
 			screen.Execute("type amountTxt 8.01");
 			screen.Execute("tap SendDetailsBtn");
-			Alert(screen, "Amount exceeded", "beyond your current balance");
+			Phone.Alert(screen, "Amount exceeded", "beyond your current balance");
 			lock (Phone.Store.Sync)
 				Assert.DoesNotContain(Phone.Store.Settlements, x => x.ClientId == u.UserId);
 
@@ -482,10 +460,10 @@ namespace IxdeVex.Tests
 			screen.Execute("back");
 			screen.Execute("back");
 			screen.Execute("row tasklistView 4");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			Phone.Until(() => HostScreen.TopPage is SettlementDashboard && screen.Text.Contains("\"GHS 6.00\""));
 			screen.Execute("tap scorePurchaseCashoutBtn");
-			Alert(screen, "Pending Cashout");
+			Phone.Alert(screen, "Pending Cashout");
 			Assert.IsType<SettlementDashboard>(HostScreen.TopPage);
 		}
 	}

@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Builder;
 using Xamarin.Forms;
 using Xamarin.Forms.Host;
 using Xamarin.Forms.Internals;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -54,6 +55,53 @@ namespace IxdeVex.Tests
 			screen.Execute("tap LoginBtn");
 			Until(() => HostScreen.TopPage is IxdeVex.Views.BottomNav.PhotosPage || HostScreen.PendingPrompt != null);
 			return screen;
+		}
+
+		// A user of the test's own, kept in the server's store: plan 1 FREE … 4 PRO, country 81 Ghana or 227 outside it,
+		// PIN 246810; a paid plan runs 60 days more. The username starts with the given prefix (the app's lists sort by it).
+		public static User NewUser(string prefix, int plan = 2, int country = 81, Action<User> more = null)
+		{
+			var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+			var u = new User
+			{
+				UserId = Guid.NewGuid(), Username = prefix + tag, Pin = "246810", Fname = "Test", Lname = tag, Email = tag + "@mail.example",
+				Phone = (country == 81 ? "23320" : "1555") + Random.Shared.Next(1000000, 9999999), CountryId = country, GenreId = 1, MusicLevel = 1,
+				ComposerId = 1, SubscriberTypeId = plan, SubscriptionExpiry = plan > 1 ? DateTime.Now.AddDays(60) : (DateTime?)null, CreatedDate = DateTime.Now.AddDays(-10)
+			};
+			more?.Invoke(u);
+			lock (Store.Sync)
+				Store.Users.Add(u);
+			return u;
+		}
+
+		// Waits for the alert, sheet or prompt, checks its title and that "title: message" holds the text, then answers it.
+		public static string Alert(HostScreen screen, string title, string text = null, string answer = "1")
+		{
+			Until(() => HostScreen.PendingPrompt != null, 40);
+			var p = HostScreen.PendingPrompt;
+			var shown = p.Title + ": " + p.Message;
+			if (title != null)
+				Assert.Equal(title.Trim(), p.Title?.Trim());
+			if (text != null)
+				Assert.Contains(text, shown);
+			screen.Execute(answer);
+			return shown;
+		}
+
+		// The test's own call that marks a billing transaction paid (Paystack by mobile money, Flutterwave by card),
+		// in-process on the server's state: nothing the app or a request can reach does this.
+		public static void MarkPaid(object transaction)
+		{
+			lock (Store.Sync)
+				switch (transaction)
+				{
+					case PaystackTx momo:
+						(momo.Phone, momo.Network, momo.Status, momo.PaidAt) = ("0241234567", "mtn", "success", DateTime.Now);
+						break;
+					case FlutterTx card:
+						(card.First6, card.Last4, card.CardType, card.CardExpiry, card.Status, card.PaidAt) = ("553188", "2950", "MASTERCARD", "09/32", "successful", DateTime.Now);
+						break;
+				}
 		}
 
 		// Pumps the UI thread until the condition holds (pages with delays and polls are never "quiet" on their own).

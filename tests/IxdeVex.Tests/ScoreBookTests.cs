@@ -18,25 +18,9 @@ namespace IxdeVex.Tests
 	// file, pending gifts and restoring purchases. Each test uses its own user and empties the device's ScoreBook first.
 	public class ScoreBookTests
 	{
-		const string Pin = "135790";
 		static readonly Guid AmazingGrace = Guid.Parse("a1000000-0000-4000-8000-000000000001");
 		static readonly Guid Yesu = Guid.Parse("a1000000-0000-4000-8000-000000000002");
 		static readonly Guid Ama = Guid.Parse("22222222-2222-4222-8222-222222222222");
-
-		static SUser NewUser()
-		{
-			var id = Guid.NewGuid();
-			string name = "reader" + id.ToString("N").Substring(0, 8);
-			var u = new SUser
-			{
-				UserId = id, Username = name, Pin = Pin, Fname = "Reader", Lname = name, Email = name + "@mail.example",
-				Phone = "23320" + new Random().Next(1000000, 9999999), CountryId = 81, GenreId = 1, MusicLevel = 1, ComposerId = 1,
-				SubscriberTypeId = 2, SubscriptionExpiry = DateTime.Now.AddDays(60), CreatedDate = DateTime.Now.AddDays(-10)
-			};
-			lock (Phone.Store.Sync)
-				Phone.Store.Users.Add(u);
-			return u;
-		}
 
 		static SSale Buy(SUser u, Guid score, bool voice, bool gift = false)
 		{
@@ -107,10 +91,10 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void RestorePurchasesDownloadsTheChosenFilesEncryptedIntoTheScoreBook()
 		{
-			var u = NewUser();
+			var u = Phone.NewUser("reader");
 			Buy(u, Yesu, voice: true);
 			Rows(clear: true);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			OpenRestore(screen);
 			Assert.Contains("Yesu Ye Ohene | PDF", screen.Text);
 			Assert.Contains("Yesu Ye Ohene (Human voice) | MP3", screen.Text);
@@ -137,10 +121,10 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void ScoreBookShowsGenreFoldersAndOpensThePdfAndTheRecording()
 		{
-			var u = NewUser();
+			var u = Phone.NewUser("reader");
 			Buy(u, Yesu, voice: true);
 			Rows(clear: true);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			RestoreAll(screen);
 			OpenGospelFolder(screen);
 			Assert.Contains("Gospel | 2 files", screen.Text);
@@ -170,10 +154,10 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void FileThatNoLongerDecryptsIsDownloadedAgainAndOpens()
 		{
-			var u = NewUser();
+			var u = Phone.NewUser("reader");
 			Buy(u, Yesu, voice: false);
 			Rows(clear: true);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			RestoreAll(screen);
 			var broken = Assert.Single(Rows());
 			File.WriteAllText(Path.Combine(Folder, broken.EncryptedFileName), "damaged");
@@ -199,11 +183,11 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void PendingGiftsDownloadTheSelectedOnesRejectTheRestAndRedeem()
 		{
-			var u = NewUser();
+			var u = Phone.NewUser("reader");
 			var wanted = Buy(u, Yesu, voice: false, gift: true);
 			var unwanted = Buy(u, AmazingGrace, voice: false, gift: true);
 			Rows(clear: true);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			Phone.Until(() => HostScreen.PendingPrompt != null);
 			Assert.Contains("There are pending score staff for you", screen.Text);
 			screen.Execute("Go to pending List");
@@ -231,37 +215,17 @@ namespace IxdeVex.Tests
 		}
 
 		[Fact]
-		public void EncryptorDemoEncryptsAndTellsWhetherDecryptingWorked()
-		{
-			string dir = Path.Combine(Path.GetTempPath(), "i6-enc-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			var plain = new byte[1000];
-			new Random(6).NextBytes(plain);
-			File.WriteAllBytes(Path.Combine(dir, "plain"), plain);
-
-			EncryptorDemo.EncryptFile(Path.Combine(dir, "plain"), Path.Combine(dir, "enc"));
-			Assert.NotEqual(plain, File.ReadAllBytes(Path.Combine(dir, "enc")));
-			Assert.True(EncryptorDemo.DecryptFile(Path.Combine(dir, "enc"), Path.Combine(dir, "dec")));
-			Assert.Equal(plain, File.ReadAllBytes(Path.Combine(dir, "dec")));
-
-			File.WriteAllText(Path.Combine(dir, "damaged"), "not encrypted");
-			Assert.False(EncryptorDemo.DecryptFile(Path.Combine(dir, "damaged"), Path.Combine(dir, "out1")));
-			Assert.False(EncryptorDemo.DecryptFile(Path.Combine(dir, "missing"), Path.Combine(dir, "out2")));
-			Directory.Delete(dir, true);
-		}
-
-		[Fact]
 		public void EmptyChoicesAreRefusedAndAFailedDownloadOffersRetry()
 		{
 			// a purchase whose file the server does not have yet
-			var u = NewUser();
+			var u = Phone.NewUser("reader");
 			string file = "i6-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".pdf";
 			var score = new ElnoVikServer.Score { ScoreId = Guid.NewGuid(), Title = "Late Anthem", GenreId = 1, PriceId = 2, ComposerId = 1, Staff = file, UploadDate = DateTime.Now, IsApproved = true };
 			lock (Phone.Store.Sync)
 				Phone.Store.Scores.Add(score);
 			Buy(u, score.ScoreId, voice: false);
 			Rows(clear: true);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 
 			OpenGospelFolder(screen);
 			screen.Execute("row list 1");

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
 using ElnoVikServer;
 using IxdeVex.Views.BottomNav;
 using IxdeVex.Views.CardPayment;
@@ -18,25 +17,6 @@ namespace IxdeVex.Tests
 	// Every test that changes a PIN, phone, plan or setting works on its own user.
 	public class SettingsTests
 	{
-		static readonly HttpClient Http = new HttpClient();
-		const string Pin = "135790";
-
-		static User NewUser(int plan, int country = 81, int expiryDays = 30)
-		{
-			var id = Guid.NewGuid();
-			var tag = id.ToString("N").Substring(0, 8);
-			var national = (country == 81 ? "20" : "555") + Random.Shared.Next(1000000, 9999999);
-			var u = new User
-			{
-				UserId = id, Username = "set." + tag, Pin = Pin, Fname = "Set", Lname = tag, Email = tag + "@set.example",
-				Phone = (country == 81 ? "233" : "1") + national, CountryId = country, GenreId = 1, MusicLevel = 1, ComposerId = 1,
-				SubscriberTypeId = plan, SubscriptionExpiry = plan > 1 ? DateTime.Now.AddDays(expiryDays) : (DateTime?)null, CreatedDate = DateTime.Now
-			};
-			lock (Phone.Store.Sync)
-				Phone.Store.Users.Add(u);
-			return u;
-		}
-
 		static string National(User u) => u.Phone.Substring(u.CountryId == 81 ? 3 : 1);
 
 		// Logs in (past the renew prompt, if any) and opens Settings from the Profile tab.
@@ -61,28 +41,11 @@ namespace IxdeVex.Tests
 
 		static string[] Items(HostScreen screen) => ((SettingsHome)HostScreen.TopPage).Tabs.Select(x => x.Title).ToArray();
 
-		static string Alert(HostScreen screen, string contains = null)
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null, 30);
-			var p = HostScreen.PendingPrompt;
-			var text = p.Title + ": " + p.Message;
-			if (contains != null)
-				Assert.Contains(contains, text);
-			screen.Execute("1");
-			return text;
-		}
-
 		// Lets the app run for a while (the payment page polls the billing stand-in every 5 s).
 		static void Pump(int seconds)
 		{
 			var end = DateTime.UtcNow.AddSeconds(seconds);
 			Phone.Until(() => DateTime.UtcNow > end);
-		}
-
-		static void MarkPaid(string billing, string reference)
-		{
-			var r = Http.PostAsync(Phone.Root + billing + "/test/mark-paid/" + reference, null).Result;
-			Assert.True(r.IsSuccessStatusCode);
 		}
 
 		static SubscriptionPayment PaymentOf(User u)
@@ -99,11 +62,11 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void MenuFollowsThePlanAndEachItemOpensItsPage()
 		{
-			var screen = OpenSettings(NewUser(1));
+			var screen = OpenSettings(Phone.NewUser("set.", 1));
 			Assert.DoesNotContain("Renew Subscription", Items(screen));
 			Assert.DoesNotContain("Upgrade Subscription", Items(screen));
 
-			screen = OpenSettings(NewUser(2, expiryDays: 5));
+			screen = OpenSettings(Phone.NewUser("set.", 2, more: x => x.SubscriptionExpiry = DateTime.Now.AddDays(5)));
 			Assert.Equal(new[] { "Notification Settings", "Personalize the App", "Daily Reminders", "Change your PIN", "Renew Subscription",
 				"Upgrade Subscription", "Change Phone Number", "Restore Purchases", "Delete Account" }, Items(screen));
 			var opens = new (string, Type)[] { ("Notification Settings", typeof(NotificationSettings)), ("Personalize the App", typeof(AppPersonalization)),
@@ -126,7 +89,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void NotificationSwitchesLoadAndSave()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("set.", 2);
 			u.Notify.ScoreViewed = false;
 			var screen = OpenSettings(u);
 			Item(screen, "Notification Settings");
@@ -137,7 +100,7 @@ namespace IxdeVex.Tests
 			screen.Execute("toggle " + switches[0].Number);
 			screen.Execute("toggle " + switches[4].Number);
 			screen.Execute("tap Save All");
-			Alert(screen, "Settings updated");
+			Phone.Alert(screen, null, "Settings updated");
 			Assert.False(u.Notify.NewFollower);
 			Assert.True(u.Notify.ScoreViewed);
 
@@ -148,7 +111,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void PersonalizationLoadsSavedChoicesAndSaves()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("set.", 2);
 			u.ThemeId = 3;
 			var screen = OpenSettings(u);
 			Item(screen, "Personalize the App");
@@ -160,7 +123,7 @@ namespace IxdeVex.Tests
 			var picked = screen.Targets.Select(x => x.Item).OfType<Picker>().Select(p => ((NameValuePair)p.SelectedItem).Name).ToArray();
 			Assert.Equal(new[] { "Professional", "Christmas", "Worship", "Ephraim Amu" }, picked);
 			screen.Execute("tap Save All");
-			Alert(screen, "Settings updated");
+			Phone.Alert(screen, null, "Settings updated");
 			Assert.Equal((5, 2, 4), (u.GenreId, u.ThemeId, u.MusicLevel));
 			Assert.Equal(5, App.CurrentUser.GenreId);
 			var db = DependencyService.Get<ISQLiteDb>().GetConnection();
@@ -170,7 +133,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void DailyReminderSavesTimeWithTheUtcOffset()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("set.", 2);
 			var screen = OpenSettings(u);
 			Item(screen, "Daily Reminders");
 			Assert.IsType<Reminder>(HostScreen.TopPage);
@@ -189,7 +152,7 @@ namespace IxdeVex.Tests
 				Environment.SetEnvironmentVariable("TZ", zone);
 				TimeZoneInfo.ClearCachedData();
 			}
-			Alert(screen, "Settings updated");
+			Phone.Alert(screen, null, "Settings updated");
 			Assert.True(u.Notify.ReminderOn);
 			Assert.Equal("18:30:00", u.Notify.ReminderTime);
 			Assert.Equal(5.5, u.Notify.ReminderOffset);
@@ -202,14 +165,14 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void ChangePinThenLogInWithTheNewPin()
 		{
-			var u = NewUser(1);
+			var u = Phone.NewUser("set.", 1);
 			var screen = OpenSettings(u);
 			Item(screen, "Change your PIN");
-			screen.Execute("type CurrentPinTxt " + Pin);
+			screen.Execute("type CurrentPinTxt " + u.Pin);
 			screen.Execute("type NewPasswordEntry 482916");
 			screen.Execute("type ConfirmNewPasswordEntry 482916");
 			screen.Execute("tap ChangePasswordBtn");
-			Alert(screen, "Your PIN has been changed");
+			Phone.Alert(screen, null, "Your PIN has been changed");
 			Assert.Equal("482916", u.Pin);
 
 			Phone.LogIn(u.Username, "482916");
@@ -219,10 +182,10 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void ChangePhoneNumberWithTheSmsCodeOrTheEmailedCode()
 		{
-			var u = NewUser(1, country: 227);
+			var u = Phone.NewUser("set.", 1, country: 227);
 			var screen = OpenSettings(u);
 			Item(screen, "Change Phone Number");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			Assert.IsType<ChangeNumber>(HostScreen.TopPage);
 			Assert.Contains("\"+1\"", screen.Text);
 
@@ -237,16 +200,16 @@ namespace IxdeVex.Tests
 			// a non-Ghana number is offered the code by e-mail after 20 s
 			Phone.Until(() => screen.Text.Contains("Send OTP to my email instead"), 30);
 			screen.Execute("tap Send OTP to my email instead");
-			Alert(screen, u.Email);
+			Phone.Alert(screen, null, u.Email);
 			Assert.True(Locked(() => Phone.Store.MailOutbox.Any(m => m.To == u.Email && m.Text.Contains(code))));
 
 			screen.Execute("type otpTxt " + (code == "1000" ? "1001" : "1000"));
 			screen.Execute("tap continueBtn");
-			Alert(screen, "Invalid OTP code");
+			Phone.Alert(screen, null, "Invalid OTP code");
 			Assert.NotEqual("1" + national, u.Phone);
 			screen.Execute("type otpTxt " + code);
 			screen.Execute("tap continueBtn");
-			Alert(screen, "Phone number on account has been updated");
+			Phone.Alert(screen, null, "Phone number on account has been updated");
 			Assert.Equal("1" + national, u.Phone);
 			Assert.Equal("1" + national, App.CurrentUser.Phone);
 			Assert.IsType<PhotosPage>(HostScreen.TopPage);
@@ -255,8 +218,8 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void SubscribeFromTheHeaderWaitsUnpaidAndStartsThePlanWhenPaid()
 		{
-			var u = NewUser(1);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var u = Phone.NewUser("set.", 1);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			screen.Execute("tap SUBSCRIBE");
 			Assert.IsType<Subscibe>(HostScreen.TopPage);
 			Assert.Contains("20.0ghs", screen.Text);
@@ -273,8 +236,8 @@ namespace IxdeVex.Tests
 			Assert.IsType<MomoPay>(HostScreen.TopPage);
 			Assert.Equal(1, u.SubscriberTypeId);
 
-			MarkPaid("paystack", tx.Reference);
-			Alert(screen, "Your PREMIUM subscription is active");
+			Phone.MarkPaid(tx);
+			Phone.Alert(screen, null, "Your PREMIUM subscription is active");
 			Assert.Equal(3, u.SubscriberTypeId);
 			Assert.True(u.SubscriptionExpiry > DateTime.Now.AddDays(27));
 			Assert.Equal(("New", tx.Reference), (PaymentOf(u).Kind, PaymentOf(u).TransReference));
@@ -284,7 +247,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void UpgradeByCardPaysThePriceDifferenceAndChangesThePlan()
 		{
-			var u = NewUser(2, country: 227);
+			var u = Phone.NewUser("set.", 2, country: 227);
 			var screen = OpenSettings(u);
 			Item(screen, "Upgrade Subscription");
 			Assert.Contains("Current subscription: BASIC", screen.Text);
@@ -298,8 +261,8 @@ namespace IxdeVex.Tests
 			Pump(6);
 			Assert.Equal(2, u.SubscriberTypeId);
 
-			MarkPaid("flutterwave", tx.TxRef);
-			Alert(screen, "Your account has been upgraded to PRO");
+			Phone.MarkPaid(tx);
+			Phone.Alert(screen, null, "Your account has been upgraded to PRO");
 			Assert.Equal(4, u.SubscriberTypeId);
 			Assert.Equal(("Upgrade", 2, 4), (PaymentOf(u).Kind, PaymentOf(u).FromTypeId, PaymentOf(u).ToTypeId));
 		}
@@ -307,7 +270,7 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void RenewByMomoMovesTheExpiryByTheMonthsChosen()
 		{
-			var u = NewUser(3, expiryDays: 5);
+			var u = Phone.NewUser("set.", 3, more: x => x.SubscriptionExpiry = DateTime.Now.AddDays(5));
 			var expiry = u.SubscriptionExpiry.Value;
 			var screen = OpenSettings(u);
 			Item(screen, "Renew Subscription");
@@ -320,8 +283,8 @@ namespace IxdeVex.Tests
 			Pump(6);
 			Assert.Equal(expiry, u.SubscriptionExpiry);
 
-			MarkPaid("paystack", tx.Reference);
-			Alert(screen, "Your PREMIUM subscription has been renewed");
+			Phone.MarkPaid(tx);
+			Phone.Alert(screen, null, "Your PREMIUM subscription has been renewed");
 			Assert.Equal(expiry.AddMonths(2), u.SubscriptionExpiry);
 			Assert.Equal(("Renewal", 2), (PaymentOf(u).Kind, PaymentOf(u).Months));
 		}
@@ -329,53 +292,53 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void DeleteAccountAfterThePinStartsTheDeletion()
 		{
-			var u = NewUser(2);
+			var u = Phone.NewUser("set.", 2);
 			var screen = OpenSettings(u);
 			Item(screen, "Delete Account");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			Assert.IsType<DeleteAccount>(HostScreen.TopPage);
 			screen.Execute("tap DeleteBtn");
-			Alert(screen, "deletion request has been received");
+			Phone.Alert(screen, null, "deletion request has been received");
 			Assert.NotNull(u.DeleteRequested);
 		}
 
 		[Fact]
 		public void PinAndPhoneRefusals()
 		{
-			var u = NewUser(2);
-			var other = NewUser(1);
+			var u = Phone.NewUser("set.", 2);
+			var other = Phone.NewUser("set.", 1);
 			var screen = OpenSettings(u);
 			Item(screen, "Change your PIN");
 			screen.Execute("tap ChangePasswordBtn");
-			Alert(screen, "Missing entry");
+			Phone.Alert(screen, null, "Missing entry");
 			foreach (var (current, pin, confirm, refusal) in new[] { ("111111", "482916", "482916", "Current PIN is invalid"),
-				(Pin, "48291", "48291", "A 6-digit PIN required"), (Pin, "482916", "482917", "mismatch"), (Pin, "123456", "123456", "too easy") })
+				(u.Pin, "48291", "48291", "A 6-digit PIN required"), (u.Pin, "482916", "482917", "mismatch"), (u.Pin, "123456", "123456", "too easy") })
 			{
 				screen.Execute("type CurrentPinTxt " + current);
 				screen.Execute("type NewPasswordEntry " + pin);
 				screen.Execute("type ConfirmNewPasswordEntry " + confirm);
 				screen.Execute("tap ChangePasswordBtn");
-				Alert(screen, refusal);
+				Phone.Alert(screen, null, refusal);
 			}
 			screen.Execute("back");
 
 			Item(screen, "Change Phone Number");
 			screen.Execute("000000");
-			Alert(screen, "Authentication Failed");
+			Phone.Alert(screen, null, "Authentication Failed");
 			Item(screen, "Delete Account");
 			screen.Execute("000000");
-			Alert(screen, "Authentication Failed");
+			Phone.Alert(screen, null, "Authentication Failed");
 			Assert.Null(u.DeleteRequested);
 
 			Item(screen, "Change Phone Number");
-			screen.Execute(Pin);
+			screen.Execute(u.Pin);
 			foreach (var (old, typed, refusal) in new[] { ("209999999", "209999998", "Old number is invalid"),
 				(National(u), National(u), "cannot be the same"), (National(u), National(other), "already registered") })
 			{
 				screen.Execute("type oldPhone " + old);
 				screen.Execute("type phoneTxt " + typed);
 				screen.Execute("tap continueBtn");
-				Alert(screen, refusal);
+				Phone.Alert(screen, null, refusal);
 			}
 			Assert.Equal("233" + National(u), u.Phone);
 		}
@@ -383,14 +346,14 @@ namespace IxdeVex.Tests
 		[Fact]
 		public void SubscriptionRefusals()
 		{
-			var u = NewUser(1);
-			var screen = Phone.LogIn(u.Username, Pin);
+			var u = Phone.NewUser("set.", 1);
+			var screen = Phone.LogIn(u.Username, u.Pin);
 			screen.Execute("tap SUBSCRIBE");
 			screen.Execute("tap SubscribeBtn");
-			Alert(screen, "Please choose your preferred subscription package");
+			Phone.Alert(screen, null, "Please choose your preferred subscription package");
 			screen.Execute("toggle basicButton");
 			screen.Execute("tap SubscribeBtn");
-			Alert(screen, "Indicate your payment method");
+			Phone.Alert(screen, null, "Indicate your payment method");
 			screen.Execute("back");
 
 			// opened offline: the no-connection page, and no error from the prices
@@ -401,11 +364,11 @@ namespace IxdeVex.Tests
 			screen.Execute("online");
 			Assert.Equal(1, u.SubscriberTypeId);
 
-			var b = NewUser(2, expiryDays: 5);
+			var b = Phone.NewUser("set.", 2, more: x => x.SubscriptionExpiry = DateTime.Now.AddDays(5));
 			screen = OpenSettings(b);
 			Item(screen, "Renew Subscription");
 			screen.Execute("tap PayBtn");
-			Alert(screen, "Select the number of months");
+			Phone.Alert(screen, null, "Select the number of months");
 			screen.Execute("back");
 			Item(screen, "Upgrade Subscription");
 			screen.Execute("tap PayBtn");

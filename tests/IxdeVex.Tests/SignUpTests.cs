@@ -22,13 +22,6 @@ namespace IxdeVex.Tests
 		// A Ghana national number (9 digits) nobody holds.
 		static string FreshPhone() => "20" + (Math.Abs(Guid.NewGuid().GetHashCode()) % 10000000).ToString("D7");
 
-		static void Ok(HostScreen screen, string expected)
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null);
-			Assert.Contains(expected, HostScreen.ShowPrompt(HostScreen.PendingPrompt));
-			screen.Execute("1");
-		}
-
 		static T Top<T>() where T : Page
 		{
 			Phone.Until(() => HostScreen.TopPage is T);
@@ -50,19 +43,6 @@ namespace IxdeVex.Tests
 		{
 			lock (Phone.Store.Sync)
 				return box.Count(x => x.To == to);
-		}
-
-		static User NewStoreUser()
-		{
-			var t = Tag();
-			var u = new User
-			{
-				UserId = Guid.NewGuid(), Username = "pin." + t, Pin = "246810", Fname = "Pin", Lname = "Reset" + t, Email = t + "@mail.example",
-				Phone = "233" + FreshPhone(), CountryId = 81, GenreId = 1, MusicLevel = 1, ComposerId = 1, CreatedDate = DateTime.Now
-			};
-			lock (Phone.Store.Sync)
-				Phone.Store.Users.Add(u);
-			return u;
 		}
 
 		// LoginPage → SignUpStart → Agree → SignUpPg1.
@@ -158,7 +138,7 @@ namespace IxdeVex.Tests
 
 			screen.Execute("type otpTxt 0000");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Invalid OTP code");
+			Phone.Alert(screen, null, "Invalid OTP code");
 
 			// After the 20 s wait a Ghana number is not offered the e-mail code.
 			screen.Execute("wait " + Math.Max(1, 21 - sent.Elapsed.TotalSeconds));
@@ -188,7 +168,7 @@ namespace IxdeVex.Tests
 			Phone.Until(() => CodeSentTo("234" + phone) != null);
 			Phone.Until(() => screen.Text.Contains("Send OTP to my email instead"), 30);
 			screen.Execute("tap sendOtpToMailTxt");
-			Ok(screen, "OTP sent to " + username + "@mail.example");
+			Phone.Alert(screen, null, "OTP sent to " + username + "@mail.example");
 
 			var code = CodeSentTo(username + "@mail.example", mail: true);
 			Assert.Equal(CodeSentTo("234" + phone), code);
@@ -244,9 +224,9 @@ namespace IxdeVex.Tests
 		}
 
 		[Fact]
-		public void ForgotPinFindsTheUserAndSendsACode()
+		public void SetNewPinWithTheCodeAndTheUserLogsInWithIt()
 		{
-			var u = NewStoreUser();
+			var u = Phone.NewUser("pin.", 1);
 			var typed = "0" + u.Phone.Substring(3);
 			var screen = Phone.Start();
 			screen.Execute("tap ForgetPasswordBtn");
@@ -255,32 +235,16 @@ namespace IxdeVex.Tests
 			screen.Execute("type emailTxt " + u.Email);
 			screen.Execute("type phoneTxt " + typed);
 			screen.Execute("tap continueBtn");
-			Ok(screen, "an OTP has been sent to " + u.Phone);
-
+			Phone.Alert(screen, null, "an OTP has been sent to " + u.Phone);
 			var page = Top<SetNewPinNow>();
 			Assert.Equal(CodeSentTo(typed), page.Otp);
-			Assert.Contains("Welcome Pin " + u.Lname, screen.Text);
-		}
+			Assert.Contains("Welcome " + u.Fname + " " + u.Lname, screen.Text);
 
-		[Fact]
-		public void SetNewPinWithTheCodeAndTheUserLogsInWithIt()
-		{
-			var u = NewStoreUser();
-			var typed = "0" + u.Phone.Substring(3);
-			var screen = Phone.Start();
-			screen.Execute("tap ForgetPasswordBtn");
-			screen.Execute("type usernameTxt " + u.Username);
-			screen.Execute("type emailTxt " + u.Email);
-			screen.Execute("type phoneTxt " + typed);
-			screen.Execute("tap continueBtn");
-			Ok(screen, "OTP sent");
-			Top<SetNewPinNow>();
-
-			screen.Execute("type otpTxt " + CodeSentTo(typed));
+			screen.Execute("type otpTxt " + page.Otp);
 			screen.Execute("type NewPasswordEntry 482915");
 			screen.Execute("type ConfirmNewPasswordEntry 482915");
 			screen.Execute("tap ChangePasswordBtn");
-			Ok(screen, "Your PIN has been reset");
+			Phone.Alert(screen, null, "Your PIN has been reset");
 			Assert.Equal("482915", u.Pin);
 
 			Top<LoginPage>();
@@ -304,23 +268,23 @@ namespace IxdeVex.Tests
 			Top<SignUpPg1>();
 
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing firstname");
+			Phone.Alert(screen, null, "Missing firstname");
 			screen.Execute("type FnameTxt Kwesi");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing surname");
+			Phone.Alert(screen, null, "Missing surname");
 			screen.Execute("type SurnameTxt Arthur");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing Email");
+			Phone.Alert(screen, null, "Missing Email");
 			screen.Execute("type emailTxt kwesi.mail.example");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Email is invalid");
+			Phone.Alert(screen, null, "Email is invalid");
 			screen.Execute("type emailTxt kwesi@mail.example");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing username");
+			Phone.Alert(screen, null, "Missing username");
 			screen.Execute("type usernameTxt ama.owusu");
-			Ok(screen, "The username ama.owusu is already taken");
+			Phone.Alert(screen, null, "The username ama.owusu is already taken");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Duplicate user name");
+			Phone.Alert(screen, null, "Duplicate user name");
 			Top<SignUpPg1>();
 
 			screen.Execute("type usernameTxt new." + Tag());
@@ -328,58 +292,58 @@ namespace IxdeVex.Tests
 			Top<ValidateData>();
 			Phone.Until(() => screen.Text.Contains("*1 Ghana"));
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing phone number");
+			Phone.Alert(screen, null, "Missing phone number");
 			screen.Execute("type phoneTxt 201112223");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "The phone number 233201112223 is already registered");
+			Phone.Alert(screen, null, "The phone number 233201112223 is already registered");
 			Top<ValidateData>();
 
 			Push(new SignUpPage3(StepTwoDone()));
 			Phone.Until(() => screen.Text.Contains("Professional"));
 			screen.Execute("tap completeBtn");
-			Ok(screen, "Please indicate your level in music");
+			Phone.Alert(screen, null, "Please indicate your level in music");
 			screen.Execute("pick levelPicker 1");
 			screen.Execute("tap completeBtn");
-			Ok(screen, "your favorite style or genre");
+			Phone.Alert(screen, null, "your favorite style or genre");
 			Top<SignUpPage3>();
 		}
 
 		[Fact]
 		public void PinRecoveryRefusesEmptyFieldsUnknownUsersWrongCodesAndWeakPins()
 		{
-			var u = NewStoreUser();
+			var u = Phone.NewUser("pin.", 1);
 			var typed = "0" + u.Phone.Substring(3);
 			var screen = Phone.Start();
 			screen.Execute("tap ForgetPasswordBtn");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing username");
+			Phone.Alert(screen, null, "Missing username");
 			screen.Execute("type usernameTxt " + u.Username);
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing email address");
+			Phone.Alert(screen, null, "Missing email address");
 			screen.Execute("type emailTxt " + u.Email);
 			screen.Execute("tap continueBtn");
-			Ok(screen, "Missing phone number");
+			Phone.Alert(screen, null, "Missing phone number");
 			screen.Execute("type phoneTxt 0209999999");
 			screen.Execute("tap continueBtn");
-			Ok(screen, "User not found");
+			Phone.Alert(screen, null, "User not found");
 			Top<ForgetPasswordStart>();
 
 			screen.Execute("type phoneTxt " + typed);
 			screen.Execute("tap continueBtn");
-			Ok(screen, "OTP sent");
+			Phone.Alert(screen, null, "OTP sent");
 			Top<SetNewPinNow>();
 			screen.Execute("type otpTxt 0000");
 			screen.Execute("tap ChangePasswordBtn");
-			Ok(screen, "Invalid OTP Pin");
+			Phone.Alert(screen, null, "Invalid OTP Pin");
 			screen.Execute("type otpTxt " + CodeSentTo(typed));
 			screen.Execute("tap ChangePasswordBtn");
-			Ok(screen, "Missing entry");
+			Phone.Alert(screen, null, "Missing entry");
 			foreach (var (pin, confirm, refusal) in new[] { ("12345", "12345", "A 6-digit PIN required"), ("482915", "482916", "PIN and confirmation mismatch"), ("111111", "111111", "too easy"), ("000000", "000000", "too easy") })
 			{
 				screen.Execute("type NewPasswordEntry " + pin);
 				screen.Execute("type ConfirmNewPasswordEntry " + confirm);
 				screen.Execute("tap ChangePasswordBtn");
-				Ok(screen, refusal);
+				Phone.Alert(screen, null, refusal);
 			}
 			Top<SetNewPinNow>();
 			Assert.Equal("246810", u.Pin);

@@ -40,16 +40,16 @@ namespace IxdeVex.Tests
 			screen.Execute("type UsernameTxt ama.owusu");
 			screen.Execute("type PasswordEntry 999999");
 			screen.Execute("tap LoginBtn");
-			AnswerAlert(screen, "Access Denied", "Invalid username or PIN");
+			Phone.Alert(screen, "Access Denied", "Invalid username or PIN");
 
 			screen.Execute("type PasswordEntry ");
 			screen.Execute("tap LoginBtn");
-			AnswerAlert(screen, "Error", "Missing password");
+			Phone.Alert(screen, "Error", "Missing password");
 
 			screen.Execute("type UsernameTxt ");
 			screen.Execute("type PasswordEntry 234567");
 			screen.Execute("tap LoginBtn");
-			AnswerAlert(screen, "Error", "Missing username");
+			Phone.Alert(screen, "Error", "Missing username");
 
 			screen.Execute("offline");
 			screen.Execute("type UsernameTxt ama.owusu");
@@ -69,7 +69,7 @@ namespace IxdeVex.Tests
 			Assert.IsType<AccountSuspended>(HostScreen.TopPage);
 
 			// The saved user's plan and name changed on the server: the start refreshes them and opens the home tabs.
-			var user = NewUser("i2.saved", "246810");
+			var user = Phone.NewUser("i2.saved.");
 			screen = Phone.LogIn(user.Username, user.Pin);
 			Assert.IsType<PhotosPage>(HostScreen.TopPage);
 			lock (Phone.Store.Sync)
@@ -153,41 +153,12 @@ namespace IxdeVex.Tests
 
 		// ---------- helpers ----------
 
-		static ElnoVikServer.User NewUser(string username, string pin)
-		{
-			lock (Phone.Store.Sync)
-			{
-				var user = Phone.Store.FindUserByName(username);
-				if (user == null)
-				{
-					user = new ElnoVikServer.User { UserId = Guid.NewGuid(), Username = username, CountryId = 81, GenreId = 1, MusicLevel = 1, ComposerId = 1, CreatedDate = DateTime.Now };
-					Phone.Store.Users.Add(user);
-				}
-				user.Pin = pin;
-				user.Fname = "Ivy";
-				user.Lname = "Mensah";
-				user.Email = username + "@mail.example";
-				user.Phone = "233201112233";
-				user.SubscriberTypeId = 2;
-				user.SubscriptionExpiry = DateTime.Now.AddDays(30);
-				user.AccountSuspended = false;
-				return user;
-			}
-		}
-
 		// Start the app again with the saved user; the flags StartTempPage and Utils only ever set belong to the process before.
 		static HostScreen StartAgain()
 		{
 			StartTempPage.AccountSuspended = false;
 			App.HasSubscriptionExpired = false;
 			return Phone.Start(keepUser: true);
-		}
-
-		static void AnswerAlert(HostScreen screen, string title, string message)
-		{
-			Phone.Until(() => HostScreen.PendingPrompt != null);
-			Assert.Equal((title, message), (HostScreen.PendingPrompt.Title, HostScreen.PendingPrompt.Message));
-			screen.Execute("1");
 		}
 
 		// Logged in as the approved composer with a shop; the pages open on a blank page over the home tabs, which they

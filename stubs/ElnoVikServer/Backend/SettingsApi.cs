@@ -114,8 +114,6 @@ namespace ElnoVikServer
 				{
 					u.Notify.ReminderTime = t.ToString(@"hh\:mm\:ss");
 					u.Notify.ReminderOffset = b.Offset;
-					var local = DateTime.UtcNow.AddHours(b.Offset);
-					u.Notify.DailyReminders = local.TimeOfDay >= t ? local.Date : (DateTime?)null;
 				}
 				return Api.Ok(b.IsEnabled ? "Daily reminder set for " + u.Notify.ReminderTime.Substring(0, 5) : "Daily reminder switched off");
 			});
@@ -154,29 +152,6 @@ namespace ElnoVikServer
 				u.MusicLevel = b.MusicLevelId ?? u.MusicLevel;
 				return Api.Ok("Preferences saved");
 			});
-		}
-
-		/// <summary>Sends each due daily practice reminder once a day (runs on a timer).</summary>
-		public static void SendDueReminders(Store s)
-		{
-			lock (s.Sync)
-			{
-				foreach (var u in s.Users.Where(x => x.Notify.ReminderOn))
-				{
-					var local = DateTime.UtcNow.AddHours(u.Notify.ReminderOffset);
-					if (!TimeSpan.TryParse(u.Notify.ReminderTime, CultureInfo.InvariantCulture, out var at) || local.TimeOfDay < at)
-					{
-						continue;
-					}
-					if (u.Notify.DailyReminders.HasValue && u.Notify.DailyReminders.Value.Date == local.Date)
-					{
-						continue;
-					}
-					u.Notify.DailyReminders = local.Date;
-					s.Notify(u.UserId, 7, "Time for your daily practice!");
-					SmsGateway.Send(s, u.Phone, "ElnoVik: time for your daily practice!");
-				}
-			}
 		}
 	}
 }

@@ -1,27 +1,8 @@
-// Stand-in for Plugin.Connectivity: the device's connection is DeviceHost.Online (host commands offline/online).
-using System;
-using Plugin.Connectivity.Abstractions;
-using Xamarin.Forms.Internals;
-
-namespace Plugin.Connectivity.Abstractions
-{
-	public class ConnectivityChangedEventArgs : EventArgs
-	{
-		public bool IsConnected { get; set; }
-	}
-}
-
+// Stand-in for Plugin.Connectivity: SignUpStart only imports the namespace (using Plugin.Connectivity;), so it holds
+// CrossConnectivity with none of its members.
 namespace Plugin.Connectivity
 {
 	public static class CrossConnectivity
 	{
-		public static ConnectivityImplementation Current { get; } = new ConnectivityImplementation();
-	}
-
-	public class ConnectivityImplementation
-	{
-		public bool IsConnected => DeviceHost.Online;
-
-		public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 	}
 }

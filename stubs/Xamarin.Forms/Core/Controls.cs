@@ -477,24 +477,6 @@ namespace Xamarin.Forms
 		public bool IsToggled { get => (bool)GetValue(IsToggledProperty); set => SetValue(IsToggledProperty, value); }
 	}
 
-	public partial class CheckedChangedEventArgs : EventArgs
-	{
-		public CheckedChangedEventArgs(bool value) { Value = value; }
-		public bool Value { get; private set; }
-	}
-
-	public partial class CheckBox : View
-	{
-		public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(CheckBox), false, BindingMode.TwoWay,
-			propertyChanged: (b, o, n) => ((CheckBox)b).CheckedChanged?.Invoke(b, new CheckedChangedEventArgs((bool)n)));
-		public static readonly BindableProperty ColorProperty = BindableProperty.Create(nameof(Color), typeof(Color), typeof(CheckBox), Color.Default);
-
-		public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
-
-		public bool IsChecked { get => (bool)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
-		public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
-	}
-
 	public partial class ValueChangedEventArgs : EventArgs
 	{
 		public ValueChangedEventArgs(double oldValue, double newValue)

@@ -1,11 +1,10 @@
-// Stand-in for Xamarin.Forms (Xamarin.Forms.Core): Device (the console head is the Android head), OnPlatform/OnIdiom,
-// DependencyService, MessagingCenter and Command.
+// Stand-in for Xamarin.Forms (Xamarin.Forms.Core): Device (the console head is the Android head), OnPlatform/OnIdiom
+// and DependencyService.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Windows.Input;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
@@ -163,12 +162,11 @@ namespace Xamarin.Forms
 		public Type Implementor { get; private set; }
 	}
 
-	// Implementations registered by [assembly: Dependency(typeof(X))] in any loaded assembly or by Register.
+	// Implementations registered by [assembly: Dependency(typeof(X))] in any loaded assembly.
 	public static partial class DependencyService
 	{
 		static readonly object gate = new object();
 		static readonly List<Type> types = new List<Type>();
-		static readonly Dictionary<Type, Type> explicitTypes = new Dictionary<Type, Type>();
 		static readonly Dictionary<Type, object> globals = new Dictionary<Type, object>();
 		static readonly HashSet<Assembly> scanned = new HashSet<Assembly>();
 
@@ -179,8 +177,7 @@ namespace Xamarin.Forms
 				Scan();
 				if (fetchTarget == DependencyFetchTarget.GlobalInstance && globals.TryGetValue(typeof(T), out var instance))
 					return (T)instance;
-				if (!explicitTypes.TryGetValue(typeof(T), out var impl))
-					impl = types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
+				var impl = types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
 				if (impl == null)
 					return null;
 				var created = (T)Activator.CreateInstance(impl);
@@ -197,26 +194,6 @@ namespace Xamarin.Forms
 				globals.Clear();
 		}
 
-		public static void Register<T>() where T : class => Register<T, T>();
-
-		public static void Register<T, TImpl>() where T : class where TImpl : class, T
-		{
-			lock (gate)
-			{
-				explicitTypes[typeof(T)] = typeof(TImpl);
-				globals.Remove(typeof(T));
-			}
-		}
-
-		public static void RegisterSingleton<T>(T instance) where T : class
-		{
-			lock (gate)
-			{
-				explicitTypes[typeof(T)] = instance.GetType();
-				globals[typeof(T)] = instance;
-			}
-		}
-
 		static void Scan()
 		{
 			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -228,84 +205,5 @@ namespace Xamarin.Forms
 						types.Add(a.Implementor);
 			}
 		}
-	}
-
-	public static partial class MessagingCenter
-	{
-		sealed class Subscription
-		{
-			public WeakReference Subscriber;
-			public string Message;
-			public Type SenderType;
-			public Type ArgsType;
-			public Delegate Callback;
-			public object Source;
-		}
-
-		static readonly List<Subscription> subscriptions = new List<Subscription>();
-
-		public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class
-			=> Add(subscriber, message, typeof(TSender), typeof(TArgs), callback, source);
-
-		public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
-			=> Add(subscriber, message, typeof(TSender), null, callback, source);
-
-		public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class => Deliver(sender, message, typeof(TSender), typeof(TArgs), args);
-
-		public static void Send<TSender>(TSender sender, string message) where TSender : class => Deliver(sender, message, typeof(TSender), null, null);
-
-		public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class => Remove(subscriber, message, typeof(TSender), typeof(TArgs));
-
-		public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class => Remove(subscriber, message, typeof(TSender), null);
-
-		static void Add(object subscriber, string message, Type sender, Type args, Delegate callback, object source)
-		{
-			lock (subscriptions)
-				subscriptions.Add(new Subscription { Subscriber = new WeakReference(subscriber), Message = message, SenderType = sender, ArgsType = args, Callback = callback, Source = source });
-		}
-
-		static void Remove(object subscriber, string message, Type sender, Type args)
-		{
-			lock (subscriptions)
-				subscriptions.RemoveAll(s => s.Subscriber.Target == subscriber && s.Message == message && s.SenderType == sender && s.ArgsType == args);
-		}
-
-		static void Deliver(object sender, string message, Type senderType, Type argsType, object args)
-		{
-			List<Subscription> matching;
-			lock (subscriptions)
-			{
-				subscriptions.RemoveAll(s => !s.Subscriber.IsAlive);
-				matching = subscriptions.Where(s => s.Message == message && s.SenderType == senderType && s.ArgsType == argsType && (s.Source == null || s.Source == sender)).ToList();
-			}
-			foreach (var s in matching)
-				if (argsType == null)
-					s.Callback.DynamicInvoke(sender);
-				else
-					s.Callback.DynamicInvoke(sender, args);
-		}
-	}
-
-	public partial class Command : ICommand
-	{
-		readonly Action<object> execute;
-		readonly Func<object, bool> canExecute;
-
-		public Command(Action<object> execute) { this.execute = execute; }
-		public Command(Action execute) : this(o => execute()) { }
-		public Command(Action<object> execute, Func<object, bool> canExecute) : this(execute) { this.canExecute = canExecute; }
-		public Command(Action execute, Func<bool> canExecute) : this(o => execute()) { this.canExecute = o => canExecute(); }
-
-		public event EventHandler CanExecuteChanged;
-
-		public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
-		public void Execute(object parameter) => execute(parameter);
-		public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-	}
-
-	public sealed partial class Command<T> : Command
-	{
-		public Command(Action<T> execute) : base(o => execute((T)o)) { }
-		public Command(Action<T> execute, Func<T, bool> canExecute) : base(o => execute((T)o), o => canExecute((T)o)) { }
 	}
 }

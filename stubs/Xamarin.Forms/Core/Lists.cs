@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms (Xamarin.Forms.Core): templates, cells, ListView, CollectionView and CarouselView.
+// Stand-in for Xamarin.Forms (Xamarin.Forms.Core): templates, cells, ListView and CarouselView.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -118,7 +118,6 @@ namespace Xamarin.Forms
 	}
 
 	public enum ListViewSelectionMode { None, Single }
-	public enum SelectionMode { None, Single, Multiple }
 
 	// Makes one row per item through the template, and remakes them when the items change.
 	internal sealed class RowMaker<TRow> where TRow : Element
@@ -254,7 +253,7 @@ namespace Xamarin.Forms
 		public void EndRefresh() => SetValue(IsRefreshingProperty, false);
 	}
 
-	// CollectionView / CarouselView: one View per item through ItemTemplate.
+	// CarouselView: one View per item through ItemTemplate.
 	public abstract partial class ItemsView : View
 	{
 		public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ItemsView), null,
@@ -291,15 +290,6 @@ namespace Xamarin.Forms
 			var content = template.CreateFor(item);
 			return content as View ?? (content as ViewCell)?.View ?? throw new InvalidOperationException("ItemTemplate must make a View; it made " + content?.GetType());
 		}
-	}
-
-	public partial class CollectionView : ItemsView
-	{
-		public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(CollectionView), null, BindingMode.TwoWay);
-		public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(SelectionMode), typeof(CollectionView), SelectionMode.None);
-
-		public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-		public SelectionMode SelectionMode { get => (SelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
 	}
 
 	public partial class CarouselView : ItemsView

@@ -83,13 +83,6 @@ namespace Xamarin.Forms
 		public override string ToString() => Url;
 	}
 
-	public partial class HtmlWebViewSource : WebViewSource
-	{
-		public static readonly BindableProperty HtmlProperty = BindableProperty.Create(nameof(Html), typeof(string), typeof(HtmlWebViewSource), null);
-		public string Html { get => (string)GetValue(HtmlProperty); set => SetValue(HtmlProperty, value); }
-		public override string ToString() => "(html)";
-	}
-
 	public enum WebNavigationEvent { Back = 1, Forward = 2, NewPage = 3, Refresh = 4 }
 	public enum WebNavigationResult { Success = 1, Cancel = 2, Timeout = 3, Failure = 4 }
 

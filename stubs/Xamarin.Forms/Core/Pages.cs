@@ -98,7 +98,6 @@ namespace Xamarin.Forms
 		public ImageSource IconImageSource { get => (ImageSource)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
 		public ImageSource BackgroundImageSource { get => (ImageSource)GetValue(BackgroundImageSourceProperty); set => SetValue(BackgroundImageSourceProperty, value); }
 		public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-		public IList<ToolbarItem> ToolbarItems { get; } = new List<ToolbarItem>();
 		internal bool HasAppeared => hasAppeared;
 
 		protected virtual void OnAppearing() { }
@@ -163,14 +162,6 @@ namespace Xamarin.Forms
 				Kind = PromptKind.Prompt, Title = title, Message = message, Choices = new[] { accept, cancel },
 				Placeholder = placeholder, MaxLength = maxLength, InitialValue = initialValue,
 			});
-	}
-
-	public partial class ToolbarItem : Element
-	{
-		public string Text { get; set; }
-		public ImageSource IconImageSource { get; set; }
-		public event EventHandler Clicked;
-		public void Activate() => Clicked?.Invoke(this, EventArgs.Empty);
 	}
 
 	[ContentProperty(nameof(Content))]

@@ -185,22 +185,6 @@ namespace Xamarin.Forms
 		public double Height { get; set; }
 	}
 
-	public partial struct Rectangle
-	{
-		public Rectangle(double x, double y, double width, double height)
-		{
-			X = x;
-			Y = y;
-			Width = width;
-			Height = height;
-		}
-
-		public double X { get; set; }
-		public double Y { get; set; }
-		public double Width { get; set; }
-		public double Height { get; set; }
-	}
-
 	public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
 
 	[Flags]

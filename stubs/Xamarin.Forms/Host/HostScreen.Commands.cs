@@ -144,9 +144,6 @@ namespace Xamarin.Forms.Host
 			}
 			switch (t.Item)
 			{
-				case ToolbarItem ti:
-					ti.Activate();
-					return;
 				case Span span:
 					span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(t.Owner);
 					return;

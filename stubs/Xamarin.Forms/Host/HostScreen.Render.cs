@@ -35,8 +35,6 @@ namespace Xamarin.Forms.Host
 					Walk(titleView);
 				inNavigation = p is NavigationPage;
 			}
-			foreach (var item in top.ToolbarItems)
-				Add(item, null, "toolbar " + Quote(item.Text));
 			Walk(top);
 			return screen.ToString();
 		}
@@ -91,7 +89,7 @@ namespace Xamarin.Forms.Host
 		// Buttons from other assemblies (Syncfusion SfButton): a public Text and a public parameterless SendClicked.
 		static bool IsForeignButton(object o) => HasProp(o, "Text", typeof(string)) && o.GetType().GetMethod("SendClicked", Type.EmptyTypes) != null;
 
-		// Check boxes / radio buttons (SfCheckBox, SfRadioButton, CheckBox): a public IsChecked bool or bool?.
+		// Check boxes / radio buttons (SfCheckBox, SfRadioButton): a public IsChecked bool or bool?.
 		static bool IsCheckable(object o) => HasProp(o, "IsChecked", typeof(bool), typeof(bool?));
 
 		static string Checked(object o)
@@ -109,7 +107,6 @@ namespace Xamarin.Forms.Host
 				case UriImageSource u: return u.Uri?.ToString();
 				case FontImageSource g: return "icon";
 				case UrlWebViewSource w: return w.Url;
-				case HtmlWebViewSource h: return "html " + Cut(h.Html, 60);
 				default:
 					return (Prop(source, "Uri") ?? Prop(source, "Url") ?? Prop(source, "File") ?? source.GetType().Name).ToString();
 			}
@@ -257,7 +254,6 @@ namespace Xamarin.Forms.Host
 			switch (list)
 			{
 				case ListView lv: return item != null && Equals(lv.SelectedItem, item);
-				case CollectionView cv: return item != null && Equals(cv.SelectedItem, item);
 				case CarouselView car: return car.Position == index;
 				default: return false;
 			}
@@ -267,18 +263,13 @@ namespace Xamarin.Forms.Host
 
 		static IList<Element> ItemRows(ItemsView iv) => iv.Rows.Cast<Element>().ToList();
 
-		// The user taps row index (from 0): a ListView selects it and raises its taps; a CollectionView selects the
-		// item; a CarouselView swipes to it.
+		// The user taps row index (from 0): a ListView selects it and raises its taps; a CarouselView swipes to it.
 		static void TapRow(object list, int index)
 		{
 			switch (list)
 			{
 				case ListView lv:
 					lv.NotifyRowTapped(index);
-					break;
-				case CollectionView cv:
-					if (cv.SelectionMode != SelectionMode.None)
-						cv.SelectedItem = cv.Rows[index].BindingContext;
 					break;
 				case CarouselView car:
 					car.Position = index;

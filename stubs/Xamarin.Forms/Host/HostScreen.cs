@@ -254,11 +254,5 @@ namespace Xamarin.Forms.Host
 		}
 
 		static string OneLine(string s) => (s ?? "").Replace("\r\n", " / ").Replace("\n", " / ").Replace("\r", " / ");
-
-		static string Cut(string s, int max = 100)
-		{
-			s = OneLine(s);
-			return s.Length > max ? s.Substring(0, max) + "…" : s;
-		}
 	}
 }

@@ -14,12 +14,12 @@ namespace IxdeVex
                 string key = "KEY_HERE";
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] bKey = UE.GetBytes(key);
-                using FileStream fsIn = new FileStream(outputFile, FileMode.Create);
+                FileStream fsIn = new FileStream(outputFile, FileMode.Create);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
+                CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
                    CryptoStreamMode.Write);
-                using FileStream fsOut = new FileStream(inputFile, FileMode.Open);
+                FileStream fsOut = new FileStream(inputFile, FileMode.Open);
 
                 int data;
                 while ((data = fsOut.ReadByte()) != -1)
@@ -43,13 +43,13 @@ namespace IxdeVex
             UnicodeEncoding UE = new UnicodeEncoding();
             byte[] bKey = UE.GetBytes(key);
 
-            using FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
             RijndaelManaged RMCrypto = new RijndaelManaged();
 
-            using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
+            CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
                CryptoStreamMode.Read);
 
-            using FileStream fsOut = new FileStream(outputFile, FileMode.Create);
+            FileStream fsOut = new FileStream(outputFile, FileMode.Create);
 
             int data;
             while ((data = cs.ReadByte()) != -1)

@@ -178,17 +178,17 @@ namespace IxdeVex.Views.BottomNav
                 slideTimerStarted = true;
                 if (App.IsConnected())
                 {
-                    if (!Top5ScoresForWeek.Any())
+                    if (!AllScores.Any())
                     {
-                       Top5ScoresForWeek = await Utils.GetTopScoresForWeek();
+                       AllScores = await Utils.GetTopScoresForWeek();
                     }
+                    Top5ScoresForWeek = AllScores;
                     if (App.TempSelectedStyle != null)
                     {
                         Top5ScoresForWeek = Top5ScoresForWeek.Where(x => x.GenreId == App.TempSelectedStyle.Id).ToList();
                         topScoreTxt.Text = $"Style: {App.TempSelectedStyle.Name}";
                         App.TempSelectedStyle = null;
                     }
-                    AllScores = Top5ScoresForWeek;
                 }
                 if (isAdvancedSearch)
                 {
