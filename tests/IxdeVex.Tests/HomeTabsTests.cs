@@ -153,9 +153,6 @@ namespace IxdeVex.Tests
 			{
 				Phone.Until(() => HostScreen.TopPage is AccountInUse && screen.Text.Contains("Account in use on another device"), 15);
 				Phone.Until(() => DependencyService.Get<ISQLiteDb>().GetConnection().Table<SignUpModel>().CountAsync().Result == 0);
-				// Search tabs of earlier logins in this process keep their 3 s device check: let theirs come in first.
-				var end = DateTime.UtcNow.AddSeconds(4);
-				Phone.Until(() => DateTime.UtcNow > end);
 				screen.Execute("tap loginBtn");
 				Assert.IsType<LoginPage>(HostScreen.TopPage);
 			}

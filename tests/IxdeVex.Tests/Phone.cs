@@ -74,7 +74,8 @@ namespace IxdeVex.Tests
 			return u;
 		}
 
-		// Waits for the alert, sheet or prompt, checks its title and that "title: message" holds the text, then answers it.
+		// Waits for the alert, sheet or prompt, checks its title and that its message holds the text (with no title given,
+		// that "title: message" holds it), then answers it and returns "title: message".
 		public static string Alert(HostScreen screen, string title, string text = null, string answer = "1")
 		{
 			Until(() => HostScreen.PendingPrompt != null, 40);
@@ -83,25 +84,23 @@ namespace IxdeVex.Tests
 			if (title != null)
 				Assert.Equal(title.Trim(), p.Title?.Trim());
 			if (text != null)
-				Assert.Contains(text, shown);
+				Assert.Contains(text, title != null ? p.Message : shown);
 			screen.Execute(answer);
 			return shown;
 		}
 
 		// The test's own call that marks a billing transaction paid (Paystack by mobile money, Flutterwave by card),
 		// in-process on the server's state: nothing the app or a request can reach does this.
-		public static void MarkPaid(object transaction)
+		public static void MarkPaid(PaystackTx momo)
 		{
 			lock (Store.Sync)
-				switch (transaction)
-				{
-					case PaystackTx momo:
-						(momo.Phone, momo.Network, momo.Status, momo.PaidAt) = ("0241234567", "mtn", "success", DateTime.Now);
-						break;
-					case FlutterTx card:
-						(card.First6, card.Last4, card.CardType, card.CardExpiry, card.Status, card.PaidAt) = ("553188", "2950", "MASTERCARD", "09/32", "successful", DateTime.Now);
-						break;
-				}
+				(momo.Phone, momo.Network, momo.Status, momo.PaidAt) = ("0241234567", "mtn", "success", DateTime.Now);
+		}
+
+		public static void MarkPaid(FlutterTx card)
+		{
+			lock (Store.Sync)
+				(card.First6, card.Last4, card.CardType, card.CardExpiry, card.Status, card.PaidAt) = ("553188", "2950", "MASTERCARD", "09/32", "successful", DateTime.Now);
 		}
 
 		// Pumps the UI thread until the condition holds (pages with delays and polls are never "quiet" on their own).

@@ -40,16 +40,16 @@ namespace IxdeVex.Tests
 			screen.Execute("type UsernameTxt ama.owusu");
 			screen.Execute("type PasswordEntry 999999");
 			screen.Execute("tap LoginBtn");
-			Phone.Alert(screen, "Access Denied", "Invalid username or PIN");
+			Assert.Equal("Access Denied: Invalid username or PIN", Phone.Alert(screen, "Access Denied"));
 
 			screen.Execute("type PasswordEntry ");
 			screen.Execute("tap LoginBtn");
-			Phone.Alert(screen, "Error", "Missing password");
+			Assert.Equal("Error: Missing password", Phone.Alert(screen, "Error"));
 
 			screen.Execute("type UsernameTxt ");
 			screen.Execute("type PasswordEntry 234567");
 			screen.Execute("tap LoginBtn");
-			Phone.Alert(screen, "Error", "Missing username");
+			Assert.Equal("Error: Missing username", Phone.Alert(screen, "Error"));
 
 			screen.Execute("offline");
 			screen.Execute("type UsernameTxt ama.owusu");

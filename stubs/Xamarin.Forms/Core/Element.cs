@@ -212,6 +212,9 @@ namespace Xamarin.Forms
 
 		public INavigation Navigation => navigation ?? (navigation = new NavigationProxy(this));
 
+		// The launch of the app the element was made in.
+		internal readonly Application Launch = Application.Current;
+
 		bool IResourcesProvider.IsResourcesCreated => resources != null;
 
 		public ResourceDictionary Resources

@@ -40,8 +40,8 @@ namespace Xamarin.Forms
 
 		public NavigationProxy(VisualElement owner) { this.owner = owner; }
 
-		// The application the page belongs to (a page of an earlier launch navigates in that launch, not the current
-		// one), else the current one.
+		// The application the page belongs to, else the one it was made in (a page of an earlier launch navigates in
+		// that launch, not the current one, even once its launch has let it go), else the current one.
 		Application App
 		{
 			get
@@ -49,7 +49,7 @@ namespace Xamarin.Forms
 				for (Element e = owner; e != null; e = e.Parent)
 					if (e is Application app)
 						return app;
-				return Application.Current ?? throw new InvalidOperationException("There is no Application.Current to navigate in.");
+				return owner.Launch ?? Application.Current ?? throw new InvalidOperationException("There is no Application.Current to navigate in.");
 			}
 		}
 
