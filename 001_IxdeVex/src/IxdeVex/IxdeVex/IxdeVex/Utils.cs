@@ -938,7 +938,7 @@ namespace IxdeVex
             try
             {
                 Init();
-                string url = _client.BaseAddress?.ToString() + "/api/App/EditAbout?clientId=" + clientId.ToString() + "&about=" + Uri.EscapeDataString(about);
+                string url = _client.BaseAddress?.ToString() + "/api/App/EditAbout?clientId=" + clientId.ToString() + "&about=" + Uri.EscapeDataString(about ?? "");
                 HttpResponseMessage httpResponse = await _client.GetAsync(url);
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 ApiResponse resp = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
