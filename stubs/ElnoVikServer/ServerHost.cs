@@ -45,6 +45,15 @@ namespace ElnoVikServer
 				}
 				return next(ctx);
 			});
+			app.Use((ctx, next) =>
+			{
+				if (store.Drops?.Invoke(ctx.Request.Path.Value ?? "") == true)
+				{
+					ctx.Abort();
+					return System.Threading.Tasks.Task.CompletedTask;
+				}
+				return next(ctx);
+			});
 			// Backend calls carry the static auth hash.
 			app.Use(async (ctx, next) =>
 			{

@@ -333,6 +333,8 @@ namespace ElnoVikServer
 		[JsonIgnore] public readonly object Sync = new object();
 		[JsonIgnore] public string SeedImagesFolder;
 		[JsonIgnore] public string UploadsFolder;
+		// Set only by a test's own call, in-process: a request whose path it matches is dropped, as a lost connection drops it.
+		[JsonIgnore] public Func<string, bool> Drops;
 
 		public List<Lookup> Countries { get; set; } = new List<Lookup>();
 		public List<Lookup> Genres { get; set; } = new List<Lookup>();

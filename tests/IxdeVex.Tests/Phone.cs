@@ -35,6 +35,7 @@ namespace IxdeVex.Tests
 		{
 			DeviceHost.Reset();
 			DeviceHost.Online = true;
+			Store.Drops = null;
 			if (!keepUser)
 			{
 				var db = DependencyService.Get<ISQLiteDb>().GetConnection();
@@ -101,6 +102,22 @@ namespace IxdeVex.Tests
 		{
 			lock (Store.Sync)
 				(card.First6, card.Last4, card.CardType, card.CardExpiry, card.Status, card.PaidAt) = ("553188", "2950", "MASTERCARD", "09/32", "successful", DateTime.Now);
+		}
+
+		// From now on the server drops every request whose path holds one of the parts, as a lost connection does.
+		public static void Drop(params string[] parts)
+		{
+			Store.Drops = path => parts.Any(p => path.Contains(p, StringComparison.OrdinalIgnoreCase));
+		}
+
+		// Whether the last loading indicator shown is still up (the stand-in prints "Loading: …" and "Loading done").
+		public static bool Loading
+		{
+			get
+			{
+				lock (DeviceHost.Log)
+					return DeviceHost.Log.LastOrDefault(l => l.StartsWith("Loading")) is string s && s != "Loading done";
+			}
 		}
 
 		// Pumps the UI thread until the condition holds (pages with delays and polls are never "quiet" on their own).
