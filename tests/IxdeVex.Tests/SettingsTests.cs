@@ -207,6 +207,18 @@ namespace IxdeVex.Tests
 			screen.Execute("tap continueBtn");
 			Phone.Alert(screen, null, "Invalid OTP code");
 			Assert.NotEqual("1" + national, u.Phone);
+
+			// the code holds only for the number it was sent to, and a change the server never got is not shown as done
+			screen.Execute("type phoneTxt 555" + Random.Shared.Next(1000000, 9999999));
+			screen.Execute("type otpTxt " + code);
+			screen.Execute("tap continueBtn");
+			Phone.Alert(screen, null, "Invalid OTP code");
+			screen.Execute("type phoneTxt " + national);
+			Phone.Drop("ChangePhoneNumber");
+			screen.Execute("tap continueBtn");
+			Phone.Alert(screen, "Error", "Connection error");
+			Assert.NotEqual("1" + national, App.CurrentUser.Phone);
+			Phone.Store.Drops = null;
 			screen.Execute("type otpTxt " + code);
 			screen.Execute("tap continueBtn");
 			Phone.Alert(screen, null, "Phone number on account has been updated");

@@ -150,6 +150,13 @@ namespace IxdeVex.Tests
 			lock (Phone.Store.Sync)
 				Assert.Equal(2, Phone.Store.SmsLog.Count(x => x.Phone == "233" + phone));
 
+			// the code holds only for the number it was sent to
+			screen.Execute("type phoneTxt " + FreshPhone());
+			screen.Execute("type otpTxt " + CodeSentTo("233" + phone));
+			screen.Execute("tap continueBtn");
+			Phone.Alert(screen, null, "Invalid OTP code");
+			screen.Execute("type phoneTxt " + phone);
+
 			screen.Execute("type otpTxt " + CodeSentTo("233" + phone));
 			screen.Execute("tap continueBtn");
 			var user = Top<SignUpPage3>().NewUser;
@@ -167,6 +174,10 @@ namespace IxdeVex.Tests
 			screen.Execute("tap continueBtn");
 			Phone.Until(() => CodeSentTo("234" + phone) != null);
 			Phone.Until(() => screen.Text.Contains("Send OTP to my email instead"), 30);
+			Phone.Drop("SendQuickEmail");
+			screen.Execute("tap sendOtpToMailTxt");
+			Phone.Alert(screen, "Error", "Connection error");
+			Phone.Store.Drops = null;
 			screen.Execute("tap sendOtpToMailTxt");
 			Phone.Alert(screen, null, "OTP sent to " + username + "@mail.example");
 

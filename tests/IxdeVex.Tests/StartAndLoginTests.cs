@@ -31,6 +31,14 @@ namespace IxdeVex.Tests
 			Assert.Equal(new[] { "Search", "Store", "Alerts", "Groups", "Profile" }, tabs.Children.Select(p => p.Title));
 			Assert.Contains("Yesu Ye Ohene", screen.Text);
 			Assert.Equal("ama.owusu", App.CurrentUser.Username);
+
+			// a name with "+" and "&" logs in whole; the device then keeps one cached login, and not its PIN
+			var named = Phone.NewUser("ama+kofi&");
+			Phone.LogIn(named.Username, named.Pin);
+			Assert.IsType<PhotosPage>(HostScreen.TopPage);
+			var cached = DependencyService.Get<ISQLiteDb>().GetConnection().Table<CacheUser>().ToListAsync().Result;
+			Assert.Equal(named.Username, Assert.Single(cached).Username);
+			Assert.DoesNotContain(named.Pin, cached[0].Password);
 		}
 
 		[Fact]

@@ -33,7 +33,7 @@ namespace IxdeVex.Views.Settings
                     pdfView.On<Xamarin.Forms.PlatformConfiguration.Android>().DisplayZoomControls(false);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { DisplayAlert("Error", ex.Message, "OK"); }
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -126,18 +128,19 @@ namespace IxdeVex.Views.Start
                 var cacheUser = new CacheUser()
                 {
                     Username = username,
-                    Password = pin
+                    Password = Convert.ToBase64String(new Rfc2898DeriveBytes(pin, Encoding.UTF8.GetBytes(username), 10000, HashAlgorithmName.SHA256).GetBytes(32))
                 };
 
                 var userCached = await _connection.Table<SignUpModel>().ToListAsync();
 
                 //Delete all previous logins for security purposes
+                await _connection.DeleteAllAsync<CacheUser>();
                 foreach (var user in userCached)
                 {
                     await _connection.DeleteAsync(user);
                 }               
 
-                //Cache user username and pin
+                //Cache user username and a hash of the pin
                 await _connection.InsertAsync(cacheUser);
                 //Cache user details
                 await _connection.InsertAsync(validatedUser);

@@ -571,7 +571,7 @@ namespace IxdeVex
 
 
                 }
-                return list;
+                return list.OrderByDescending(x => x.IsTopScore).ToList();
             }
             catch (Exception)
             {
@@ -971,7 +971,7 @@ namespace IxdeVex
             try
             {
                 Init();
-                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/GetCurrentSubscriptionSummary?username=" + username);
+                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/GetCurrentSubscriptionSummary?username=" + Uri.EscapeDataString(username));
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 var summary = Newtonsoft.Json.JsonConvert.DeserializeObject<NameValuePair>(jsonString);
                 App.CurrentSubscriptionProfile = summary;
@@ -1148,7 +1148,7 @@ namespace IxdeVex
             try
             {
                 Init();
-                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/ValidateLogin?username=" + username + "&password=" + password);
+                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/ValidateLogin?username=" + Uri.EscapeDataString(username) + "&password=" + Uri.EscapeDataString(password));
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<SignUpModel>(jsonString);
                 return result;
@@ -1163,7 +1163,7 @@ namespace IxdeVex
             try
             {
                 Init();
-                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/GetUserByUsernameAndPhone?username=" + username + "&phone=" + phone + "&email=" + email);
+                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/GetUserByUsernameAndPhone?username=" + Uri.EscapeDataString(username) + "&phone=" + Uri.EscapeDataString(phone) + "&email=" + Uri.EscapeDataString(email));
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<SignUpModel>(jsonString);
                 return result;
@@ -1178,7 +1178,7 @@ namespace IxdeVex
             try
             {
                 Init();
-                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/ValidatePin?clientId=" + clientId.ToString() + "&pin=" + pin);
+                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/ValidatePin?clientId=" + clientId.ToString() + "&pin=" + Uri.EscapeDataString(pin));
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
                 return result;
@@ -1656,14 +1656,14 @@ namespace IxdeVex
             try
             {
                 Init();
-                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/ChangePhoneNumber?clientId=" + App.CurrentUser.UserId.ToString() + "&newNumber=" + newNumber);
+                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/ChangePhoneNumber?clientId=" + clientId.ToString() + "&newNumber=" + Uri.EscapeDataString(newNumber));
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 var resp = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
                 return resp;
             }
             catch (Exception)
             {
-                return new ApiResponse();
+                return new ApiResponse() { Error = true, Message = "Connection error" };
             }
         }
 
@@ -1960,7 +1960,7 @@ namespace IxdeVex
             try
             {
                 Init();
-                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/UsernameExists?username=" + username);
+                HttpResponseMessage httpResponse = await _client.GetAsync(_client.BaseAddress?.ToString() + "/api/App/UsernameExists?username=" + Uri.EscapeDataString(username));
                 var jsonString = httpResponse.Content.ReadAsStringAsync().Result;
                 ApiResponse response = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
                 return response;

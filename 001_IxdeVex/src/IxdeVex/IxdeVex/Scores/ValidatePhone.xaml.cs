@@ -14,6 +14,7 @@ namespace IxdeVex
         public SignUpModel NewUser { get; set; }
         public bool SMSSent { get; set; }
         public string OtpCode { get; set; }
+        public string OtpPhone { get; set; }
         public ValidateData(SignUpModel newUser)
         {
             try
@@ -73,6 +74,7 @@ namespace IxdeVex
                         UserDialogs.Instance.ShowLoading("Sending OTP to phone, please wait...", MaskType.Gradient);
                         var otpCode = Utils.GetRandomNumber(1000, 9999);
                         OtpCode = otpCode;
+                        OtpPhone = phone;
                         string message = $"Your OTP for ElnoVik Sign Up is: {otpCode}\nDon’t share this code with others!";
                         await Utils.SendSMS(phone, message);
                         NewUser.VerifyBy = "SMS";
@@ -90,7 +92,7 @@ namespace IxdeVex
                     }
                     else
                     {
-                        if (otpTxt.Text != OtpCode)
+                        if (otpTxt.Text != OtpCode || phone != OtpPhone)
                         {
                             await DisplayAlert("OTP", "Invalid OTP code", "OK");
                             return;
@@ -108,6 +110,7 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -144,6 +147,9 @@ namespace IxdeVex
                 var phone = ccCode.Text + phoneTxt.Text.Trim();
                 phone = phone.Replace("+", "").Trim();
                 UserDialogs.Instance.ShowLoading("Sending OTP to phone, please wait...", MaskType.Gradient);
+                if (phone != OtpPhone)
+                    OtpCode = Utils.GetRandomNumber(1000, 9999);
+                OtpPhone = phone;
                 string message = $"Your OTP for ElnoVik Sign Up is: {OtpCode}\nDon’t share this code with others!";
                 await Utils.SendSMS(phone.Trim(), message);
                 SMSSent = true;
@@ -153,6 +159,7 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -204,9 +211,14 @@ namespace IxdeVex
         {
             UserDialogs.Instance.ShowLoading($"Sending OTP to {NewUser.Email}, please wait...", MaskType.Gradient);
             string message = $"Your OTP for ElnoVik Sign Up is: {OtpCode}\nDon’t share this code with others!";
-            await Utils.SendQuickEmail(NewUser.Email, message, "OTP Code");
-            NewUser.VerifyBy = "EMAIL";
+            var sent = await Utils.SendQuickEmail(NewUser.Email, message, "OTP Code");
             UserDialogs.Instance.HideLoading();
+            if (sent == null)
+            {
+                await DisplayAlert("Error", "Connection error", "OK");
+                return;
+            }
+            NewUser.VerifyBy = "EMAIL";
             await DisplayAlert("OTP sent", $"OTP sent to {NewUser.Email}", "OK");
         }
     }

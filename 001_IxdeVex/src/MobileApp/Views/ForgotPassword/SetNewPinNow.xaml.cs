@@ -49,7 +49,7 @@ namespace IxdeVex.Views.ForgotPassword
                 string pin1 = NewPasswordEntry.Text;
                 string pin2 = ConfirmNewPasswordEntry.Text;
 
-                if (pin1.Length != 6)
+                if (pin1.Length != 6 || !pin1.All(char.IsDigit))
                 {
                     await DisplayAlert("Error", $"A 6-digit PIN required", "OK");
                     return;
@@ -96,8 +96,8 @@ namespace IxdeVex.Views.ForgotPassword
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Error", ex.Message, "OK");
                 UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 

@@ -52,7 +52,7 @@ namespace IxdeVex.Views.Settings.ChangePin
 				}
 				var newPin = NewPasswordEntry.Text;
 				var confirmpWD = ConfirmNewPasswordEntry.Text;
-				if (newPin.Length != 6)
+				if (newPin.Length != 6 || !newPin.All(char.IsDigit))
 				{
 					await DisplayAlert("Error", "A 6-digit PIN required", "OK");
 					return;
@@ -74,7 +74,7 @@ namespace IxdeVex.Views.Settings.ChangePin
 				{
 					ClientId = App.CurrentUser.UserId,
 					NewPin = newPin,
-					OldPin = CurrentPin
+					OldPin = CurrentPinTxt.Text.Trim()
 				};
 
                 UserDialogs.Instance.ShowLoading("saving new pin...", MaskType.Gradient);
@@ -92,8 +92,8 @@ namespace IxdeVex.Views.Settings.ChangePin
 			}
 			catch (Exception ex)
 			{
-				await DisplayAlert("Error", ex.Message, "OK");
                 UserDialogs.Instance.HideLoading();
+				await DisplayAlert("Error", ex.Message, "OK");
 			}
 		}
 	}

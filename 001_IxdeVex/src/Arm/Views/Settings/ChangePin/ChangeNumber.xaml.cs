@@ -21,6 +21,7 @@ namespace IxdeVex.Views.Settings.ChangePin
 
         public bool SMSSent { get; set; }
         public string OtpCode { get; set; }
+        public string OtpPhone { get; set; }
         public ApiResponse CCode { get; set; }
         async void Init()
         {
@@ -34,6 +35,9 @@ namespace IxdeVex.Views.Settings.ChangePin
             {
                 UserDialogs.Instance.ShowLoading("Sending OTP to phone, please wait...", MaskType.Black);
                 var phoneNumber = (ccCode2.Text + phoneTxt.Text.Trim()).Replace("+", "").Trim();
+                if (phoneNumber != OtpPhone)
+                    OtpCode = Utils.GetRandomNumber(1000, 9999);
+                OtpPhone = phoneNumber;
                 var eOtpCode = "Your OTP for ElnoVik Sign Up is: " + OtpCode + "\nDon’t share this code with others!";
                 await Utils.SendSMS(phoneNumber, eOtpCode, null);
                 SMSSent = true;
@@ -43,6 +47,7 @@ namespace IxdeVex.Views.Settings.ChangePin
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -68,6 +73,7 @@ namespace IxdeVex.Views.Settings.ChangePin
                         string otpCode = Utils.GetRandomNumber(1000, 9999);
                         OtpCode = otpCode;
                         var phoneNumber = (ccCode2.Text + phoneTxt.Text.Trim()).Replace("+", "").Trim();
+                        OtpPhone = phoneNumber;
                         var eOtpCode = "Your OTP for ElnoVik Sign Up is: " + otpCode + "\nDon’t share this code with others!";
                         await Utils.SendSMS(phoneNumber, eOtpCode, null);
                         SMSSent = true;
@@ -81,7 +87,7 @@ namespace IxdeVex.Views.Settings.ChangePin
                     }
                     else
                     {
-                        if (otpTxt.Text != OtpCode)
+                        if (otpTxt.Text != OtpCode || (ccCode2.Text + phoneTxt.Text.Trim()).Replace("+", "").Trim() != OtpPhone)
                         {
                             await DisplayAlert("OTP", "Invalid OTP code", "OK");
                             return;
@@ -113,6 +119,7 @@ namespace IxdeVex.Views.Settings.ChangePin
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -145,8 +152,13 @@ namespace IxdeVex.Views.Settings.ChangePin
         async void SendOTPToMailTapped(object sender, EventArgs e)
         {
             UserDialogs.Instance.ShowLoading("Sending OTP to " + App.CurrentUser.Email + ", please wait...", MaskType.Black);
-            await Utils.SendQuickEmail(App.CurrentUser.Email, OtpCode, "OTP Code");
+            var sent = await Utils.SendQuickEmail(App.CurrentUser.Email, OtpCode, "OTP Code");
             UserDialogs.Instance.HideLoading();
+            if (sent == null)
+            {
+                await DisplayAlert("Error", "Connection error", "OK");
+                return;
+            }
             await DisplayAlert("OTP sent", "OTP sent to " + App.CurrentUser.Email, "OK");
         }
         private bool Validate()
