@@ -378,6 +378,55 @@ namespace IxdeVex.Tests
 		}
 
 		[Fact]
+		public void SearchTabWithoutGenresKeepsTheCarouselInRangeAndAGoneUploaderShowsAnError()
+		{
+			var orphan = new Score { ScoreId = Guid.NewGuid(), Title = "Orphan Psalm", GenreId = 1, PriceId = 2, UploadDate = DateTime.Now, UploadedById = Guid.NewGuid(), Staff = "x.pdf", IsApproved = true };
+			lock (Phone.Store.Sync)
+				Phone.Store.Scores.Add(orphan);
+			try
+			{
+				var u = Phone.NewUser("home.", 2);
+				var screen = Phone.Start();
+				Phone.Drop("GetGenreList");
+				screen.Execute("type UsernameTxt " + u.Username);
+				screen.Execute("type PasswordEntry " + u.Pin);
+				screen.Execute("tap LoginBtn");
+				Phone.Until(() => screen.Text.Contains("Orphan Psalm"));
+				screen.Execute("wait 11");
+				Assert.Equal(0, HostScreen.TopPage.FindByName<CarouselView>("carousel").Position);
+
+				Sheet(screen, "orphan");
+				screen.Execute("About the composer/author");
+				Phone.Alert(screen, "Error");
+				Assert.Empty(screen.Errors);
+			}
+			finally
+			{
+				lock (Phone.Store.Sync)
+					Phone.Store.Scores.Remove(orphan);
+			}
+		}
+
+		[Fact]
+		public void ProfileTapsBeforeTheProfileHasLoadedDoNotCrash()
+		{
+			var u = Phone.NewUser("home.", 2);
+			var loaded = new System.Threading.ManualResetEventSlim();
+			var screen = Phone.Start();
+			Phone.Store.Drops = path => path.Contains("getclientprofile") && !loaded.Wait(60000); // a slow server: the profile comes late
+			screen.Execute("type UsernameTxt " + u.Username);
+			screen.Execute("type PasswordEntry " + u.Pin);
+			screen.Execute("tap LoginBtn");
+			var text = screen.Execute("tab 5");
+			var taps = text.Split('\n').Where(l => l.EndsWith("(tap)")).Select(l => l.Substring(1, l.IndexOf(']') - 1)).ToArray();
+			// the privacy tile, the about text and the followers count
+			foreach (var tap in new[] { "privacy.png", taps[0], taps[2] })
+				screen.Execute("tap " + tap);
+			loaded.Set();
+			Assert.Empty(screen.Errors);
+		}
+
+		[Fact]
 		public void StoreMenuRefusals()
 		{
 			var screen = LogIn(Phone.NewUser("home.", 1));

@@ -170,7 +170,7 @@ namespace IxdeVex.Views.BottomNav
                 Device.StartTimer(TimeSpan.FromSeconds(5), () =>
                 {
                     SlidePosition = SlidePosition + 1;
-                    if (SlidePosition == CaroselCollection.Count)
+                    if (SlidePosition >= CaroselCollection.Count)
                         SlidePosition = 0;
                     carousel.Position = SlidePosition;
                     return true; // True = Repeat again, False = Stop the timer
@@ -178,7 +178,7 @@ namespace IxdeVex.Views.BottomNav
                 slideTimerStarted = true;
                 if (App.IsConnected())
                 {
-                    if (!AllScores.Any())
+                    if (!AllScores.Any() || isAdvancedSearch)
                     {
                        AllScores = await Utils.GetTopScoresForWeek();
                     }
@@ -449,6 +449,7 @@ namespace IxdeVex.Views.BottomNav
             catch (Exception ex)
             {
                 var msg = ex;
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", "Error occurred, please try again later", "OK");
                 return null;
             }
@@ -510,6 +511,7 @@ namespace IxdeVex.Views.BottomNav
             }
             catch (Exception ex)
             {
+               UserDialogs.Instance.HideLoading();
                await DisplayAlert("Error", ex.Message, "OK");
                return null;
             }
@@ -696,6 +698,7 @@ namespace IxdeVex.Views.BottomNav
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", "Error occurred, please try again later", "OK");
                 return null;
             }

@@ -580,6 +580,7 @@ namespace MemberApp.Views.Dashboard01
 
         private async void ShowAbout_Tapped(object sender, EventArgs e)
         {
+            if (Member == null) return;
             await DisplayAlert("Biography", Member.About, "OK");
         }
 
@@ -587,6 +588,7 @@ namespace MemberApp.Views.Dashboard01
         [Obsolete]
         private async void Edit_About_Tapped(object sender, EventArgs e)
         {
+            if (Member == null) return;
             await Navigation.PushModalAsync(new EditAboutMe(Member));
         }
 
@@ -607,13 +609,13 @@ namespace MemberApp.Views.Dashboard01
 
         private void FollowersCnt_Tapped(object sender, EventArgs e)
         {
-            if (Member.FollowersCount >= 0 && !string.IsNullOrEmpty(Member.FollowersArray))
+            if (Member?.FollowersCount >= 0 && !string.IsNullOrEmpty(Member.FollowersArray))
                 DisplayAlert("Your Followers", Member.FollowersArray.Replace(",", "\n"), "OK");
         }
 
         private void Followings_Tapped(object sender, EventArgs e)
         {
-            if (Member.FollowingsCount >= 0 && !string.IsNullOrEmpty(Member.FollowingsArray))
+            if (Member?.FollowingsCount >= 0 && !string.IsNullOrEmpty(Member.FollowingsArray))
                 DisplayAlert("Your Followings", Member.FollowingsArray.Replace(",", "\n"), "OK");
         }
 
@@ -621,11 +623,13 @@ namespace MemberApp.Views.Dashboard01
 
         private async void PrivacyBtn_Clicked(object sender, EventArgs e)
         {
+            if (Settings == null) return;
             await Navigation.PushModalAsync(new NavigationPage(new PrivacyPage(Settings.Privacy, "Privacy")));
         }
 
         private async void TermsBtn_Clicked(object sender, EventArgs e)
         {
+            if (Settings == null) return;
             await Navigation.PushModalAsync(new NavigationPage(new PrivacyPage(Settings.TermsAndConditions, "Terms of Service")));
         }
 

@@ -23,24 +23,31 @@ namespace IxdeVex.Views.BottomNav.Dashboard01 {
 
 		private async void InitPage()
 		{
-			// getting full profile of member
-		    Member = await Utils.GetUserProfile(Guid.Parse(Score.UploadedById));
+			try
+			{
+				// getting full profile of member
+			    Member = await Utils.GetUserProfile(Guid.Parse(Score.UploadedById));
 
-		    if (string.IsNullOrEmpty(Member.Photo))
-		    {
-		        Member.Photo = "user.png";
-		    }
+			    if (string.IsNullOrEmpty(Member.Photo))
+			    {
+			        Member.Photo = "user.png";
+			    }
 
-            // setting profile image
-		    var url = App.ApiUrl + "Images/" + Member.Photo;
-		    profileImg.Uri = new Uri(url);
+	            // setting profile image
+			    var url = App.ApiUrl + "Images/" + Member.Photo;
+			    profileImg.Uri = new Uri(url);
 
-            // setting bio
-		    fullName.Text = Score.UploadedByName;
-		    email.Text = Score.AboutComposer.Email;
-		    phone.Text = Score.AboutComposer.Phone;
-            aboutTxt.Text = Score.AboutComposer.About;
-		    totalScores.Text = Score.AboutComposer.TotalScores.ToString();
+	            // setting bio
+			    fullName.Text = Score.UploadedByName;
+			    email.Text = Score.AboutComposer.Email;
+			    phone.Text = Score.AboutComposer.Phone;
+	            aboutTxt.Text = Score.AboutComposer.About;
+			    totalScores.Text = Score.AboutComposer.TotalScores.ToString();
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Error", ex.Message, "OK");
+			}
 		}
 	}
 }
