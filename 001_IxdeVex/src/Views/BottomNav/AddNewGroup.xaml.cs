@@ -23,17 +23,24 @@ namespace IxdeVex.Views.BottomNav
         }
         private async void InitPage()
         {
-
-            UserDialogs.Instance.ShowLoading("Loading...", MaskType.Black);
-            var appUsers = await Utils.GetAppUsers();
-            foreach(var item in appUsers.Where(x => x.UserId != App.CurrentUser.UserId))
+            try
             {
-                Users.Add(item);
+                UserDialogs.Instance.ShowLoading("Loading...", MaskType.Black);
+                var appUsers = await Utils.GetAppUsers();
+                foreach(var item in appUsers.Where(x => x.UserId != App.CurrentUser.UserId))
+                {
+                    Users.Add(item);
+                }
+                usersGrid.ItemsSource = Users;
+                beneficiaryUsersGrid.ItemsSource = GroupMembers;
+                
+                UserDialogs.Instance.HideLoading();
             }
-            usersGrid.ItemsSource = Users;
-            beneficiaryUsersGrid.ItemsSource = GroupMembers;
-            
-            UserDialogs.Instance.HideLoading();
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
+            }
         }
 
         private void usersGrid_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -128,8 +135,8 @@ namespace IxdeVex.Views.BottomNav
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Error!", ex.Message, "OK");
                 UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error!", ex.Message, "OK");
             }
         }
 

@@ -110,6 +110,8 @@ namespace IxdeVex.Views.BottomNav
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Connection Error", "Error in connection to server. Please check your internet connection and try again", "OK");
             }
         }
 
