@@ -193,6 +193,14 @@ namespace IxdeVex.Tests
 			Phone.Alert(screen, null, "Select at least one beneficiary");
 			screen.Execute("back");
 
+			// remove while offline: an error, and the member stays
+			Phone.Until(() => HostScreen.TopPage is GroupMembers);
+			screen.Execute("offline");
+			screen.Execute("tap Remove");
+			screen.Execute("Yes, remove");
+			Phone.Alert(screen, "Error!", "Connection error");
+			screen.Execute("online");
+
 			// remove: the server no longer has the member → error, and the member stays listed
 			Phone.Until(() => HostScreen.TopPage is GroupMembers);
 			lock (Phone.Store.Sync)

@@ -139,7 +139,7 @@ namespace IxdeVex
             {
                 if (!App.IsConnected())
                 {
-                    return new ApiResponse();
+                    return new ApiResponse() { Error = true, Message = "Connection error" };
                 }
 
                 Init();
@@ -164,7 +164,7 @@ namespace IxdeVex
             {
                 if (!App.IsConnected())
                 {
-                    return new ApiResponse();
+                    return new ApiResponse() { Error = true, Message = "Connection error" };
                 }
 
                 Init();
@@ -175,7 +175,7 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
-                return new ApiResponse();
+                return new ApiResponse() { Error = true, Message = "Connection error" };
             }
 
 
@@ -321,7 +321,7 @@ namespace IxdeVex
             {
                 if (!App.IsConnected())
                 {
-                    return new ApiResponse();
+                    return new ApiResponse() { Error = true, Message = "Connection error" };
                 }
 
                 Init();
@@ -333,7 +333,7 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
-                return new ApiResponse();
+                return new ApiResponse() { Error = true, Message = "Connection error" };
             }
         }
         public static async Task<ApiResponse> DeleteGroup(Guid groupId)
@@ -342,7 +342,7 @@ namespace IxdeVex
             {
                 if (!App.IsConnected())
                 {
-                    return new ApiResponse();
+                    return new ApiResponse() { Error = true, Message = "Connection error" };
                 }
 
                 Init();
@@ -353,7 +353,7 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
-                return new ApiResponse();
+                return new ApiResponse() { Error = true, Message = "Connection error" };
             }
         }
         public static async Task<ApiResponse> RemoveFavorite(Guid itemId)
