@@ -295,6 +295,69 @@ namespace IxdeVex.Tests
 			Assert.Contains("Browser opens " + Phone.Root + "Images/amazing-grace-staff.pdf", DeviceHost.Log);
 		}
 
+		// A send that fails and is tapped again, with no new pick, sends the whole file.
+		[Fact]
+		public void UploadsRetriedAfterALostConnectionSendTheWholeFile()
+		{
+			var u = NewComposer();
+			var s = AddScore(u, "Retry Song", 2);
+			var screen = LogInToTasks(u);
+			screen.Execute("row tasklistView 2");
+			Phone.Until(() => HostScreen.TopPage is UploadScore && screen.Text.Contains("Gospel"));
+			screen.Execute("type scoreTitle Retried");
+			PickFile(screen, "btnSelectPic", NewFile("retried.musx", "musx again"));
+			PickFile(screen, "selectHumanvoiceBtn", NewFile("retried.mp3", "mp3 again"));
+			foreach (var picker in new[] { "stylePicker", "difficultyPicker", "themePicker", "pricePicker" })
+				screen.Execute("pick " + picker + " 1");
+			screen.Execute("type aboutTxt Twice");
+			Phone.Drop("/UploadScore");
+			screen.Execute("tap SubscribeBtn");
+			Phone.Alert(screen, "Error");
+			Phone.Store.Drops = null;
+			screen.Execute("tap SubscribeBtn");
+			Phone.Until(() => HostScreen.TopPage is ScoreUploaded);
+			SScore up;
+			lock (Phone.Store.Sync)
+				up = Phone.Store.Scores.Single(x => x.UploadedById == u.UserId && x.Title == "Retried");
+			Assert.Equal(("musx again", "mp3 again"), (File.ReadAllText(Phone.Store.FilePath(up.Staff)), File.ReadAllText(Phone.Store.FilePath(up.HumanRecording))));
+			screen.Execute("tap OK");
+
+			OpenShop(screen);
+			Phone.Until(() => HostScreen.TopPage is ChooseTask);
+			screen.Execute("row tasklistView 1");
+			screen.Execute("row tasklistView 1");
+			Phone.Until(() => HostScreen.TopPage is InitiateTranscription && screen.Text.Contains("Staff to solfa"));
+			screen.Execute("type scoreTitle Chant");
+			PickFile(screen, "btnSelectPic", NewFile("chant.pdf", "chant sheet"));
+			screen.Execute("pick transPicker 1");
+			Phone.Drop("/InitiateTranscription");
+			screen.Execute("tap UploadBtn");
+			Phone.Alert(screen, "Error");
+			Phone.Store.Drops = null;
+			screen.Execute("tap UploadBtn");
+			Phone.Alert(screen, "Success!");
+			lock (Phone.Store.Sync)
+				Assert.Equal("chant sheet", File.ReadAllText(Phone.Store.FilePath(Phone.Store.Transcriptions.Single(t => t.ClientId == u.UserId).InitialFile)));
+			Phone.Until(() => HostScreen.TopPage is TranscriptionRequests);
+			screen.Execute("back");
+			screen.Execute("back");
+			screen.Execute("back");
+
+			OpenGospelFolder(screen);
+			screen.Execute("tap " + Icon(screen, "Retry Song", 0));
+			Phone.Until(() => HostScreen.TopPage is AudioHome && screen.Text.Contains("Upload new audio file"));
+			screen.Execute("tap newUploadBtn");
+			Phone.Until(() => HostScreen.TopPage is NewAudio && screen.Text.Contains("Retry Song"));
+			PickFile(screen, "selectHumanvoiceBtn", NewFile("again.mp3", "voice again"));
+			Phone.Drop("/ReplaceScoreAudio");
+			screen.Execute("tap UploadBtn");
+			Phone.Alert(screen, "Error");
+			Phone.Store.Drops = null;
+			screen.Execute("tap UploadBtn");
+			Phone.Alert(screen, "Info", "file upload successful");
+			Assert.Equal("voice again", File.ReadAllText(Phone.Store.FilePath(Stored(s.ScoreId).HumanRecording)));
+		}
+
 		[Fact]
 		public void CashOutOfPurchasesThenSettlementAndPurchaseHistories()
 		{

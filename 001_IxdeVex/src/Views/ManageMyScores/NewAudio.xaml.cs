@@ -95,7 +95,8 @@ namespace IxdeVex.Views.ManageMyScores {
                 
 
                 if (!string.IsNullOrEmpty(selectedFileNameTxt2.Text)) {
-                    formData.Add(new StreamContent(HumanVoiceStream), "FileName", this.File2FullPath);
+                    HumanVoiceStream.Position = 0;
+                    formData.Add(new StreamContent(HumanVoiceStream), "FileName", System.IO.Path.GetFileName(this.File2FullPath));
                 }
 
                 HttpResponseMessage response3 = await client.PostAsync(url, formData);

@@ -158,12 +158,14 @@ namespace IxdeVex.Views.MyShop
                 content.Add(new StringContent((pricePicker.SelectedItem as NameValuePair).Id.ToString()), "Price");
                 content.Add(new StringContent(aboutTxt.Text), "About");
                 content.Add(new StringContent(scoreTitle.Text), "Title");
-                content.Add(new StreamContent(ScoreStream), "FileName", File1FullPath);
+                ScoreStream.Position = 0;
+                content.Add(new StreamContent(ScoreStream), "FileName", Path.GetFileName(File1FullPath));
 
                 //upload human sound file
                 if (!string.IsNullOrEmpty(selectedFileNameTxt2.Text))
                 {
-                    content.Add(new StreamContent(HumanVoiceStream), "FileName2", File2FullPath);
+                    HumanVoiceStream.Position = 0;
+                    content.Add(new StreamContent(HumanVoiceStream), "FileName2", Path.GetFileName(File2FullPath));
                 }
 
                 var response = await _httpClient.PostAsync(url, content);

@@ -136,7 +136,8 @@ namespace IxdeVex.Views.MyShop
                 multiPartContent.Add(new StringContent(App.CurrentUser.UserId.ToString()), "ClientId");
                 multiPartContent.Add(new StringContent(scoreTitle.Text), "Title");
                 multiPartContent.Add(new StringContent((transPicker.SelectedItem as NameValuePair).Id.ToString()), "TransciptionTypeId");
-                multiPartContent.Add(new StreamContent(ScoreStream), "FileName", File1FullPath);
+                ScoreStream.Position = 0;
+                multiPartContent.Add(new StreamContent(ScoreStream), "FileName", Path.GetFileName(File1FullPath));
 
 
                 var response = await client.PostAsync(url, multiPartContent);
