@@ -242,6 +242,9 @@ namespace IxdeVex.Tests
 			Phone.Until(() => HostScreen.TopPage is AudioHome && screen.Text.Contains("Replace audio file"));
 			screen.Execute("tap playBtn");
 			Assert.Contains("Images/yesu-ye-ohene-voice.mp3 (Playing)", screen.Text);
+			((Xamarin.Forms.MediaElement)HostScreen.TopPage.FindByName("player")).SendMediaFailed();
+			screen.Execute("tap playBtn");
+			Assert.Contains("(Playing)", screen.Text);
 			screen.Execute("tap newUploadBtn");
 			Phone.Until(() => HostScreen.TopPage is NewAudio);
 			screen.Execute("back");

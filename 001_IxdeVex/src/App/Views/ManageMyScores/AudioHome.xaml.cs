@@ -54,7 +54,7 @@ namespace IxdeVex.Views.ManageMyScores
         async void playBtn_Clicked(object sender, System.EventArgs e)
         {
             try {
-                if(IsPlaying)
+                if(IsPlaying && player.CurrentState == MediaElementState.Playing)
                     return;
                 
                 if(!String.IsNullOrEmpty(this.Score.HumanRecording))
