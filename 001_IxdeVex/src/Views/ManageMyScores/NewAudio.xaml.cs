@@ -78,7 +78,7 @@ namespace IxdeVex.Views.ManageMyScores {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 var url = string.Format(App.ApiUrl + "/api/App/ReplaceScoreAudio");
 
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 if (client.BaseAddress == null) //initialise client
                 {
                     client.BaseAddress = new Uri(App.ApiUrl);
@@ -120,6 +120,7 @@ namespace IxdeVex.Views.ManageMyScores {
                     PickerTitle = "Select File"
                 });
                 if (result != null) {
+                    HumanVoiceStream?.Dispose();
                     HumanVoiceStream = await result.OpenReadAsync();
                     var FileName = result.FileName;
                     if (System.IO.Path.GetExtension(FileName).ToLower().Trim().Contains("mp3") == false) {

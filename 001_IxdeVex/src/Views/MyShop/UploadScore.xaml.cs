@@ -65,6 +65,7 @@ namespace IxdeVex.Views.MyShop
                 if (result == null)
                     return;
 
+                ScoreStream?.Dispose();
                 ScoreStream = await result.OpenReadAsync();
 
                 var selectedFileName = result.FileName;
@@ -139,7 +140,7 @@ namespace IxdeVex.Views.MyShop
 
                 var url = string.Format(App.ApiUrl + "/api/App/UploadScore");
 
-                var _httpClient = new HttpClient();
+                using var _httpClient = new HttpClient();
                 if (_httpClient.BaseAddress == null)
                 {
                     _httpClient.BaseAddress = new Uri(App.ApiUrl);
@@ -254,6 +255,7 @@ namespace IxdeVex.Views.MyShop
 
                 if (result != null)
                 {
+                    HumanVoiceStream?.Dispose();
                     HumanVoiceStream = await result.OpenReadAsync();
                     var selectedFileName = result.FileName;
 

@@ -118,12 +118,13 @@ namespace IxdeVex.Views.MyShop
                 DisplayAlert("Error", "Missing active whatsapp number", "OK");
                 Utils.IndicateFieldError(ActiveWhatsappTxt);
             }
-            else if (_mediaFile == null || _mediaFile.GetStream() == null)
+            else if (_mediaFile?.GetStream() is not Stream photo)
             {
                 DisplayAlert("Error", "No image found", "OK");
             } 
             else
             {
+                photo.Dispose();
                 result = true;
             }
             return result;
@@ -137,6 +138,7 @@ namespace IxdeVex.Views.MyShop
                 if (!App.IsConnected())
                 {
                     await Navigation.PushModalAsync(new NoInternetConnectionPage());
+                    return null;
                 }
 
                 System.Net.ServicePointManager.SecurityProtocol |= System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
@@ -144,7 +146,7 @@ namespace IxdeVex.Views.MyShop
 
 
                 var url = $"{App.ApiUrl}/api/App/RequestShopService";
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 if (client.BaseAddress == null)
                 {
                     client.BaseAddress = new Uri(App.ApiUrl);
@@ -153,12 +155,12 @@ namespace IxdeVex.Views.MyShop
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", App.AuthHash);
                 }
                 client.Timeout = TimeSpan.FromMinutes(10);
-                var multiContent = new MultipartFormDataContent();
+                using var multiContent = new MultipartFormDataContent();
                 multiContent.Add(new StringContent(ActivePhoneTxt.Text), "Phone");
                 multiContent.Add(new StringContent(ActiveEmail.Text ?? ""), "Email");
                 multiContent.Add(new StringContent(ActiveWhatsappTxt.Text), "Whatspp");
                 multiContent.Add(new StringContent(App.CurrentUser.UserId.ToString()), "ClientId");
-                multiContent.Add(new StreamContent(argMediaFile.GetStream()), "FileName", argMediaFile.Path);
+                multiContent.Add(new StreamContent(argMediaFile.GetStream()), "FileName", Path.GetFileName(argMediaFile.Path));
                 var response = await client.PostAsync(url, multiContent);
 
                 using (response.Content)

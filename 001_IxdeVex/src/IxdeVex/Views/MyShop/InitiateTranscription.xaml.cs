@@ -44,6 +44,7 @@ namespace IxdeVex.Views.MyShop
                 
                 if (result != null)
                 {
+                    ScoreStream?.Dispose();
                     ScoreStream = await result.OpenReadAsync();
                 }
                 else
@@ -122,7 +123,7 @@ namespace IxdeVex.Views.MyShop
                 string url;
                 url = string.Format(App.ApiUrl + "/api/App/InitiateTranscription");
 
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 if (client.BaseAddress == null)
                 {
                     client.BaseAddress = new Uri(App.ApiUrl);
