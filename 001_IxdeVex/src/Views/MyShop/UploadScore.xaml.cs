@@ -65,6 +65,7 @@ namespace IxdeVex.Views.MyShop
                 if (result == null)
                     return;
 
+                ScoreStream?.Dispose();
                 ScoreStream = await result.OpenReadAsync();
 
                 var selectedFileName = result.FileName;
@@ -139,7 +140,7 @@ namespace IxdeVex.Views.MyShop
 
                 var url = string.Format(App.ApiUrl + "/api/App/UploadScore");
 
-                var _httpClient = new HttpClient();
+                using var _httpClient = new HttpClient();
                 if (_httpClient.BaseAddress == null)
                 {
                     _httpClient.BaseAddress = new Uri(App.ApiUrl);
@@ -158,12 +159,14 @@ namespace IxdeVex.Views.MyShop
                 content.Add(new StringContent((pricePicker.SelectedItem as NameValuePair).Id.ToString()), "Price");
                 content.Add(new StringContent(aboutTxt.Text), "About");
                 content.Add(new StringContent(scoreTitle.Text), "Title");
-                content.Add(new StreamContent(ScoreStream), "FileName", File1FullPath);
+                ScoreStream.Position = 0;
+                content.Add(new StreamContent(ScoreStream), "FileName", Path.GetFileName(File1FullPath));
 
                 //upload human sound file
                 if (!string.IsNullOrEmpty(selectedFileNameTxt2.Text))
                 {
-                    content.Add(new StreamContent(HumanVoiceStream), "FileName2", File2FullPath);
+                    HumanVoiceStream.Position = 0;
+                    content.Add(new StreamContent(HumanVoiceStream), "FileName2", Path.GetFileName(File2FullPath));
                 }
 
                 var response = await _httpClient.PostAsync(url, content);
@@ -252,6 +255,7 @@ namespace IxdeVex.Views.MyShop
 
                 if (result != null)
                 {
+                    HumanVoiceStream?.Dispose();
                     HumanVoiceStream = await result.OpenReadAsync();
                     var selectedFileName = result.FileName;
 

@@ -44,6 +44,7 @@ namespace IxdeVex.Views.MyShop
                 
                 if (result != null)
                 {
+                    ScoreStream?.Dispose();
                     ScoreStream = await result.OpenReadAsync();
                 }
                 else
@@ -122,7 +123,7 @@ namespace IxdeVex.Views.MyShop
                 string url;
                 url = string.Format(App.ApiUrl + "/api/App/InitiateTranscription");
 
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 if (client.BaseAddress == null)
                 {
                     client.BaseAddress = new Uri(App.ApiUrl);
@@ -136,7 +137,8 @@ namespace IxdeVex.Views.MyShop
                 multiPartContent.Add(new StringContent(App.CurrentUser.UserId.ToString()), "ClientId");
                 multiPartContent.Add(new StringContent(scoreTitle.Text), "Title");
                 multiPartContent.Add(new StringContent((transPicker.SelectedItem as NameValuePair).Id.ToString()), "TransciptionTypeId");
-                multiPartContent.Add(new StreamContent(ScoreStream), "FileName", File1FullPath);
+                ScoreStream.Position = 0;
+                multiPartContent.Add(new StreamContent(ScoreStream), "FileName", Path.GetFileName(File1FullPath));
 
 
                 var response = await client.PostAsync(url, multiPartContent);
