@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using IxdeVex.Views.BottomNav;
 using IxdeVex.Views.BottomNav.Dashboard01;
 using IxdeVex.Views.CardPayment;
@@ -208,6 +209,33 @@ namespace IxdeVex.Tests
 			Assert.All(rows, r => Assert.Equal(("CARD", "553188****2950", (string)null), (r.PaidBy, r.CardNumber, r.CCV)));
 			Assert.Equal(graceRows, LocalRows(AmazingGrace).Length); // the first DownloadFiles no longer listens
 
+		}
+
+		[Fact]
+		public void DownloadRetriedWhileTheFirstFilesStillArriveStoresEachFileOnce()
+		{
+			var u = Phone.NewUser("buyer", 4, 227);
+			var screen = LogInAndOpen(u, "Amazing Grace (SATB)");
+			Sheet(screen, "Get other formats(mp3,xml,solfa,lyrics,etc)");
+			screen.Execute("toggle solfaCkbx");
+			screen.Execute("toggle lyricsCkbx");
+			int before = LocalRows(AmazingGrace).Length, solfa = 0, lyrics = 0;
+
+			// the solfa is lost once, and the lyrics of the first round only come in after the user has retried
+			var retried = new ManualResetEventSlim();
+			Phone.Store.Drops = path =>
+			{
+				if (path.Contains("solfa") && Interlocked.Increment(ref solfa) > 1)
+					retried.Set();
+				else if (path.Contains("lyrics") && Interlocked.Increment(ref lyrics) == 1 && retried.Wait(60000))
+					Thread.Sleep(1000);
+				return path.Contains("solfa") && solfa == 1;
+			};
+			screen.Execute("tap CONTINUE");
+			Phone.Alert(screen, "Download Error");
+			screen.Execute("tap RetryBtn");
+			DownloadsCompleted(screen);
+			Assert.Equal(before + 2, LocalRows(AmazingGrace).Length);
 		}
 
 		static void PickBeneficiaries(HostScreen screen, params SUser[] users)

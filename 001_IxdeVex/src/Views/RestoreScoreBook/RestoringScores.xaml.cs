@@ -62,6 +62,9 @@ namespace IxdeVex.Views.RestoreScoreBook
             catch (Exception e)
             {
                 ErrorInDownload = true;
+                messageTxt.Text = "Download failed, please try again";
+                await DisplayAlert("Error", e.Message, "OK");
+                RetryBtn.IsVisible = true;
             }
         }
 
@@ -124,7 +127,7 @@ namespace IxdeVex.Views.RestoreScoreBook
         {
             try
             {
-                if (!App.IsConnected())
+                if (!e.FileSaved && !App.IsConnected())
                 {
                     await DisplayAlert("No connection", "Connection to server failed", "OK");
                     return;
@@ -132,8 +135,7 @@ namespace IxdeVex.Views.RestoreScoreBook
                 if (e.FileSaved)
                 {
                     TotalFilesCount++;
-                    if (ScoreItems.Count() == TotalFilesCount ||
-                        TotalFilesCount > ScoreItems.Count())
+                    if (ScoreItems.Count() == TotalFilesCount)
                     {
                         //save to db
                         await SaveToDBAndEncryptFiles();

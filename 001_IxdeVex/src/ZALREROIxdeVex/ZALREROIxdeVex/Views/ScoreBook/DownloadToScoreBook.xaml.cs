@@ -51,9 +51,12 @@ namespace IxdeVex.Views.ScoreBook
                     downloader.DownloadFile(url, "ElnoVik");
                 } 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 ErrorInDownload = true;
+                messageTxt.Text = "Download failed, please try again";
+                await DisplayAlert("Error", ex.Message, "OK");
+                RetryBtn.IsVisible = true;
             }
         }
         private async Task SaveToDBAndEncryptFiles()
@@ -99,7 +102,7 @@ namespace IxdeVex.Views.ScoreBook
         {
             try
             {
-                if (!App.IsConnected())
+                if (!e.FileSaved && !App.IsConnected())
                 {
                     await DisplayAlert("No connection", "Connection to server failed", "OK");
                     return;

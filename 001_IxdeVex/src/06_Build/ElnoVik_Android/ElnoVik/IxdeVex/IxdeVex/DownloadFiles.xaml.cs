@@ -54,9 +54,12 @@ namespace IxdeVex
                     downloader.DownloadFile(requestUrl, "ElnoVik");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 ErrorInDownload = true;
+                messageTxt.Text = "Download failed, please try again";
+                await DisplayAlert("Error", ex.Message, "OK");
+                RetryBtn.IsVisible = true;
             }
         }
         async Task SaveToDBAndEncryptFiles()
@@ -102,7 +105,7 @@ namespace IxdeVex
         {
             try
             {
-                if (!App.IsConnected())
+                if (!e.FileSaved && !App.IsConnected())
                 {
                     await DisplayAlert("No connection", "Connection to server failed", "OK");
                     return;
@@ -110,7 +113,7 @@ namespace IxdeVex
                 if (e.FileSaved)
                 {
                     TotalFilesCount++;
-                    if (Files.Count == TotalFilesCount || TotalFilesCount > Files.Count)
+                    if (Files.Count == TotalFilesCount)
                     {
                         progressBarCtrl.Progress = 0.4;
                         await Task.Delay(3000);
