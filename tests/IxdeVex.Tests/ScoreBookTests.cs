@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using IxdeVex.Views.BottomNav;
 using IxdeVex.Views.RestoreScoreBook;
 using IxdeVex.Views.ScoreBook;
 using IxdeVex.Views.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Host;
+using Xamarin.Forms.Internals;
 using Xunit;
 using SSale = ElnoVikServer.Sale;
 using SUser = ElnoVikServer.User;
@@ -166,8 +168,17 @@ namespace IxdeVex.Tests
 			screen.Execute("row list 3");
 			screen.Execute("row list 1");
 			Assert.Contains("Sorry, there was a problem with this file download.", screen.Text);
+			Phone.Drop("yesu-ye-ohene-staff");
 			screen.Execute("Download file now");
+			// a lost download is retried; the restore page moves its progress bar on the UI thread only
+			bool offUi = false;
+			int ui = Environment.CurrentManagedThreadId;
+			((ProgressBar)HostScreen.TopPage.FindByName("progressBarCtrl")).PropertyChanged += (s, e) => offUi |= Environment.CurrentManagedThreadId != ui;
+			Phone.Alert(screen, "Download Error");
+			Phone.Store.Drops = null;
+			screen.Execute("tap RetryBtn");
 			Phone.Until(() => HostScreen.TopPage is RestoreFile && screen.Text.Contains("Success! All downloads completed"), 60);
+			Assert.False(offUi);
 
 			// the row now points at the new encrypted copy, and the finished restore page did not store it again
 			var row = Assert.Single(Rows());
@@ -212,6 +223,53 @@ namespace IxdeVex.Tests
 			Assert.Equal(ServerFile("yesu-ye-ohene-staff.pdf"), Decrypted(row));
 			screen.Execute("tap BackBtn");
 			Assert.IsType<BottomNavigationPage>(((NavigationPage)HostScreen.RootPage).CurrentPage);
+		}
+
+		[Fact]
+		public void RestoreRetriedWhileTheFirstFilesArriveAndAGiftFinishingOfflineAreStoredOnce()
+		{
+			var u = Phone.NewUser("reader");
+			Buy(u, Yesu, voice: true);
+			var gift = Buy(u, AmazingGrace, voice: false, gift: true);
+			Rows(clear: true);
+			var screen = Phone.LogIn(u.Username, u.Pin);
+			Phone.Until(() => HostScreen.PendingPrompt != null);
+			screen.Execute("Not now");
+
+			// the recording is lost once, and the staff of the first round only comes in after the user has retried
+			int voice = 0, staff = 0;
+			var retried = new ManualResetEventSlim();
+			OpenRestore(screen);
+			screen.Execute("toggle selectAllCheck");
+			Phone.Store.Drops = path =>
+			{
+				if (path.Contains("voice") && Interlocked.Increment(ref voice) > 1)
+					retried.Set();
+				else if (path.Contains("yesu-ye-ohene-staff") && Interlocked.Increment(ref staff) == 1 && retried.Wait(60000))
+					Thread.Sleep(1000);
+				return path.Contains("voice") && voice == 1;
+			};
+			screen.Execute("tap Continue");
+			Phone.Alert(screen, "Download Error");
+			screen.Execute("tap RetryBtn");
+			Phone.Until(() => screen.Text.Contains("Success! All downloads completed"), 60);
+			Assert.Equal(2, Rows().Length);
+
+			// the connection drops just as the gift's file comes in
+			screen = Phone.LogIn(u.Username, u.Pin);
+			Phone.Until(() => HostScreen.PendingPrompt != null);
+			screen.Execute("Go to pending List");
+			Phone.Until(() => HostScreen.TopPage is PendingDownloads && screen.Text.Contains("Amazing Grace"));
+			Phone.Store.Drops = path =>
+			{
+				if (path.Contains("amazing-grace"))
+					DeviceHost.Online = false;
+				return false;
+			};
+			screen.Execute("tap downloadAllBtn");
+			Phone.Until(() => HostScreen.TopPage is DownloadToScoreBook && screen.Text.Contains("Success! All downloads completed"), 60);
+			Assert.True(gift.Redeemed);
+			Assert.Equal(3, Rows().Length);
 		}
 
 		[Fact]

@@ -50,23 +50,27 @@ namespace IxdeVex.Views.ScoreBook
 
         private void updateProgressBar(Object source, ElapsedEventArgs e)
         {
-            if (AllDownloadsCompleted)
+            Device.BeginInvokeOnMainThread(() =>
             {
-                progressBarCtrl.Progress = 1;
-                BackBtn.IsEnabled = true;
-            }
+                if (AllDownloadsCompleted)
+                {
+                    progressBarCtrl.Progress = 1;
+                    BackBtn.IsEnabled = true;
+                    return;
+                }
 
-            double progress = progressBarCtrl.Progress;
-            double newProgress = progress + .05;
+                double progress = progressBarCtrl.Progress;
+                double newProgress = progress + .05;
 
-            if(newProgress >= .7)
-            {
-                newProgress = progress + .01;
-            }
+                if(newProgress >= .7)
+                {
+                    newProgress = progress + .01;
+                }
 
            
-            progressBarCtrl.Progress = newProgress;
-            t.Start();
+                progressBarCtrl.Progress = newProgress;
+                t.Start();
+            });
         }
 
         private async void InitPage()
@@ -92,6 +96,9 @@ namespace IxdeVex.Views.ScoreBook
             catch(Exception ex)
             {
                 ErrorInDownload = true;
+                messageTxt.Text = "Download failed, please try again";
+                await DisplayAlert("Error", ex.Message, "OK");
+                RetryBtn.IsVisible = true;
             }
         }
 
@@ -101,7 +108,7 @@ namespace IxdeVex.Views.ScoreBook
             try
             {
 
-                if (!App.IsConnected())
+                if (!e.FileSaved && !App.IsConnected())
                 {
                     await DisplayAlert("No connection", "Connection to server failed", "OK");
                     return;
