@@ -14,12 +14,12 @@ namespace IxdeVex
                 string key = "KEY_HERE";
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] bKey = UE.GetBytes(key);
-                FileStream fsIn = new FileStream(outputFile, FileMode.Create);
+                using FileStream fsIn = new FileStream(outputFile, FileMode.Create);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
+                using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
                    CryptoStreamMode.Write);
-                FileStream fsOut = new FileStream(inputFile, FileMode.Open);
+                using FileStream fsOut = new FileStream(inputFile, FileMode.Open);
 
                 int data;
                 while ((data = fsOut.ReadByte()) != -1)
@@ -33,6 +33,7 @@ namespace IxdeVex
             }
             catch (Exception)
             {
+                throw;
             }
         }
         public static bool DecryptFile(string inputFile, string outputFile)
@@ -43,13 +44,13 @@ namespace IxdeVex
             UnicodeEncoding UE = new UnicodeEncoding();
             byte[] bKey = UE.GetBytes(key);
 
-            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+            using FileStream fsIn = new FileStream(inputFile, FileMode.Open);
             RijndaelManaged RMCrypto = new RijndaelManaged();
 
-            CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
+            using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateDecryptor(bKey, bKey),
                CryptoStreamMode.Read);
 
-            FileStream fsOut = new FileStream(outputFile, FileMode.Create);
+            using FileStream fsOut = new FileStream(outputFile, FileMode.Create);
 
             int data;
             while ((data = cs.ReadByte()) != -1)
