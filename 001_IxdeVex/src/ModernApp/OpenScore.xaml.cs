@@ -20,7 +20,7 @@ namespace IxdeVex
 
             if (Device.RuntimePlatform == Device.Android) //Android
             {
-                pdfView.Uri = "https://scores.example/Images/735029637392839115656250Me-kra-Cantat-No-4.pdf";
+                pdfView.Uri = App.ApiUrl + "Images/" + score.Staff;
                 pdfView.On<Android>().EnableZoomControls(true);
                 pdfView.On<Android>().DisplayZoomControls(false);
             }

@@ -66,9 +66,15 @@ namespace IxdeVex.Views.ScoreBook
             Navigation.PushModalAsync(new RestoreFile(PdfFile));
         }
 
+        protected override void OnAppearing()
+        {
+            Xamarin.Essentials.DeviceDisplay.KeepScreenOn = true;
+        }
+
         protected override void OnDisappearing()
         {
             Utils.DeleteUnwantedFiles();
+            Xamarin.Essentials.DeviceDisplay.KeepScreenOn = false;
         }
 
         private void CPUWork()

@@ -40,6 +40,7 @@ namespace IxdeVex.Views.ScoreBook
                     config.Add("Close", null, "close.png");
 
                     UserDialogs.Instance.ActionSheet(config);
+                    loader.IsRunning = false;
                     return;
                 }
                 player.Source = MediaSource;
@@ -75,10 +76,15 @@ namespace IxdeVex.Views.ScoreBook
 
             Navigation.PushModalAsync(new RestoreFile(SoundFile));
         }
+        protected override void OnAppearing()
+        {
+            DeviceDisplay.KeepScreenOn = true;
+        }
         protected override void OnDisappearing()
         {
             player.Stop();
             Utils.DeleteUnwantedFiles();
+            DeviceDisplay.KeepScreenOn = false;
         }
     }
 }
