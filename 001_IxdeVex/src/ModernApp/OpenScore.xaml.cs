@@ -20,7 +20,7 @@ namespace IxdeVex
 
             if (Device.RuntimePlatform == Device.Android) //Android
             {
-                pdfView.Uri = App.ApiUrl + "Images/" + score.Staff;
+                pdfView.Uri = App.ApiUrl + "Images/" + score.FirstPage;
                 pdfView.On<Android>().EnableZoomControls(true);
                 pdfView.On<Android>().DisplayZoomControls(false);
             }

@@ -146,6 +146,8 @@ namespace IxdeVex
 
         private void RetryBtn_Clicked(object sender, EventArgs e)
         {
+            ErrorInDownload = false;
+            RetryBtn.IsVisible = false;
             InitPage();
         }
 
