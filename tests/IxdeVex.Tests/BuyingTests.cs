@@ -255,6 +255,7 @@ namespace IxdeVex.Tests
 			var paid = new[] { basic, freeUser }.Select(b => Sales(b.UserId).Single(s => s.ScoreId == Yesu)).ToArray();
 			Assert.All(paid, s => Assert.Equal(("Card", "MASTERCARD", true, true), (s.PaidBy, s.CardType, s.IsDollarPayment, s.IsGift)));
 			Assert.Equal(new[] { 1.80m, 2.00m }, paid.Select(s => s.AmountDue));
+			Assert.All(paid, s => Assert.Equal(tx.TxRef, s.TransReference));
 			lock (Phone.Store.Sync)
 				Assert.Equal(2, Phone.Store.SmsOutbox.Count(m => m.To == basic.Phone && m.Text.Contains("Yesu Ye Ohene")) + Phone.Store.SmsOutbox.Count(m => m.To == freeUser.Phone && m.Text.Contains("Yesu Ye Ohene")));
 		}
@@ -296,6 +297,42 @@ namespace IxdeVex.Tests
 			Phone.Alert(screen, "Success", "notified by SMS");
 			Assert.All(members, m => Assert.Equal(("Momo", "0241234567", owner.UserId),
 				Sales(m.UserId).Where(s => s.ScoreId == Highlife).Select(s => (s.PaidBy, s.DebitNumber, s.GiftBy.Value)).Single()));
+			Assert.All(members, m => Assert.Equal(tx.Reference, Sales(m.UserId).Single(s => s.ScoreId == Highlife).TransReference));
+		}
+
+		[Fact]
+		public void GiftsThatFailAfterThePaymentSaySoAndStillReachTheOtherBeneficiaries()
+		{
+			// by card: the first beneficiary's account is gone by the time the payment is made
+			var giver = Phone.NewUser("buyer", 4, 227);
+			var gone = Phone.NewUser("buyer", 2);
+			var kept = Phone.NewUser("buyer", 2);
+			var screen = LogInAndOpen(giver, "Yesu Ye Ohene");
+			Sheet(screen, "Get staff PDF for other user(s) or group(s)", "Individual Users");
+			PickBeneficiaries(screen, gone, kept);
+			screen.Execute("pick PayByPicker 1");
+			screen.Execute("tap Continue");
+			ElnoVikServer.FlutterTx card = null;
+			Phone.Until(() => HostScreen.TopPage is GiftCardPay && (card = Phone.Store.FlutterTransactions.LastOrDefault(t => t.CustomerEmail == giver.Email)) != null);
+			lock (Phone.Store.Sync)
+				Phone.Store.Users.Remove(gone);
+			Phone.MarkPaid(card);
+			Phone.Alert(screen, "Error", "User not found");
+			Assert.Equal(card.TxRef, Sales(kept.UserId).Single().TransReference);
+
+			// by mobile money: the connection drops while the gift is posted
+			var u = Phone.NewUser("buyer", 2);
+			screen = LogInAndOpen(u, "Yesu Ye Ohene");
+			Sheet(screen, "Get staff PDF for other user(s) or group(s)", "Individual Users");
+			PickBeneficiaries(screen, kept);
+			screen.Execute("pick PayByPicker 1");
+			screen.Execute("tap Continue");
+			ElnoVikServer.PaystackTx momo = null;
+			Phone.Until(() => HostScreen.TopPage is GiftMomoPay && (momo = Phone.Store.PaystackTransactions.LastOrDefault(t => t.Email == u.Email)) != null);
+			Phone.Drop("/api/App/AddPurchase");
+			Phone.MarkPaid(momo);
+			Phone.Alert(screen, "Error");
+			Assert.Empty(screen.Errors);
 		}
 
 		[Fact]

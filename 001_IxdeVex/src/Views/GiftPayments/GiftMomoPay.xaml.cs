@@ -59,7 +59,7 @@ namespace IxdeVex.Views.GiftPayments
             }
         }
 
-        public static int ResponsAttempts { get; set; }
+        public int ResponsAttempts { get; set; }
 
         public async void WaitForTransaction()
         {
@@ -83,50 +83,108 @@ namespace IxdeVex.Views.GiftPayments
                         OfferValue();
                         break;
                     }
-                    ResponsAttempts++;
                 }
+                ResponsAttempts++;
             }
         }
 
         async void OfferValue()
         {
-            if (IsIndividualUsers)
+            try
             {
-                foreach (var item in IndividualBeneficiaries)
+                if (IsIndividualUsers)
                 {
-                    var reqModel = new ScorePurchaseModel();
-                    reqModel.AmountDue = item.Subtotal;
-                    reqModel.CardName = null;
-                    reqModel.CardNumber = null;
-                    reqModel.CardType = "";
-                    reqModel.CCV = null;
-                    reqModel.ClientId = item.UserId;
-                    reqModel.CreatedDate = DateTime.Now;
-                    reqModel.DebitNumber = DebitPhoneNumber;
-                    reqModel.Discount = item.Discount;
-                    reqModel.Expiry = null;
-                    reqModel.HumanRecordingIncluded = false;
-                    reqModel.Id = Guid.NewGuid();
-                    reqModel.IsGift = true;
-                    reqModel.LyricsIncluded = false;
-                    reqModel.NetworkId = NetworkId;
-                    reqModel.PaidBy = "Momo";
-                    reqModel.Price = item.Subtotal + item.Discount;
-                    reqModel.ScoreId = Score.ScoreId;
-                    reqModel.SolfaIncluded = false;
-                    reqModel.StaffIncluded = true;
-                    reqModel.TransReference = Guid.NewGuid().ToString();
-                    reqModel.PurchasedFor = item.UserId;
-                    reqModel.Redeemed = false;
-                    reqModel.GiftBy = App.CurrentUser.UserId;
+                    var failed = false;
+                    foreach (var item in IndividualBeneficiaries)
+                    {
+                        var reqModel = new ScorePurchaseModel();
+                        reqModel.AmountDue = item.Subtotal;
+                        reqModel.CardName = null;
+                        reqModel.CardNumber = null;
+                        reqModel.CardType = "";
+                        reqModel.CCV = null;
+                        reqModel.ClientId = item.UserId;
+                        reqModel.CreatedDate = DateTime.Now;
+                        reqModel.DebitNumber = DebitPhoneNumber;
+                        reqModel.Discount = item.Discount;
+                        reqModel.Expiry = null;
+                        reqModel.HumanRecordingIncluded = false;
+                        reqModel.Id = Guid.NewGuid();
+                        reqModel.IsGift = true;
+                        reqModel.LyricsIncluded = false;
+                        reqModel.NetworkId = NetworkId;
+                        reqModel.PaidBy = "Momo";
+                        reqModel.Price = item.Subtotal + item.Discount;
+                        reqModel.ScoreId = Score.ScoreId;
+                        reqModel.SolfaIncluded = false;
+                        reqModel.StaffIncluded = true;
+                        reqModel.TransReference = TransRef;
+                        reqModel.PurchasedFor = item.UserId;
+                        reqModel.Redeemed = false;
+                        reqModel.GiftBy = App.CurrentUser.UserId;
+
+                        Init();
+                        /* send information to server */
+                        string stringData = JsonConvert.SerializeObject(reqModel);
+                        var response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/AddPurchase", new StringContent(stringData, Encoding.UTF8, "application/json"));
+                        string result = response.Content.ReadAsStringAsync().Result;
+
+                        var resMsg = JsonConvert.DeserializeObject<ApiResponse>(result);
+                        if (resMsg.Error)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            await DisplayAlert("Error", resMsg.Message, "OK");
+                            failed = true;
+                        }
+                    }
+                    if (failed)
+                    {
+                        return;
+                    }
+                }
+
+                if(IsGroups)
+                {
+
+                    var reqModel = new ScorePurchaseModel
+                    {
+                        AmountDue = TotalAmtDue,
+                        CardName = null,
+                        CardNumber = null,
+                        CardType = "",
+                        CCV = null,
+                        CreatedDate = DateTime.Now,
+                        DebitNumber = DebitPhoneNumber,
+                        Expiry = null,
+                        HumanRecordingIncluded = false,
+                        Id = Guid.NewGuid(),
+                        IsGift = true,
+                        LyricsIncluded = false,
+                        NetworkId = NetworkId,
+                        PaidBy = "Momo",
+                        Price = Score.PriceWithoutCcy,
+                        ScoreId = Score.ScoreId,
+                        SolfaIncluded = false,
+                        StaffIncluded = true,
+                        TransReference = TransRef,
+                        Redeemed = false,
+                        GiftBy = App.CurrentUser.UserId,
+                        GroupIds = new List<Guid>()
+                    };
+
+                    foreach (var item in Groups)
+                    {
+                        reqModel.GroupIds.Add(item.GroupId);
+                    }
+                
 
                     Init();
                     /* send information to server */
                     string stringData = JsonConvert.SerializeObject(reqModel);
-                    var response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/AddPurchase", new StringContent(stringData, Encoding.UTF8, "application/json"));
+                    var response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/AddGroupPurchase", new StringContent(stringData, Encoding.UTF8, "application/json"));
                     string result = response.Content.ReadAsStringAsync().Result;
 
-                    var resMsg = JsonConvert.DeserializeObject<ApiResponse>(result);
+                    var resMsg = JsonConvert.DeserializeObject<ApiResponse>(result);               
                     if (resMsg.Error)
                     {
                         UserDialogs.Instance.HideLoading();
@@ -134,61 +192,16 @@ namespace IxdeVex.Views.GiftPayments
                         return;
                     }
                 }
-            }
 
-            if(IsGroups)
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Success", "Thanks for the purchase, all beneficiaries have been notified by SMS", "OK");
+                await Navigation.PushModalAsync(new NavigationPage(new Views.BottomNav.BottomNavigationPage(0)));
+            }
+            catch (Exception ex)
             {
-
-                var reqModel = new ScorePurchaseModel
-                {
-                    AmountDue = TotalAmtDue,
-                    CardName = null,
-                    CardNumber = null,
-                    CardType = "",
-                    CCV = null,
-                    CreatedDate = DateTime.Now,
-                    DebitNumber = DebitPhoneNumber,
-                    Expiry = null,
-                    HumanRecordingIncluded = false,
-                    Id = Guid.NewGuid(),
-                    IsGift = true,
-                    LyricsIncluded = false,
-                    NetworkId = NetworkId,
-                    PaidBy = "Momo",
-                    Price = Score.PriceWithoutCcy,
-                    ScoreId = Score.ScoreId,
-                    SolfaIncluded = false,
-                    StaffIncluded = true,
-                    TransReference = Guid.NewGuid().ToString(),
-                    Redeemed = false,
-                    GiftBy = App.CurrentUser.UserId,
-                    GroupIds = new List<Guid>()
-                };
-
-                foreach (var item in Groups)
-                {
-                    reqModel.GroupIds.Add(item.GroupId);
-                }
-                
-
-                Init();
-                /* send information to server */
-                string stringData = JsonConvert.SerializeObject(reqModel);
-                var response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/AddGroupPurchase", new StringContent(stringData, Encoding.UTF8, "application/json"));
-                string result = response.Content.ReadAsStringAsync().Result;
-
-                var resMsg = JsonConvert.DeserializeObject<ApiResponse>(result);               
-                if (resMsg.Error)
-                {
-                    UserDialogs.Instance.HideLoading();
-                    await DisplayAlert("Error", resMsg.Message, "OK");
-                    return;
-                }
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
             }
-
-            UserDialogs.Instance.HideLoading();
-            await DisplayAlert("Success", "Thanks for the purchase, all beneficiaries have been notified by SMS", "OK");
-            await Navigation.PushModalAsync(new NavigationPage(new Views.BottomNav.BottomNavigationPage(0)));
         }
 
         public async Task InitiateMomoPay()
@@ -217,6 +230,10 @@ namespace IxdeVex.Views.GiftPayments
                 {
                     webView.Source = response.data.authorization_url;
                     WaitForTransaction();
+                }
+                else
+                {
+                    await DisplayAlert("Error", "Operation failed, please check your internet connection and try again", "OK");
                 }
             }
             catch (Exception ex)

@@ -50,7 +50,7 @@ namespace IxdeVex.Views.GiftPayments
             { }
         }
 
-        public static int ResponsAttempts { get; set; }
+        public int ResponsAttempts { get; set; }
 
 
         private async void InitPage()
@@ -90,7 +90,7 @@ namespace IxdeVex.Views.GiftPayments
             }
             catch (Exception ex)
             {
-                throw;
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
@@ -108,30 +108,38 @@ namespace IxdeVex.Views.GiftPayments
         private async void WaitForPayment()
         {
             ResponsAttempts = 0;
-            while (true)
+            try
             {
-                if (ResponsAttempts >= 100000)
+                while (true)
                 {
-                    await DisplayAlert("Timeout", "Transaction timeout", "OK");
-                    break;
-                }
-
-                await Task.Delay(5000);
-                var response = await Utils.GetCardTransactionDetails(TransRef);
-                if (!response.Error)
-                {
-                    if (response.data.status == "successful")
+                    if (ResponsAttempts >= 200)
                     {
-                        this.CardName = $"{response.data.customer.name}, {response.data.customer.email}";
-                        this.CardNumber = $"{response.data.card.first_6digits}****{response.data.card.last_4digits}";
-                        CardType = response.data.card.type;
-                        CardExpiry = response.data.card.expiry;
-                        await OfferValue();
+                        await DisplayAlert("Timeout", "Transaction timeout", "OK");
                         break;
                     }
-                }
 
-                ResponsAttempts++;
+                    await Task.Delay(5000);
+                    var response = await Utils.GetCardTransactionDetails(TransRef);
+                    if (!response.Error)
+                    {
+                        if (response.data.status == "successful")
+                        {
+                            this.CardName = $"{response.data.customer.name}, {response.data.customer.email}";
+                            this.CardNumber = $"{response.data.card.first_6digits}****{response.data.card.last_4digits}";
+                            CardType = response.data.card.type;
+                            CardExpiry = response.data.card.expiry;
+                            await OfferValue();
+                            break;
+                        }
+                    }
+
+                    ResponsAttempts++;
+                }
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
@@ -174,7 +182,7 @@ namespace IxdeVex.Views.GiftPayments
                     ScoreId = Score.ScoreId,
                     SolfaIncluded = false,
                     StaffIncluded = true,
-                    TransReference = Guid.NewGuid().ToString(),
+                    TransReference = TransRef,
                     Redeemed = false,
                     GiftBy = App.CurrentUser.UserId,
                     IsDollarPayment = !App.IsGhanaUser.Value,
@@ -208,6 +216,7 @@ namespace IxdeVex.Views.GiftPayments
             {
                 UserDialogs.Instance.ShowLoading("Processing, please wait...", MaskType.Gradient);
                 await Task.Delay(2000);
+                var failed = false;
                 foreach (var item in IndividualBeneficiaries)
                 {
                     var request = new ScorePurchaseModel
@@ -232,7 +241,7 @@ namespace IxdeVex.Views.GiftPayments
                         ScoreId = Score.ScoreId,
                         SolfaIncluded = false,
                         StaffIncluded = true,
-                        TransReference = Guid.NewGuid().ToString(),
+                        TransReference = TransRef,
                         PurchasedFor = item.UserId,
                         Redeemed = false,
                         GiftBy = App.CurrentUser.UserId,
@@ -249,10 +258,14 @@ namespace IxdeVex.Views.GiftPayments
                     {
                         UserDialogs.Instance.HideLoading();
                         await DisplayAlert("Error", o.Message, "OK");
-                        return;
+                        failed = true;
                     }
                 }
                 UserDialogs.Instance.HideLoading();
+                if (failed)
+                {
+                    return;
+                }
                 await DisplayAlert("Success", "Thanks for the purchase, all beneficiaries have been notified by SMS", "OK");
                 await Navigation.PushModalAsync(new NavigationPage(new BottomNavigationPage(0)));
             }
