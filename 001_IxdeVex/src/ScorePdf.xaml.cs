@@ -133,10 +133,12 @@ namespace IxdeVex
 			}
 			catch (Exception ex)
 			{
+				UserDialogs.Instance.HideLoading();
+				await DisplayAlert("Error", ex.Message, "OK");
 			}
 		}
 
-		private void ReloadPdf_Tapped(object sender, EventArgs e)
+		private async void ReloadPdf_Tapped(object sender, EventArgs e)
 		{
 			if (!App.IsConnected())
 			{
@@ -145,7 +147,7 @@ namespace IxdeVex
 			}
 
 			UserDialogs.Instance.ShowLoading("loading pdf, please wait...", MaskType.Black);
-			Task.Delay(1000);
+			await Task.Delay(1000);
 			string pdfUrl = string.Empty;
 
 			if (App.CurrentUser.SubscriberTypeId == 1)
@@ -362,7 +364,7 @@ namespace IxdeVex
 			int step = 0;
 			try
 			{
-				if (!string.IsNullOrEmpty(score.HumanAudio.ToString()))
+				if (!string.IsNullOrEmpty(score.HumanAudio))
 				{
 
 					if (humanSource == null)
@@ -401,7 +403,7 @@ namespace IxdeVex
 		{
 			try
 			{
-				if (!string.IsNullOrEmpty(score.MidiAudio.ToString()))
+				if (!string.IsNullOrEmpty(score.MidiAudio))
 				{
 					if (midiSource == null)
 					{

@@ -422,7 +422,7 @@ namespace IxdeVex.Tests
 			screen.Execute("tap CONTINUE");
 			// unpaid: the page keeps polling the backend and nothing is recorded
 			Phone.Until(() => HostScreen.TopPage is MomoPay && Phone.Store.PaystackTransactions.Any(t => t.Email == u.Email));
-			Phone.Until(() => MomoPay.ResponsAttempts >= 2, 40);
+			Phone.Until(() => ((MomoPay)HostScreen.TopPage).ResponsAttempts >= 2, 40);
 			Assert.IsType<MomoPay>(HostScreen.TopPage);
 			Assert.Null(HostScreen.PendingPrompt);
 			Assert.Empty(Sales(u.UserId));

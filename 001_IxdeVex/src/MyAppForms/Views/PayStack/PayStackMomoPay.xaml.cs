@@ -84,11 +84,11 @@ namespace IxdeVex.Views.PayStack
             try
             {
                 MomoPayResponse = await Utils.GetPayStackMomoResponse(App.TempTransactionReference);
-                if (MomoPayResponse.data.authorization.bank.ToLower() == "mtn")
+                if (MomoPayResponse.data.authorization.bank?.ToLower() == "mtn")
                 {
                     NetworkId = 1;
                 }
-                else if (MomoPayResponse.data.authorization.bank.ToLower() == "vodafone" || MomoPayResponse.data.authorization.bank.ToLower() == "vod")
+                else if (MomoPayResponse.data.authorization.bank?.ToLower() == "vodafone" || MomoPayResponse.data.authorization.bank?.ToLower() == "vod")
                 {
                     NetworkId = 2;
                 }
@@ -133,6 +133,7 @@ namespace IxdeVex.Views.PayStack
             }
             catch (Exception)
             {
+                await DisplayAlert("Error", "Operation failed. Please try again later", "OK");
                 return;
             }
 

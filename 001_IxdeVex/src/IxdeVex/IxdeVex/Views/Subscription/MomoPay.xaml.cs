@@ -110,9 +110,10 @@ namespace IxdeVex
                     {
                         webView.Source = requestResult.data.authorization_url;
                         WaitForTransaction();
-
+                        return;
                     }
                 }
+                await DisplayAlert("Error", "Operation failed, please check your internet connection and try again", "OK");
 
             }
             catch (Exception ex)
@@ -185,11 +186,12 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
-                throw;
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
-        public static int ResponsAttempts { get; set; }
+        public int ResponsAttempts { get; set; }
         public async void WaitForTransaction()
         {
             // loop for 200 times if transaction is not completed
@@ -217,11 +219,8 @@ namespace IxdeVex
                             OfferValue();
                             break;
                         }
-                        else
-                        {
-                            ResponsAttempts += 1;
-                        }
                     }
+                    ResponsAttempts += 1;
                 }
             }
             catch (Exception ex)
@@ -342,7 +341,7 @@ namespace IxdeVex
             }
             catch (Exception ex)
             {
-                
+                await DisplayAlert("Error", ex.Message, "OK");
             }
                      
 
