@@ -108,50 +108,50 @@ namespace IxdeVex.Views.GiftPayments
         private async void WaitForPayment()
         {
             ResponsAttempts = 0;
-            try
+            while (true)
             {
-                while (true)
+                if (ResponsAttempts >= 200)
                 {
-                    if (ResponsAttempts >= 200)
+                    await DisplayAlert("Timeout", "Transaction timeout", "OK");
+                    break;
+                }
+
+                await Task.Delay(5000);
+                var response = await Utils.GetCardTransactionDetails(TransRef);
+                if (!response.Error)
+                {
+                    if (response.data.status == "successful")
                     {
-                        await DisplayAlert("Timeout", "Transaction timeout", "OK");
+                        this.CardName = $"{response.data.customer.name}, {response.data.customer.email}";
+                        this.CardNumber = $"{response.data.card.first_6digits}****{response.data.card.last_4digits}";
+                        CardType = response.data.card.type;
+                        CardExpiry = response.data.card.expiry;
+                        await OfferValue();
                         break;
                     }
+                }
 
-                    await Task.Delay(5000);
-                    var response = await Utils.GetCardTransactionDetails(TransRef);
-                    if (!response.Error)
-                    {
-                        if (response.data.status == "successful")
-                        {
-                            this.CardName = $"{response.data.customer.name}, {response.data.customer.email}";
-                            this.CardNumber = $"{response.data.card.first_6digits}****{response.data.card.last_4digits}";
-                            CardType = response.data.card.type;
-                            CardExpiry = response.data.card.expiry;
-                            await OfferValue();
-                            break;
-                        }
-                    }
+                ResponsAttempts++;
+            }
+        }
 
-                    ResponsAttempts++;
+        private async Task OfferValue()
+        {
+            try
+            {
+                if (IsIndividualUsers)
+                {
+                    await IndividualPurchases();
+                }
+                else if (IsGroups)
+                {
+                    await ProcessGroupPurchases();
                 }
             }
             catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", ex.Message, "OK");
-            }
-        }
-
-        private async Task OfferValue()
-        {
-            if (IsIndividualUsers)
-            {
-                await IndividualPurchases();
-            }
-            else if (IsGroups)
-            {
-                await ProcessGroupPurchases();
             }
         }
 
