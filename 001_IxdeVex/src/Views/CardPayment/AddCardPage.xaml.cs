@@ -94,13 +94,13 @@ namespace IxdeVex.Views.CardPayment
             await Task.Delay(5000);
             WaitForPayment();
         }
-        public static int ResponsAttempts { get; set; }
+        public int ResponsAttempts { get; set; }
         async void WaitForPayment()
         {
             ResponsAttempts = 0;
             while (true)
             {
-                if (ResponsAttempts >= 100000)
+                if (ResponsAttempts >= 200)
                 {
                     await DisplayAlert("Timeout", "Transaction timeout", "OK");
                     break;
