@@ -110,16 +110,6 @@ namespace IxdeVex.Tests
 			Store.Drops = path => parts.Any(p => path.Contains(p, StringComparison.OrdinalIgnoreCase));
 		}
 
-		// Whether the last loading indicator shown is still up (the stand-in prints "Loading: …" and "Loading done").
-		public static bool Loading
-		{
-			get
-			{
-				lock (DeviceHost.Log)
-					return DeviceHost.Log.LastOrDefault(l => l.StartsWith("Loading")) is string s && s != "Loading done";
-			}
-		}
-
 		// Pumps the UI thread until the condition holds (pages with delays and polls are never "quiet" on their own).
 		public static void Until(Func<bool> done, int seconds = 20)
 		{
