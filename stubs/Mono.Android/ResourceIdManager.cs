@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android (Android.Runtime.ResourceIdManager): called by the static constructors of the three Resource.Designer.cs fragments; ids are fixed here, so there is nothing to update.
+// Stand-in for Mono.Android (Android.Runtime.ResourceIdManager): called by the static constructors of the head's Resource pieces (Resources/Resource.*.cs); ids are fixed here, so there is nothing to update.
 namespace Android.Runtime
 {
 	public static class ResourceIdManager
