@@ -99,8 +99,7 @@ namespace IxdeVex
 
         public static bool IsConnected()
         {
-            var connected = Connectivity.NetworkAccess;
-            return connected == NetworkAccess.Internet;
+            return Connectivity.NetworkAccess == NetworkAccess.Internet;
         }
     }
 }

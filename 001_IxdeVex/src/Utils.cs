@@ -52,7 +52,7 @@ namespace IxdeVex
         public static decimal ConvertGhsToPesewas(decimal ghsAmt)
         {
             decimal ghscAmt = decimal.Parse(ghsAmt.ToString("N2"));
-            return ghscAmt * (decimal)100;
+            return ghscAmt * 100m;
         }
 
         public static async Task<PayStackResponse> GetPayStackMomoResponse(string transactionReference)
@@ -100,7 +100,7 @@ namespace IxdeVex
         {
             if (subScuberTypeId == 1)
             {
-                return Math.Round(0.00M, 2);
+                return 0.00M;
             }
             var perc = App.SubscriptionTypes.FirstOrDefault(x => x.Id == subScuberTypeId).Discount;
             return Math.Round((perc / 100) * scorePrice, 2);
@@ -112,8 +112,7 @@ namespace IxdeVex
 
             try
             {
-                string baseApi = App.ApiUrl;
-                URL = baseApi + "Images/" + URL;
+                URL = App.ApiUrl + "Images/" + URL;
                 HttpClient httpClient = new HttpClient();
                 HttpResponseMessage httpResponse = await httpClient.GetAsync(URL);
                 if (httpResponse.StatusCode == System.Net.HttpStatusCode.Found)
@@ -190,8 +189,7 @@ namespace IxdeVex
                     return null;
                 }
 
-                string baseApi = App.ApiUrl;
-                URL = baseApi + "Images/" + URL;
+                URL = App.ApiUrl + "Images/" + URL;
                 HttpClient httpClient = new HttpClient();
                 HttpResponseMessage httpResponse = await httpClient.GetAsync(URL);
                 if (httpResponse.StatusCode == System.Net.HttpStatusCode.Found)
@@ -434,7 +432,7 @@ namespace IxdeVex
                 ScoreModel result = Newtonsoft.Json.JsonConvert.DeserializeObject<ScoreModel>(jsonString);
                 result.PriceWithoutCcy = result.PriceId == 1 ? decimal.Zero : decimal.Parse(result.Price_str.Replace("GHS", ""));
                 result.PdfThumbnail = App.ApiUrl + "/Images/" + result.PdfThumbnail;
-                result.HumanAudio = !string.IsNullOrEmpty(result.HumanRecording) ? result.HumanRecording.ToString() : string.Empty;
+                result.HumanAudio = !string.IsNullOrEmpty(result.HumanRecording) ? result.HumanRecording : string.Empty;
                 result.MidiAudio = !string.IsNullOrEmpty(result.MidiPm3) ? result.MidiPm3 : string.Empty;
                 return result;
             }
@@ -520,7 +518,7 @@ namespace IxdeVex
                     {
                         item.PriceWithoutCcy = item.PriceId == 1 ? decimal.Zero : decimal.Parse(item.Price_str.Replace("GHS", ""));
                         item.PdfThumbnail = App.ApiUrl + "/Images/" + item.PdfThumbnail;
-                        item.HumanAudio = !string.IsNullOrEmpty(item.HumanRecording) ? item.HumanRecording.ToString() : string.Empty;
+                        item.HumanAudio = !string.IsNullOrEmpty(item.HumanRecording) ? item.HumanRecording : string.Empty;
                         item.MidiAudio = !string.IsNullOrEmpty(item.MidiPm3) ? item.MidiPm3 : string.Empty;
                         item.ScoreImg = GetScoreIcon();
 
@@ -554,7 +552,7 @@ namespace IxdeVex
                 {
                     item.PriceWithoutCcy = item.PriceId == 1 ? decimal.Zero : decimal.Parse(item.Price_str.Replace("GHS", ""));
                     item.PdfThumbnail = App.ApiUrl + "/Images/" + item.PdfThumbnail;
-                    item.HumanAudio = !string.IsNullOrEmpty(item.HumanRecording) ? item.HumanRecording.ToString() : string.Empty;
+                    item.HumanAudio = !string.IsNullOrEmpty(item.HumanRecording) ? item.HumanRecording : string.Empty;
                     item.MidiAudio = !string.IsNullOrEmpty(item.MidiPm3) ? item.MidiPm3 : string.Empty;
                     item.ScoreImg = GetScoreIcon();
 
@@ -600,20 +598,20 @@ namespace IxdeVex
             await file.WriteAllTextAsync("JOHN DOE");
         }
 
-        public static void IndicateFieldError(VisualElement x)
+        public static void IndicateFieldError(VisualElement element)
         {
-            x.BackgroundColor = Color.DarkKhaki;
+            element.BackgroundColor = Color.DarkKhaki;
         }
-        public static void PaintLabelAsRed(VisualElement x)
+        public static void PaintLabelAsRed(VisualElement element)
         {
-            if (x is Label)
+            if (element is Label)
             {
-                (x as Label).TextColor = Color.Red;
+                (element as Label).TextColor = Color.Red;
             }
         }
-        public static void SetTabBgColor(VisualElement x, string col)
+        public static void SetTabBgColor(VisualElement element, string col)
         {
-            x.BackgroundColor = Color.FromHex(col);
+            element.BackgroundColor = Color.FromHex(col);
         }
         public static async void ShowLoader(string message)
         {
@@ -1001,11 +999,10 @@ namespace IxdeVex
                     var numDaysLeft = App.CurrentSubscriptionProfile.Expiry.Value.Subtract(DateTime.Now).TotalDays;
                     if (numDaysLeft <= 10)
                     {
-                        int re = Convert.ToInt32(numDaysLeft);
                         return new ExpiryPrompt()
                         {
                             AboutHasExpired = true,
-                            Days = re
+                            Days = Convert.ToInt32(numDaysLeft)
                         };
                     }
                     return new ExpiryPrompt()
@@ -1740,13 +1737,13 @@ namespace IxdeVex
                 {
                     if (!genres.Any(x => x.GenreId == item.Id))
                     {
-                        GenreList v = new GenreList()
+                        GenreList genre = new GenreList()
                         {
                             GenreId = item.Id,
                             Name = item.Name,
                             Img = item.Img
                         };
-                        await _connection.InsertAsync(v);
+                        await _connection.InsertAsync(genre);
                     }
                 }
                 return resp.OrderBy(x => x.Name).ToList();
@@ -1868,11 +1865,11 @@ namespace IxdeVex
             {
                 Init();
                 string type = string.Empty;
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     type = "ios";
                 }
-                else if (Device.RuntimePlatform == "Android")
+                else if (Device.RuntimePlatform == Device.Android)
                 {
                     type = "android";
                 }
@@ -2021,8 +2018,8 @@ namespace IxdeVex
 
                 string json = Newtonsoft.Json.JsonConvert.SerializeObject(model);
                 HttpResponseMessage response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/SignUp", new StringContent(json, Encoding.UTF8, "application/json"));
-                var jsonString = response.Content.ReadAsStringAsync();
-                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString.Result);
+                var jsonString = response.Content.ReadAsStringAsync().Result;
+                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
                 return apiResponse;
 
             }
@@ -2039,8 +2036,8 @@ namespace IxdeVex
                 Init();
                 string json = Newtonsoft.Json.JsonConvert.SerializeObject(model);
                 HttpResponseMessage response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/MarkAsRedeemed", new StringContent(json, Encoding.UTF8, "application/json"));
-                var jsonString = response.Content.ReadAsStringAsync();
-                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString.Result);
+                var jsonString = response.Content.ReadAsStringAsync().Result;
+                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
                 return apiResponse;
             }
             catch (Exception)
@@ -2056,8 +2053,8 @@ namespace IxdeVex
                 Init();
                 string json = Newtonsoft.Json.JsonConvert.SerializeObject(new CommentModel() { ClientId = userId, Message = comment, ScoreId = scoreId });
                 HttpResponseMessage response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/AddComment", new StringContent(json, Encoding.UTF8, "application/json"));
-                var jsonString = response.Content.ReadAsStringAsync();
-                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString.Result);
+                var jsonString = response.Content.ReadAsStringAsync().Result;
+                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
                 return apiResponse;
 
             }
@@ -2074,8 +2071,8 @@ namespace IxdeVex
                 Init();
                 string json = Newtonsoft.Json.JsonConvert.SerializeObject(new AppSmsModel() { Message = message, ClientId = clientId, Phone = sendTo, IsSent = true });
                 HttpResponseMessage response = await _client.PostAsync(_client.BaseAddress?.ToString() + "/api/App/LogSMS", new StringContent(json, Encoding.UTF8, "application/json"));
-                var jsonString = response.Content.ReadAsStringAsync();
-                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString.Result);
+                var jsonString = response.Content.ReadAsStringAsync().Result;
+                ApiResponse apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiResponse>(jsonString);
 
             }
             catch (Exception ex)
@@ -2182,7 +2179,7 @@ namespace IxdeVex
                 var rpStatus = await Permissions.CheckStatusAsync<Permissions.StorageRead>();
                 if (rpStatus != PermissionStatus.Granted)
                 {
-                    var x = await Permissions.RequestAsync<Permissions.StorageRead>();
+                    await Permissions.RequestAsync<Permissions.StorageRead>();
                 }
 
                 return wpStatus;

@@ -14,22 +14,22 @@ namespace IxdeVex
                 string key = "KEY_HERE";
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] bKey = UE.GetBytes(key);
-                using FileStream fsIn = new FileStream(outputFile, FileMode.Create);
+                using FileStream fsOut = new FileStream(outputFile, FileMode.Create);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                using CryptoStream cs = new CryptoStream(fsIn, RMCrypto.CreateEncryptor(bKey, bKey),
+                using CryptoStream cs = new CryptoStream(fsOut, RMCrypto.CreateEncryptor(bKey, bKey),
                    CryptoStreamMode.Write);
-                using FileStream fsOut = new FileStream(inputFile, FileMode.Open);
+                using FileStream fsIn = new FileStream(inputFile, FileMode.Open);
 
                 int data;
-                while ((data = fsOut.ReadByte()) != -1)
+                while ((data = fsIn.ReadByte()) != -1)
                 {
                     cs.WriteByte((byte)data);
                 }
 
-                fsOut.Close();
-                cs.Close();
                 fsIn.Close();
+                cs.Close();
+                fsOut.Close();
             }
             catch (Exception)
             {

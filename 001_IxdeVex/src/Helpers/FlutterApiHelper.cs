@@ -17,18 +17,18 @@ namespace IxdeVex
             }
             try
             {
-                using (HttpClient paystackClient = new HttpClient())
+                using (HttpClient flutterwaveClient = new HttpClient())
                 {
-                    if (paystackClient.BaseAddress == null)
+                    if (flutterwaveClient.BaseAddress == null)
                     {
-                        paystackClient.DefaultRequestHeaders.Accept.Clear();
-                        paystackClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
-                        paystackClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", App.FlutterWaveSecretKey);
+                        flutterwaveClient.DefaultRequestHeaders.Accept.Clear();
+                        flutterwaveClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+                        flutterwaveClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", App.FlutterWaveSecretKey);
                     }
                     var json = JsonConvert.SerializeObject(model);
                     var request = new StringContent(json, Encoding.UTF8, "application/json");
                     string url = App.FlutterWaveBaseUrl + "v3/payments?type=card";
-                    HttpResponseMessage response = await paystackClient.PostAsync(url, request);
+                    HttpResponseMessage response = await flutterwaveClient.PostAsync(url, request);
                     var responsemessage = response.Content.ReadAsStringAsync().Result;
                     var paymentresponse = JsonConvert.DeserializeObject<InitialPaymentResponse>(responsemessage);
                     return paymentresponse;
@@ -44,17 +44,17 @@ namespace IxdeVex
         {
             try
             {
-                using (HttpClient paystackClient = new HttpClient())
+                using (HttpClient flutterwaveClient = new HttpClient())
                 {
-                    if (paystackClient.BaseAddress == null)
+                    if (flutterwaveClient.BaseAddress == null)
                     {
-                        paystackClient.DefaultRequestHeaders.Accept.Clear();
-                        paystackClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
-                        paystackClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", App.FlutterWaveSecretKey);
+                        flutterwaveClient.DefaultRequestHeaders.Accept.Clear();
+                        flutterwaveClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+                        flutterwaveClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", App.FlutterWaveSecretKey);
 
                     }
                     string url = App.FlutterWaveBaseUrl + "v3/transactions/" + transactionId + "/verify";
-                    HttpResponseMessage response = await paystackClient.GetAsync(url);
+                    HttpResponseMessage response = await flutterwaveClient.GetAsync(url);
                     var responsemessage = response.Content.ReadAsStringAsync().Result;
                     var paymentresponse = JsonConvert.DeserializeObject<VerifyResponseModel>(responsemessage);
                     return paymentresponse;
