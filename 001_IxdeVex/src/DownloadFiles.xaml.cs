@@ -19,7 +19,7 @@ namespace IxdeVex
         private ScoreModel score;
         private PurchaseModel purchase { get; set; }
         private IDownloader downloader = DependencyService.Get<IDownloader>();
-        public Timer t = new Timer(TimeSpan.FromSeconds(5).TotalMilliseconds);
+        public Timer progressTimer = new Timer(TimeSpan.FromSeconds(5).TotalMilliseconds);
         public static int TotalFilesCount { get; set; }
         public bool ErrorInDownload { get; set; }
         public bool AllDownloadsCompleted { get; set; }
@@ -37,7 +37,7 @@ namespace IxdeVex
         }
         protected override void OnDisappearing()
         {
-            this.t.Dispose();
+            this.progressTimer.Dispose();
             downloader.OnFileDownloaded -= FileDownloaded;
         }
         async void InitPage()
@@ -74,7 +74,7 @@ namespace IxdeVex
                 var filename = $"ENC_{item.Substring(0, 5)}_{rnd.Next(100000, 999999)}";
                 string encryptPath = $"{basePath}/ElnoVik/{filename}{extension}";
                 EncryptorDemo.EncryptFile(inputPath, encryptPath);
-                var item2 = new ScoreBookItem
+                var scoreBookItem = new ScoreBookItem
                 {
                     AmountPaid = purchase.TotalAmtDue,
                     CardExpiryDate = purchase.CardExpDate,
@@ -93,7 +93,7 @@ namespace IxdeVex
                     EncryptedFileName = filename + extension,
                     GenreId = score.GenreId
                 };
-                await _connection.InsertAsync(item2);
+                await _connection.InsertAsync(scoreBookItem);
             }
         }
         public static void DeleteFile(string fileName)

@@ -30,9 +30,9 @@ namespace IxdeVex
             UserDialogs.Instance.ShowLoading("Loading...", MaskType.Black);
 
 
-            var List = (await Utils.GetFavoriteList()).OrderByDescending(x => x.CreatedDate);
+            var sortedFavorites = (await Utils.GetFavoriteList()).OrderByDescending(x => x.CreatedDate);
 
-            foreach (FavoriteItemModel _item in List)
+            foreach (FavoriteItemModel _item in sortedFavorites)
             {
                 Favorites.Add( _item);
             }    

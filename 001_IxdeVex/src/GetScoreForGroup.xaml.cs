@@ -166,12 +166,12 @@ namespace IxdeVex
                 foreach (GroupMemberModel member in members)
                 {
                     decimal discount = Math.Round(Utils.ComputeDiscountOnPrice(score.PriceWithoutCcy, member.SubscriptionTypeId), 2);
-                    decimal price = Math.Round(score.PriceWithoutCcy - discount, 2);
+                    decimal subtotal = Math.Round(score.PriceWithoutCcy - discount, 2);
                     decimal normalPrice = Math.Round(score.PriceWithoutCcy, 2);
 
                     totalDiscount += discount;
                     totalPrice += normalPrice;
-                    totalSubtotal += price;
+                    totalSubtotal += subtotal;
                 }
 
                 group.Discount = totalDiscount;

@@ -233,20 +233,20 @@ namespace IxdeVex
             try
             {
                 //get file format
-                var downloadSolfa = fileList.Any(x => x.ToString() == score.Solfa) ? true : false;
+                var downloadSolfa = fileList.Any(x => x.ToString() == score.Solfa);
                 var downloadLyrics = false;
                 if (score.Lyrics != null)
                 {
-                    downloadLyrics = fileList.Any(x => x.ToString() == score.Lyrics.ToString()) ? true : false;
+                    downloadLyrics = fileList.Any(x => x.ToString() == score.Lyrics.ToString());
                 }
-                var downloadAudioPath = fileList.Any(x => x.ToString() == score.HumanAudio) ? true : false;
+                var downloadHumanAudio = fileList.Any(x => x.ToString() == score.HumanAudio);
 
                 purchase.NetworkId = NetworkId;
                 purchase.MomoNumber = DebitPhoneNumber;
                 purchase.PayBy = "MOMO";
 
 
-                await Utils.PostPurchaseToBackEnd(purchase, score, false, downloadSolfa, downloadLyrics, downloadAudioPath, false);
+                await Utils.PostPurchaseToBackEnd(purchase, score, false, downloadSolfa, downloadLyrics, downloadHumanAudio, false);
                 await Navigation.PushModalAsync(new DownloadFiles(fileList,score,purchase));
 
             }
@@ -309,7 +309,7 @@ namespace IxdeVex
             try
             {
 
-                var upgrade = await Utils.RenewSubscription(new UpdateClientSubscriptionModel()
+                var renewal = await Utils.RenewSubscription(new UpdateClientSubscriptionModel()
                 {
                     AmountPaid = RenewalModel.AmountPaid,
                     ClientId = App.CurrentUser.UserId,
@@ -326,14 +326,14 @@ namespace IxdeVex
                 await Task.Delay(2000);
                 UserDialogs.Instance.HideLoading();
 
-                if (upgrade.Error)
+                if (renewal.Error)
                 {
-                    await DisplayAlert("Error", upgrade.Message, "OK");
+                    await DisplayAlert("Error", renewal.Message, "OK");
                     return;
                 }
                 else
                 {
-                    await DisplayAlert("Success!",upgrade.Message, "OK");
+                    await DisplayAlert("Success!",renewal.Message, "OK");
 
                     await Navigation.PushModalAsync(new NavigationPage(new Views.BottomNav.BottomNavigationPage(0)));
 

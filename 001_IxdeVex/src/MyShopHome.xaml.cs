@@ -44,16 +44,16 @@ namespace IxdeVex
                 }
                 if ((list.SelectedItem as TabListItem).Order == 1)
                 {
-                    ShopRequestModel sr = App.ClientShopRequest;
-                    if(sr.Error)
+                    ShopRequestModel shopRequest = App.ClientShopRequest;
+                    if(shopRequest.Error)
                     {
                         await Navigation.PushModalAsync(new InitiateShopRequest());
                         return;
                     }
 
-                    if(!sr.IsApproved)
+                    if(!shopRequest.IsApproved)
                     {
-                        await Navigation.PushModalAsync(new PendingAuth(sr));
+                        await Navigation.PushModalAsync(new PendingAuth(shopRequest));
                         return;
                     }
                 }

@@ -23,8 +23,8 @@ namespace IxdeVex
         public async void InitPage() {
             UserDialogs.Instance.ShowLoading("Loading...", MaskType.Black);
 
-            var getList = await Utils.GetWishList();
-            var sortWishList = getList.OrderByDescending(x => x.CreatedDate);
+            var wishItems = await Utils.GetWishList();
+            var sortWishList = wishItems.OrderByDescending(x => x.CreatedDate);
 
             foreach (var item in sortWishList) {
                 this.WishList.Add(item);
@@ -73,9 +73,9 @@ namespace IxdeVex
                 UserDialogs.Instance.ShowLoading("loading score, please wait...");
                 await Task.Delay(1000);
 
-                var getScoreData = await Utils.GetScore(selectedScore.ScoreId);
+                var score = await Utils.GetScore(selectedScore.ScoreId);
 
-                await Navigation.PushModalAsync(new ScorePdf(getScoreData));
+                await Navigation.PushModalAsync(new ScorePdf(score));
             }
         }
         async void RemoveBtn_Clicked(object sender, EventArgs e) {

@@ -55,11 +55,11 @@ namespace IxdeVex
 					pdfUrl = App.ApiUrl + "Images/" + score.Staff;
 				}
 
-				if (Device.RuntimePlatform == "iOS")
+				if (Device.RuntimePlatform == Device.iOS)
 				{
 					pdfView.Source = pdfUrl;
 				}
-				else if (Device.RuntimePlatform == "Android")
+				else if (Device.RuntimePlatform == Device.Android)
 				{
 					pdfView.Uri = pdfUrl;
 					pdfView.On<Android>().EnableZoomControls(true);
@@ -160,7 +160,7 @@ namespace IxdeVex
 				pdfUrl = App.ApiUrl + "Images/" + score.Staff;
 
 			}
-			if (Device.RuntimePlatform == "Android")
+			if (Device.RuntimePlatform == Device.Android)
 			{
 				pdfView.Uri = string.Empty;
 				pdfView.Uri = pdfUrl;

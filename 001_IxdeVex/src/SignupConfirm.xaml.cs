@@ -30,13 +30,12 @@ namespace IxdeVex
             }
             submitBtn.IsEnabled = false;
             UserDialogs.Instance.ShowLoading("Sign Up, please wait...", MaskType.Black);
-            var task = Utils.SignUp(NewUser);
-            await task;
+            var response = await Utils.SignUp(NewUser);
             submitBtn.IsEnabled = true;
             UserDialogs.Instance.HideLoading();
-            await DisplayAlert("Sign up response", task.Result.Message, "OK");
+            await DisplayAlert("Sign up response", response.Message, "OK");
 
-            if(!task.Result.Error)
+            if(!response.Error)
             {
                 await Navigation.PushModalAsync( new LoginPage());
             }

@@ -54,17 +54,17 @@ namespace IxdeVex
                 return;
             }
 
-            List<SubscribtionTypeModel> x;
+            List<SubscribtionTypeModel> subscriptionTypes;
             if (App.SubscriptionTypes != null && App.SubscriptionTypes.Any())
             {
-                x = App.SubscriptionTypes;
+                subscriptionTypes = App.SubscriptionTypes;
             }
             else
             {
-                x = await Utils.GetSubscriberTypes();
+                subscriptionTypes = await Utils.GetSubscriberTypes();
             }
 
-            SubscriptionTypes = x;
+            SubscriptionTypes = subscriptionTypes;
 
             if(App.IsGhanaUser.HasValue && !App.IsGhanaUser.Value)
             {
