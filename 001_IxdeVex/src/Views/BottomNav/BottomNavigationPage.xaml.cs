@@ -1,4 +1,4 @@
-using MemberApp.Views.Dashboard01;
+using IxdeVex.Views.BottomNav.Dashboard01;
 using Newtonsoft.Json;
 using IxdeVex.Views.BottomNav;
 using Xamarin.Forms;

@@ -6,7 +6,7 @@ namespace IxdeVex.Views.BottomNav.Dashboard01 {
 
 		
 		public ScoreModel Score { get; set; }
-		public UserProfile Member;
+		public UserProfile Profile;
 
 		public AboutComposer(ScoreModel score)
 		{
@@ -26,15 +26,15 @@ namespace IxdeVex.Views.BottomNav.Dashboard01 {
 			try
 			{
 				// getting full profile of member
-			    Member = await Utils.GetUserProfile(Guid.Parse(Score.UploadedById));
+			    Profile = await Utils.GetUserProfile(Guid.Parse(Score.UploadedById));
 
-			    if (string.IsNullOrEmpty(Member.Photo))
+			    if (string.IsNullOrEmpty(Profile.Photo))
 			    {
-			        Member.Photo = "user.png";
+			        Profile.Photo = "user.png";
 			    }
 
 	            // setting profile image
-			    var url = App.ApiUrl + "Images/" + Member.Photo;
+			    var url = App.ApiUrl + "Images/" + Profile.Photo;
 			    profileImg.Uri = new Uri(url);
 
 	            // setting bio

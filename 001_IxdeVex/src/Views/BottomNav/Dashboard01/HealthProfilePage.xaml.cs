@@ -1,5 +1,4 @@
 using System;
-using MemberApp.Views.Dashboard01;
 using IxdeVex;
 using IxdeVex.Views.BottomNav.Dashboard01;
 using IxdeVex.Views.ErrorAndEmpty;
@@ -8,13 +7,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
-namespace MemberApp.Views.Dashboard01
+namespace IxdeVex.Views.BottomNav.Dashboard01
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [Preserve(AllMembers = true)]
     public partial class HealthProfilePage : ContentPage
     {
-        public UserProfile Member;
+        public UserProfile Profile;
         public AppSettingsModel Settings { get; set; }
         public string ProfileImage { get; set; }
         public string ProfileName { get; set; }
@@ -487,25 +486,25 @@ namespace MemberApp.Views.Dashboard01
         {
             try
             {
-                Member = await Utils.GetUserProfile(App.CurrentUser.UserId);
+                Profile = await Utils.GetUserProfile(App.CurrentUser.UserId);
 
-                if (string.IsNullOrEmpty(Member.Photo))
+                if (string.IsNullOrEmpty(Profile.Photo))
                 {
-                    Member.Photo = "user.png";
+                    Profile.Photo = "user.png";
                 }
 
-                ProfileImage = App.ApiUrl + "Images/" + Member.Photo;
+                ProfileImage = App.ApiUrl + "Images/" + Profile.Photo;
                 profileImg.Uri = new Uri(ProfileImage);
-                ProfileName = Member.Fullname;
+                ProfileName = Profile.Fullname;
 
-                clientName.Text = Member.Fullname;
-                subscriberType.Text = Member.SubscriberTypeName;
-                phone.Text = Member.Phone;
-                emailTxt.Text = Member.Email;
+                clientName.Text = Profile.Fullname;
+                subscriberType.Text = Profile.SubscriberTypeName;
+                phone.Text = Profile.Phone;
+                emailTxt.Text = Profile.Email;
                 
-                aboutTxt.Text = Member.About;
-                followersCnt.Text = Member.FollowersCount.ToString();
-                FollowingsCnt.Text = Member.FollowingsCount.ToString();
+                aboutTxt.Text = Profile.About;
+                followersCnt.Text = Profile.FollowersCount.ToString();
+                FollowingsCnt.Text = Profile.FollowingsCount.ToString();
 
                 var _clientShopRequest = await Utils.GetClientShopServiceRequest(App.CurrentUser.UserId);
                 if(_clientShopRequest != null)
@@ -580,16 +579,16 @@ namespace MemberApp.Views.Dashboard01
 
         private async void ShowAbout_Tapped(object sender, EventArgs e)
         {
-            if (Member == null) return;
-            await DisplayAlert("Biography", Member.About, "OK");
+            if (Profile == null) return;
+            await DisplayAlert("Biography", Profile.About, "OK");
         }
 
 
         [Obsolete]
         private async void Edit_About_Tapped(object sender, EventArgs e)
         {
-            if (Member == null) return;
-            await Navigation.PushModalAsync(new EditAboutMe(Member));
+            if (Profile == null) return;
+            await Navigation.PushModalAsync(new EditAboutMe(Profile));
         }
 
        
@@ -609,14 +608,14 @@ namespace MemberApp.Views.Dashboard01
 
         private void FollowersCnt_Tapped(object sender, EventArgs e)
         {
-            if (Member?.FollowersCount >= 0 && !string.IsNullOrEmpty(Member.FollowersArray))
-                DisplayAlert("Your Followers", Member.FollowersArray.Replace(",", "\n"), "OK");
+            if (Profile?.FollowersCount >= 0 && !string.IsNullOrEmpty(Profile.FollowersArray))
+                DisplayAlert("Your Followers", Profile.FollowersArray.Replace(",", "\n"), "OK");
         }
 
         private void Followings_Tapped(object sender, EventArgs e)
         {
-            if (Member?.FollowingsCount >= 0 && !string.IsNullOrEmpty(Member.FollowingsArray))
-                DisplayAlert("Your Followings", Member.FollowingsArray.Replace(",", "\n"), "OK");
+            if (Profile?.FollowingsCount >= 0 && !string.IsNullOrEmpty(Profile.FollowingsArray))
+                DisplayAlert("Your Followings", Profile.FollowingsArray.Replace(",", "\n"), "OK");
         }
 
 
