@@ -25,10 +25,10 @@ namespace IxdeVex
         public async Task Loading()
         {
             //Get permission
-            var sResult = await Utils.GetStoragePermission();
+            var storageStatus = await Utils.GetStoragePermission();
             await Utils.GetCameraPermission();
 
-            if (sResult != PermissionStatus.Granted) {
+            if (storageStatus != PermissionStatus.Granted) {
                 await DisplayAlert("Access Denied.", "Access Denied by user", "OK");
                 System.Diagnostics.Process.GetCurrentProcess().Kill();
             }
@@ -88,8 +88,8 @@ namespace IxdeVex
 
             if (summary.Id > 0)
             {
-                var cacheUser = _connection.Table<SignUpModel>().ToListAsync().Result;
-                var user = cacheUser.FirstOrDefault();
+                var cachedUsers = _connection.Table<SignUpModel>().ToListAsync().Result;
+                var user = cachedUsers.FirstOrDefault();
                 user.Fname = summary.Fname;
                 user.Lname = summary.Lname;
                 user.Email = summary.Email;
@@ -107,19 +107,19 @@ namespace IxdeVex
 
         static void InitDBTables()
         {
-            var init = _connection.CreateTableAsync<CacheUser>().Result;
-            var init2 = _connection.CreateTableAsync<SignUpModel>().Result;
-            var init3 = _connection.CreateTableAsync<ScoreBookItem>().Result;
-            var init4 = _connection.CreateTableAsync<GenreList>().Result;
+            _ = _connection.CreateTableAsync<CacheUser>().Result;
+            _ = _connection.CreateTableAsync<SignUpModel>().Result;
+            _ = _connection.CreateTableAsync<ScoreBookItem>().Result;
+            _ = _connection.CreateTableAsync<GenreList>().Result;
         }
 
         public static SignUpModel GetCacheUser()
         {
             InitDBTables();
-            var cacheUser = _connection.Table<SignUpModel>().ToListAsync().Result;
-            if (cacheUser.Any())
+            var cachedUsers = _connection.Table<SignUpModel>().ToListAsync().Result;
+            if (cachedUsers.Any())
             {
-                var user = cacheUser.FirstOrDefault();
+                var user = cachedUsers.FirstOrDefault();
                 App.CurrentUser = user;
                 return user;
             }

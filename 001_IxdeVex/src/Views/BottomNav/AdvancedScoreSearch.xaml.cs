@@ -166,7 +166,6 @@ namespace IxdeVex.Views.BottomNav
                 await DisplayAlert("No results", "No results scores matched your search parameters", "OK");
                 return;
             }
-            App.AdvancedSearchResults = new List<ScoreModel>();
             App.AdvancedSearchResults = results;
             await Navigation.PushModalAsync(new NavigationPage(new BottomNavigationPage(0)));
         }

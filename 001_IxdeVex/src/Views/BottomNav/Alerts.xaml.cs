@@ -40,10 +40,10 @@ namespace IxdeVex.Views.BottomNav
         {
             UserDialogs.Instance.ShowLoading("loading data, please wait...", MaskType.Gradient);
             await Task.Delay(1000);
-            var notification = await Utils.GetNotifications(App.CurrentUser.UserId, Take, Skip);
-            if (notification.Any())
+            var fetched = await Utils.GetNotifications(App.CurrentUser.UserId, Take, Skip);
+            if (fetched.Any())
             {
-                if (notification.FirstOrDefault().HasMore)
+                if (fetched.FirstOrDefault().HasMore)
                 {
                     LoadMoreBtn.IsVisible = true;
                 }
@@ -56,7 +56,7 @@ namespace IxdeVex.Views.BottomNav
             {
                 LoadMoreBtn.IsVisible = false;
             }
-            foreach (var item in notification)
+            foreach (var item in fetched)
             {
                 Notifications.Add(item);
             }
@@ -71,9 +71,9 @@ namespace IxdeVex.Views.BottomNav
             {
                 if (!string.IsNullOrEmpty(notificationSearchTxt.Text))
                 {
-                    var _Oders = Notifications.Where(x => x.NotificationTypeName.Trim().ToLower().Contains(notificationSearchTxt.Text.Trim().ToLower())).ToList();
+                    var filtered = Notifications.Where(x => x.NotificationTypeName.Trim().ToLower().Contains(notificationSearchTxt.Text.Trim().ToLower())).ToList();
                     notificationsGrid.ItemsSource = null;
-                    notificationsGrid.ItemsSource = _Oders;
+                    notificationsGrid.ItemsSource = filtered;
                 }
                 else
                 {
@@ -114,11 +114,11 @@ namespace IxdeVex.Views.BottomNav
             var skip = Notifications.Count();
             UserDialogs.Instance.ShowLoading("loading data, please wait...", MaskType.Gradient);
             await Task.Delay(1000);
-            var notification = await Utils.GetNotifications(App.CurrentUser.UserId, Take, skip);
+            var fetched = await Utils.GetNotifications(App.CurrentUser.UserId, Take, skip);
             UserDialogs.Instance.HideLoading();
-            if (notification.Any())
+            if (fetched.Any())
             {
-                if (notification.FirstOrDefault().HasMore)
+                if (fetched.FirstOrDefault().HasMore)
                 {
                     LoadMoreBtn.IsVisible = true;
                 }
@@ -131,7 +131,7 @@ namespace IxdeVex.Views.BottomNav
             {
                 LoadMoreBtn.IsVisible = false;
             }
-            foreach (var item in notification)
+            foreach (var item in fetched)
             {
                 Notifications.Add(item);
             }

@@ -32,9 +32,9 @@ namespace IxdeVex.Views.BottomNav
         {
             UserDialogs.Instance.ShowLoading("loading...", MaskType.Clear);
             var members =await Utils.GetGroupMembers(Group.GroupId);
-            foreach (var z in members)
+            foreach (var member in members)
             {
-                Members.Add(z);
+                Members.Add(member);
             }
             UserDialogs.Instance.HideLoading();
             this.membersGrid.ItemsSource = Members;
@@ -79,10 +79,10 @@ namespace IxdeVex.Views.BottomNav
                 case "Cancel":
                     break;
                 case "Yes, remove":
-                var response1 = await Utils.RemoveMemberFromGroup(this.Group.GroupId,data.ClientId);
-                if (response1.Error)
+                var removeResult = await Utils.RemoveMemberFromGroup(this.Group.GroupId,data.ClientId);
+                if (removeResult.Error)
                 {
-                    await DisplayAlert("Error!", response1.Message, "OK");
+                    await DisplayAlert("Error!", removeResult.Message, "OK");
                     return;
                 }
                     this.Members.Remove(data);

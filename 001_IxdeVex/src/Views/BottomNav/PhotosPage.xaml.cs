@@ -448,7 +448,6 @@ namespace IxdeVex.Views.BottomNav
             }
             catch (Exception ex)
             {
-                var msg = ex;
                 UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Error", "Error occurred, please try again later", "OK");
                 return null;
@@ -462,10 +461,9 @@ namespace IxdeVex.Views.BottomNav
 
                 if (!string.IsNullOrEmpty(text))
                 {
-                    string url = text;
                     await Xamarin.Essentials.Share.RequestAsync(new ShareTextRequest
                     {
-                        Uri = url,
+                        Uri = text,
                         Title = "Share App"
                     });
                     return null;
@@ -631,8 +629,8 @@ namespace IxdeVex.Views.BottomNav
         {
             try
             {
-                var btn = sender as Image;
-                var item = btn.BindingContext as ScoreModel;
+                var ellipsis = sender as Image;
+                var item = ellipsis.BindingContext as ScoreModel;
                 if (item == null) return;
                 var config = new ActionSheetConfig();
                 config.SetTitle(item.Title + " - select action ");
@@ -739,9 +737,9 @@ namespace IxdeVex.Views.BottomNav
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            var sc = sender as Image;
-            var scr = sc.BindingContext as  ScoreModel;
-            await Navigation.PushModalAsync(new NavigationPage(new ScoreComments(scr)));
+            var commentIcon = sender as Image;
+            var score = commentIcon.BindingContext as  ScoreModel;
+            await Navigation.PushModalAsync(new NavigationPage(new ScoreComments(score)));
         }
     }
 }

@@ -131,11 +131,11 @@ namespace IxdeVex.Views.Start
                     Password = Convert.ToBase64String(new Rfc2898DeriveBytes(pin, Encoding.UTF8.GetBytes(username), 10000, HashAlgorithmName.SHA256).GetBytes(32))
                 };
 
-                var userCached = await _connection.Table<SignUpModel>().ToListAsync();
+                var cachedUsers = await _connection.Table<SignUpModel>().ToListAsync();
 
                 //Delete all previous logins for security purposes
                 await _connection.DeleteAllAsync<CacheUser>();
-                foreach (var user in userCached)
+                foreach (var user in cachedUsers)
                 {
                     await _connection.DeleteAsync(user);
                 }               
