@@ -156,7 +156,7 @@ namespace IxdeVex.Views.CardPayment
         {
             try
             {
-                var upgrade = await Utils.RenewSubscription(new UpdateClientSubscriptionModel
+                var renewal = await Utils.RenewSubscription(new UpdateClientSubscriptionModel
                 {
                     AmountPaid = RenewalModel.AmountPaid,
                     ClientId = App.CurrentUser.UserId,
@@ -177,13 +177,13 @@ namespace IxdeVex.Views.CardPayment
                 });
                 await Task.Delay(2000);
                 UserDialogs.Instance.HideLoading();
-                if (upgrade.Error)
+                if (renewal.Error)
                 {
-                    await DisplayAlert("Error", upgrade.Message, "OK");
+                    await DisplayAlert("Error", renewal.Message, "OK");
                 }
                 else
                 {
-                    await DisplayAlert("Success!", upgrade.Message, "OK");
+                    await DisplayAlert("Success!", renewal.Message, "OK");
                     await Navigation.PushModalAsync(new NavigationPage(new BottomNavigationPage(0)));
                 }
             }

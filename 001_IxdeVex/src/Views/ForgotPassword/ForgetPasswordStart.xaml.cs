@@ -41,24 +41,24 @@ namespace IxdeVex.Views.ForgotPassword
             }
 
             UserDialogs.Instance.ShowLoading("validating details...", MaskType.Clear);
-            var getUser = await Utils.GetUserByUsernameAndPhone(usernameTxt.Text.Trim(), phoneTxt.Text.Trim(), emailTxt.Text.Trim());
+            var user = await Utils.GetUserByUsernameAndPhone(usernameTxt.Text.Trim(), phoneTxt.Text.Trim(), emailTxt.Text.Trim());
             UserDialogs.Instance.HideLoading();
 
-            if (getUser.Error == false)
+            if (user.Error == false)
             {
                 UserDialogs.Instance.ShowLoading("Sending OTP to phone, please wait...", MaskType.Clear);
-                var newGen = Utils.GetRandomNumber(1000, 9999);
-                OtpCode = newGen;
-                string message = "Your OTP for ElnoVik Sign Up is: " + newGen + "\nDon’t share this code with others!";
+                var otp = Utils.GetRandomNumber(1000, 9999);
+                OtpCode = otp;
+                string message = "Your OTP for ElnoVik Sign Up is: " + otp + "\nDon’t share this code with others!";
                 await Utils.SendSMS(phoneTxt.Text.Trim(), message, null);
                 SMSSent = true;
                 UserDialogs.Instance.HideLoading();
-                await DisplayAlert("OTP sent", "an OTP has been sent to " + getUser.Phone, "OK");
-                await Navigation.PushModalAsync(new NavigationPage(new SetNewPinNow(getUser, OtpCode)));
+                await DisplayAlert("OTP sent", "an OTP has been sent to " + user.Phone, "OK");
+                await Navigation.PushModalAsync(new NavigationPage(new SetNewPinNow(user, OtpCode)));
             }
             else
             {
-                await DisplayAlert("User not found", getUser.Message, "OK");
+                await DisplayAlert("User not found", user.Message, "OK");
             }
         }
     }

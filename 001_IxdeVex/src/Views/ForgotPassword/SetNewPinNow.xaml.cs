@@ -69,7 +69,7 @@ namespace IxdeVex.Views.ForgotPassword
 
 
 
-                var newPin = new ReplacePinModel
+                var request = new ReplacePinModel
                 {
                     ClientId = User.UserId,
                     NewPin = pin1
@@ -78,18 +78,18 @@ namespace IxdeVex.Views.ForgotPassword
                 UserDialogs.Instance.ShowLoading("saving new pin...", MaskType.Gradient);
                 await Task.Delay(2000);
 
-                var x = await Utils.ReplacePin(newPin);
+                var response = await Utils.ReplacePin(request);
 
                 UserDialogs.Instance.HideLoading();
 
-                if (!x.Error)
+                if (!response.Error)
                 {
-                    await DisplayAlert("Successful", x.Message, "OK");
+                    await DisplayAlert("Successful", response.Message, "OK");
                     await Navigation.PushModalAsync(new Start.LoginPage());
                 }
                 else
                 {
-                    await DisplayAlert("Error", x.Message, "OK");
+                    await DisplayAlert("Error", response.Message, "OK");
                 }
 
 

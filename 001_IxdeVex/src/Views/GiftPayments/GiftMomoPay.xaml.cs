@@ -210,12 +210,12 @@ namespace IxdeVex.Views.GiftPayments
             {
                 UserDialogs.Instance.ShowLoading("initiating payment", MaskType.Gradient);
                 await Task.Delay(2000);
-                var amountInRappen = Utils.ConvertGhsToPesewas(TotalAmtDue);
+                var amountInPesewas = Utils.ConvertGhsToPesewas(TotalAmtDue);
 
                 Random _ran = new Random();
                 payStackMomoRequestModel = new InitiateMomoPayModel()
                 {
-                    amount = amountInRappen,
+                    amount = amountInPesewas,
                     currency = "GHS",
                     reference = TransRef,
                     email = (!string.IsNullOrEmpty(App.CurrentUser.Email)) ? App.CurrentUser.Email : _ran.Next(10000000, 99999999).ToString() + "@customer.com",

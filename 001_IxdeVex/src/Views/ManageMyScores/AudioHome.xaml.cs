@@ -22,10 +22,10 @@ namespace IxdeVex.Views.ManageMyScores
             InitializeComponent();
             this.ScoreId = scoreId;
             this.IsPlaying = false;
-            InitPag();
+            InitPage();
         }
 
-        private async void InitPag()
+        private async void InitPage()
         {
             this.Score = await Utils.GetScore(this.ScoreId);
             this.scoreTitle.Text = this.Score.Title;
@@ -103,7 +103,7 @@ namespace IxdeVex.Views.ManageMyScores
                     }
 
                     await this.DisplayAlert("Success!", "Audio file removed from score", "OK");
-                    InitPag();
+                    InitPage();
                     break;
             }
         }

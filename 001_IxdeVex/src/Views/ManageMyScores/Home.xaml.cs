@@ -42,19 +42,19 @@ namespace IxdeVex.Views.ManageMyScores
 
                 item.Img = "folder.png";
 
-                var score = "";
+                var scoreWord = "";
                 if (scores.Count() > 1)
                 {
-                    score = " scores";
+                    scoreWord = " scores";
                 }
                 else if (scores.Count() == 1)
                 {
-                    score = " score";
+                    scoreWord = " score";
                 }
                                                                                                                                         
                 Tabs.Add(new TabListItem()
                 {
-                    Details = scores.Any() ? scores.Count().ToString () + score: "no score found",
+                    Details = scores.Any() ? scores.Count().ToString () + scoreWord: "no score found",
                     Img = "folder.png",
                     Order = item.Id,
                     Title = item.Name,

@@ -99,11 +99,10 @@ namespace IxdeVex.Views.ManageMyScores {
                     formData.Add(new StreamContent(HumanVoiceStream), "FileName", System.IO.Path.GetFileName(this.File2FullPath));
                 }
 
-                HttpResponseMessage response3 = await client.PostAsync(url, formData);
+                HttpResponseMessage response = await client.PostAsync(url, formData);
                 UserDialogs.Instance.HideLoading();
-                using (var content = response3.Content) {
-                    var res = JsonConvert.DeserializeObject<ApiResponse>(content.ReadAsStringAsync().Result);
-                    return res;
+                using (var content = response.Content) {
+                    return JsonConvert.DeserializeObject<ApiResponse>(content.ReadAsStringAsync().Result);
                 }
             } catch (Exception ex) {
                 UserDialogs.Instance.HideLoading();

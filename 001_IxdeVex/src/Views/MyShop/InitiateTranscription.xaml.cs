@@ -51,10 +51,10 @@ namespace IxdeVex.Views.MyShop
                 {
                     return;
                 }
-                string fullFilename1 = result.FileName;      // Extract the file 1
-                var ex = Path.GetExtension(fullFilename1).ToLower().Trim();     // Extract the file 1 extension
+                string fileName = result.FileName;      // Extract the file 1
+                var extension = Path.GetExtension(fileName).ToLower().Trim();     // Extract the file 1 extension
 
-                selectedFileNameTxt.Text = fullFilename1;
+                selectedFileNameTxt.Text = fileName;
                 File1FullPath = result.FullPath;
                 
             }
@@ -144,9 +144,8 @@ namespace IxdeVex.Views.MyShop
                 var response = await client.PostAsync(url, multiPartContent);
                 using (response.Content)
                 {
-                    var response1 = response.Content.ReadAsStringAsync().Result;
-                    var apres = JsonConvert.DeserializeObject<ApiResponse>(response1);
-                    return apres;
+                    var json = response.Content.ReadAsStringAsync().Result;
+                    return JsonConvert.DeserializeObject<ApiResponse>(json);
                 }
             }
             catch (Exception ex)

@@ -34,9 +34,9 @@ namespace IxdeVex.Views.MyShop
             {
                 if (!string.IsNullOrEmpty(searchTxt.Text))
                 {
-                    List<ClientTransriptionModel> serchedLoanings = Transcriptions.Where(x => x.Title.Trim().ToLower().Contains(searchTxt.Text.Trim().ToLower())).ToList();
+                    List<ClientTransriptionModel> searchedTranscriptions = Transcriptions.Where(x => x.Title.Trim().ToLower().Contains(searchTxt.Text.Trim().ToLower())).ToList();
                     scoresGrid.ItemsSource = null;
-                    scoresGrid.ItemsSource = serchedLoanings;
+                    scoresGrid.ItemsSource = searchedTranscriptions;
                 }
                 else
                 {

@@ -94,7 +94,7 @@ namespace IxdeVex.Views.MyShop
             }
         }
 
-        private async void SubscribeBtn_Clicked(object sender, EventArgs e)
+        private async void UploadBtn_Clicked(object sender, EventArgs e)
         {
             if (ValidateData())
             {
@@ -148,8 +148,7 @@ namespace IxdeVex.Views.MyShop
                     _httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("multipart/form-data"));
                     _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", App.AuthHash);
                 }
-                TimeSpan timeout = TimeSpan.FromMinutes(10);
-                _httpClient.Timeout = timeout;
+                _httpClient.Timeout = TimeSpan.FromMinutes(10);
 
                 var content = new MultipartFormDataContent();
                 content.Add(new StringContent(App.CurrentUser.UserId.ToString()), "ClientId");

@@ -40,13 +40,11 @@ namespace IxdeVex.Views.MyShop
                     return;
                 }
                 //selecting photo from gallery
-                var mediaFile = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                _mediaFile = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                 {
                     PhotoSize = PhotoSize.Medium,
                     CompressionQuality = 92
                 });
-
-                _mediaFile = mediaFile;
 
                 imageView.Source = ImageSource.FromStream(() =>
                 {
@@ -130,7 +128,7 @@ namespace IxdeVex.Views.MyShop
             return result;
         }
 
-        async Task<ApiResponse> PostIntegrationForData(MediaFile argMediaFile)
+        async Task<ApiResponse> PostIntegrationForData(MediaFile mediaFile)
         {
             ApiResponse apiResponse = null;
             try
@@ -160,7 +158,7 @@ namespace IxdeVex.Views.MyShop
                 multiContent.Add(new StringContent(ActiveEmail.Text ?? ""), "Email");
                 multiContent.Add(new StringContent(ActiveWhatsappTxt.Text), "Whatspp");
                 multiContent.Add(new StringContent(App.CurrentUser.UserId.ToString()), "ClientId");
-                multiContent.Add(new StreamContent(argMediaFile.GetStream()), "FileName", Path.GetFileName(argMediaFile.Path));
+                multiContent.Add(new StreamContent(mediaFile.GetStream()), "FileName", Path.GetFileName(mediaFile.Path));
                 var response = await client.PostAsync(url, multiContent);
 
                 using (response.Content)

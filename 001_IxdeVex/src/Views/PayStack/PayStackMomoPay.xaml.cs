@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using xlib = PCLStorage;
+using PCLStorage;
 using Plugin.PaystackInline.Forms.Plugin;
 using System.Net.Http;
 

@@ -56,7 +56,7 @@ namespace IxdeVex.Views.RestoreScoreBook
             {
 
                 viewCell.View.BackgroundColor = Color.FromHex("#D4E6F1");
-                lastCell = (ViewCell)sender;
+                lastCell = viewCell;
 
 
             }

@@ -51,10 +51,10 @@ namespace IxdeVex.Views.RestoreScoreBook
                 TotalFilesCount = 0;
                 foreach (var item in ScoreItems.ToList())
                 {
-                    var filePath = App.ApiUrl + "/Images/" + item.FileUrl;
+                    var downloadUrl = App.ApiUrl + "/Images/" + item.FileUrl;
 
                     //start the file download process
-                    downloader.DownloadFile(filePath, "ElnoVik");
+                    downloader.DownloadFile(downloadUrl, "ElnoVik");
                     progressBarCtrl.Progress += 0.01;
                 }
 
@@ -76,15 +76,15 @@ namespace IxdeVex.Views.RestoreScoreBook
 
             foreach (var s in ScoreItems)
             {
-                string _fileName = _basePath + "/ElnoVik/" + s.FileUrl;
-                var sourceFile = new FileInfo(_fileName);
+                string filePath = _basePath + "/ElnoVik/" + s.FileUrl;
+                var sourceFile = new FileInfo(filePath);
                 string ext = sourceFile.Extension;
-                string modFileName = "ENC_"+s.FileUrl.Substring(0, 5) + "_";
+                string encryptedFileName = "ENC_"+s.FileUrl.Substring(0, 5) + "_";
                 int id = rnd.Next(100000, 999999);
-                modFileName += id.ToString();
-                string destFilePath = _basePath + "/ElnoVik/" + modFileName + ext;
+                encryptedFileName += id.ToString();
+                string destFilePath = _basePath + "/ElnoVik/" + encryptedFileName + ext;
 
-                EncryptorDemo.EncryptFile(_fileName, destFilePath);
+                EncryptorDemo.EncryptFile(filePath, destFilePath);
                 
                 
                 ScoreBookItem newItem = new ScoreBookItem
@@ -103,7 +103,7 @@ namespace IxdeVex.Views.RestoreScoreBook
                     ResourceServerReference = s.FileUrl,
                     Title = s.ScoreTitle,
                     Expiry = s.Expiry,
-                    EncryptedFileName = modFileName + ext,
+                    EncryptedFileName = encryptedFileName + ext,
                     GenreId = s.GenreId
                 };
 
@@ -118,9 +118,9 @@ namespace IxdeVex.Views.RestoreScoreBook
         {
             string _basePath = Utils.GetBasePath();
 
-            string _fileName = _basePath + "/ElnoVik/" + fileName;
+            string filePath = _basePath + "/ElnoVik/" + fileName;
 
-            File.Delete(_fileName);
+            File.Delete(filePath);
         }
 
         private async void FileDownloaded(Object sender, DownloadEventArgs e)

@@ -20,7 +20,7 @@ namespace IxdeVex.Views.ScoreBook
         public bool ErrorInDownload { get; set; }
         IDownloader downloader = DependencyService.Get<IDownloader>();
         private static SQLiteAsyncConnection _connection;
-        public Timer t = new Timer(TimeSpan.FromSeconds(5).TotalMilliseconds);
+        public Timer progressTimer = new Timer(TimeSpan.FromSeconds(5).TotalMilliseconds);
         public DownloadToScoreBook(List<PendingGiftScores> _files)
         {
             InitializeComponent();
@@ -32,7 +32,7 @@ namespace IxdeVex.Views.ScoreBook
         }
         protected override void OnDisappearing()
         {
-            t.Dispose();
+            progressTimer.Dispose();
             downloader.OnFileDownloaded -= OnFileDownloaded;
         }
 

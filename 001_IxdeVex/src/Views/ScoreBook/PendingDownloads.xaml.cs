@@ -121,9 +121,8 @@ namespace IxdeVex.Views.ScoreBook
 
         private async void downloadSelected_Clicked(object sender, EventArgs e)
         {
-            var filtered = PendingPurchases.Where(x => x.IsOn).ToList();
-            var ifany = filtered.Any();
-            if (!ifany)
+            var selected = PendingPurchases.Where(x => x.IsOn).ToList();
+            if (!selected.Any())
             {
                 await DisplayAlert("No selections", "No score selected", "OK");
                 return;
@@ -138,20 +137,20 @@ namespace IxdeVex.Views.ScoreBook
                         {
                             case "Yes, Proceed":
                                 UserDialogs.Instance.ShowLoading("Please wait...", MaskType.None);
-                                var filtered2 = PendingPurchases.Where(x => x.IsOn == false).ToList();
-                                if (filtered2.Any())
+                                var unselected = PendingPurchases.Where(x => x.IsOn == false).ToList();
+                                if (unselected.Any())
                                 {
-                                    List<string> rejecteds = new List<string>();
-                                    foreach (var item in filtered2)
+                                    List<string> rejectedIds = new List<string>();
+                                    foreach (var item in unselected)
                                     {
-                                        rejecteds.Add(item.Id);
+                                        rejectedIds.Add(item.Id);
                                     }
-                                    await Utils.RejectPendingListItems(rejecteds);
+                                    await Utils.RejectPendingListItems(rejectedIds);
                                 }
                                 UserDialogs.Instance.HideLoading();
                                 App.HasPendingPurchases = false;
                                 await Navigation.PushModalAsync(new NavigationPage(
-                                    new DownloadToScoreBook(filtered)));
+                                    new DownloadToScoreBook(selected)));
                                 break;
 
                         }

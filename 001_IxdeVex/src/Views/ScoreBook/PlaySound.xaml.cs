@@ -31,7 +31,7 @@ namespace IxdeVex.Views.ScoreBook
         {
             try
             {
-                await Task.Run(() => { CPUWork(); });
+                await Task.Run(() => { DecryptToTempFile(); });
                 if (!TryDecrypt)
                 {
                     ActionSheetConfig config = new ActionSheetConfig();
@@ -52,17 +52,17 @@ namespace IxdeVex.Views.ScoreBook
                 await DisplayAlert("Error", "Audio player failed", "OK");
             }           
         }
-        void CPUWork()
+        void DecryptToTempFile()
         {
             var tempFolder = Utils.GetAppLocalPath();
             var encryptedFile = Utils.GetBasePath() + "/ElnoVik/" + SoundFile.EncryptedFile;
             var fi = new FileInfo(encryptedFile);
             string ext = fi.Extension;
             var fname = DateTime.Now.Ticks.ToString() + ext;
-            string _url = tempFolder + "/TEMP_" + fname;
-            this.TempFileUrl = _url;
-            this.TryDecrypt = EncryptorDemo.DecryptFile(encryptedFile, _url);
-            this.MediaSource = MediaSource.FromUri(new Uri(_url));
+            string tempFilePath = tempFolder + "/TEMP_" + fname;
+            this.TempFileUrl = tempFilePath;
+            this.TryDecrypt = EncryptorDemo.DecryptFile(encryptedFile, tempFilePath);
+            this.MediaSource = MediaSource.FromUri(new Uri(tempFilePath));
            
         }
 

@@ -22,7 +22,7 @@ namespace IxdeVex.Views.ScoreBook
 
         private IDownloader downloader = DependencyService.Get<IDownloader>();
 
-        public System.Timers.Timer t = new System.Timers.Timer(TimeSpan.FromSeconds(5).TotalMilliseconds);
+        public System.Timers.Timer progressTimer = new System.Timers.Timer(TimeSpan.FromSeconds(5).TotalMilliseconds);
         public List<string> Files { get; set; }
         static public int TotalFilesCount { get; set; }
         public bool AllDownloadsCompleted { get; set; }
@@ -69,7 +69,7 @@ namespace IxdeVex.Views.ScoreBook
 
            
                 progressBarCtrl.Progress = newProgress;
-                t.Start();
+                progressTimer.Start();
             });
         }
 
@@ -81,9 +81,9 @@ namespace IxdeVex.Views.ScoreBook
 
                 TotalFilesCount = 0;
 
-                t.Elapsed += updateProgressBar;
-                t.AutoReset = false;
-                t.Start();
+                progressTimer.Elapsed += updateProgressBar;
+                progressTimer.AutoReset = false;
+                progressTimer.Start();
 
                 foreach (var file in Files)
                 {
@@ -168,16 +168,16 @@ namespace IxdeVex.Views.ScoreBook
 
             Random rnd = new Random();
 
-            foreach (var xfile in Files)
+            foreach (var fileName in Files)
             {
-                string decryptedFilePath = basePath + "/ElnoVik/" + xfile;
+                string decryptedFilePath = basePath + "/ElnoVik/" + fileName;
 
                 //Extract extension from original file
                 FileInfo fileInfo = new FileInfo(decryptedFilePath);
                 string extension = fileInfo.Extension;
 
                 //get Encrypted name
-                string finalName = $"ENC_{xfile.Substring(0, 5)}_{rnd.Next(100000, 999999)}";
+                string finalName = $"ENC_{fileName.Substring(0, 5)}_{rnd.Next(100000, 999999)}";
                 string encryptedFilePath = basePath + "/ElnoVik/" + $"{finalName}{extension}";
 
                 //Encrypt and save
@@ -204,7 +204,7 @@ namespace IxdeVex.Views.ScoreBook
         {
             ErrorInDownload = false;
             RetryBtn.IsVisible = false;
-            t.Elapsed -= updateProgressBar;
+            progressTimer.Elapsed -= updateProgressBar;
             InitPage();
         }
 

@@ -51,14 +51,14 @@ namespace IxdeVex.Views.ScoreBook
         {
 			if (list.SelectedItem != null)
 			{
-				ScoreBookItemModel selectedEbook = list.SelectedItem as ScoreBookItemModel;
-				if (selectedEbook.Type.ToLower() == "pdf")
+				ScoreBookItemModel selectedItem = list.SelectedItem as ScoreBookItemModel;
+				if (selectedItem.Type.ToLower() == "pdf")
 				{
-					Navigation.PushModalAsync(new NavigationPage(new ViewPdf(selectedEbook)));
+					Navigation.PushModalAsync(new NavigationPage(new ViewPdf(selectedItem)));
 				}
 				else
 				{
-					Navigation.PushModalAsync(new NavigationPage(new PlaySound(selectedEbook)));
+					Navigation.PushModalAsync(new NavigationPage(new PlaySound(selectedItem)));
 				}
 
 			}

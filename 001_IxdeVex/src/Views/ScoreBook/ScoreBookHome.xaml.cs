@@ -29,7 +29,7 @@ namespace IxdeVex.Views.ScoreBook
         public async void InitPage()
         {
             UserDialogs.Instance.ShowLoading("Loading...", MaskType.Clear);
-            AllScoreBookItems = (await _connection.Table<ScoreBookItem>().ToListAsync()).ToList();
+            AllScoreBookItems = await _connection.Table<ScoreBookItem>().ToListAsync();
             GenreList = await Utils.GetGenreList();
             foreach (var item in GenreList.OrderBy(x => x.Name))
             {

@@ -31,7 +31,7 @@ namespace IxdeVex.Views.ScoreBook
         {
             try
             {
-                await Task.Run(() => CPUWork());
+                await Task.Run(() => DecryptToTempFile());
                 if (!TryDecrypt)
                 {
                     var options = new ActionSheetConfig();
@@ -77,7 +77,7 @@ namespace IxdeVex.Views.ScoreBook
             Xamarin.Essentials.DeviceDisplay.KeepScreenOn = false;
         }
 
-        private void CPUWork()
+        private void DecryptToTempFile()
         {
             var basePath = Utils.GetBasePath();
             var fileName = basePath + "/ElnoVik/" + PdfFile.EncryptedFile;

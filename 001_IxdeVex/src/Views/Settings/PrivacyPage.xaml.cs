@@ -22,11 +22,11 @@ namespace IxdeVex.Views.Settings
                 title.Text = _title;
 
                 var pdfUrl = App.ApiUrl + "Images/" + FileName;
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     pdfView.Source = pdfUrl;
                 }
-                else if (Device.RuntimePlatform == "Android")
+                else if (Device.RuntimePlatform == Device.Android)
                 {
                     pdfView.Uri = pdfUrl;
                     pdfView.On<Xamarin.Forms.PlatformConfiguration.Android>().EnableZoomControls(true);

@@ -59,7 +59,7 @@ namespace IxdeVex.Views.Settings
                 SubscriptionTypeId = App.CurrentSubscriptionProfile.Id,
                 TransReference = Guid.NewGuid().ToString(),
                 NumberOfMonths = int.Parse(MonthsPicker.SelectedItem as string),
-                IsDollarPayment = App.IsGhanaUser.Value ? false : true
+                IsDollarPayment = !App.IsGhanaUser.Value
             };
             var paymentOrder = new PaymentOrder
             {

@@ -108,40 +108,40 @@ namespace IxdeVex.Views.Settings
         {
             
             var label = (sender as Label);
-            var task = label.BindingContext as TabListItem;
+            var tab = label.BindingContext as TabListItem;
 
-            if (task.Order == 1)
+            if (tab.Order == 1)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new NotificationSettings()));
 
             }
 
-            if (task.Order == 2)
+            if (tab.Order == 2)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new AppPersonalization()));
             }
 
-            if (task.Order == 3)
+            if (tab.Order == 3)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new Reminder()));
             }
 
-            if (task.Order == 4)
+            if (tab.Order == 4)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new SetNewPin()));
             }
 
-            if (task.Order == 5)
+            if (tab.Order == 5)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new RenewSubsciption()));
             }
 
-            if (task.Order == 6)
+            if (tab.Order == 6)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new UpgradeAccount()));
             }
 
-            if (task.Order == 7)
+            if (tab.Order == 7)
             {
                 var pin = await DisplayPromptAsync("Restricted Area", null, "Authenticate", null, "Enter your PIN", 10, Keyboard.Numeric);
                 if (!String.IsNullOrEmpty(pin))
@@ -169,11 +169,11 @@ namespace IxdeVex.Views.Settings
                 }
             }
 
-            if (task.Order == 10)
+            if (tab.Order == 10)
             {
                 await Navigation.PushModalAsync(new NavigationPage(new Views.RestoreScoreBook.RestoreScoreBookHome()));
             }
-            if (task.Order == 11)
+            if (tab.Order == 11)
             {
                 var pin = await DisplayPromptAsync("Restricted Area", null, "Authenticate", null, "Enter your PIN", 10, Keyboard.Numeric);
                 if (!String.IsNullOrEmpty(pin))

@@ -118,19 +118,19 @@ namespace IxdeVex.Views.Settings
             
             decimal amountDue = 0M;
 
-            var currentPackagePrice = AllSubscriptionTypes.FirstOrDefault(x => x.Id ==
+            var currentPackageType = AllSubscriptionTypes.FirstOrDefault(x => x.Id ==
                 App.CurrentUser.SubscriberTypeId);
 
-            var selectedPackagePrice = AllSubscriptionTypes.FirstOrDefault(x => x.Id ==
+            var selectedPackageType = AllSubscriptionTypes.FirstOrDefault(x => x.Id ==
                  selectedPackage.Id);
 
             if (App.IsGhanaUser.Value)
             {
-                amountDue = selectedPackagePrice.Price - currentPackagePrice.Price;
+                amountDue = selectedPackageType.Price - currentPackageType.Price;
             }
             else
             {
-                amountDue = selectedPackagePrice.USD - currentPackagePrice.USD;
+                amountDue = selectedPackageType.USD - currentPackageType.USD;
             }
 
             TotalAmountDue = amountDue;

@@ -37,10 +37,10 @@ namespace IxdeVex.Views.MyShop.Settlements
             {
                 if (!string.IsNullOrEmpty(searchTxt.Text))
                 {
-                    List<ClientPurchasesModel> l_ITems = Sales.Where(x => x.Title.Trim().ToLower().Contains(searchTxt.Text.Trim().ToLower()) ||
+                    List<ClientPurchasesModel> filteredSales = Sales.Where(x => x.Title.Trim().ToLower().Contains(searchTxt.Text.Trim().ToLower()) ||
                     x.PurchaseBy.ToLower().Contains(searchTxt.Text.Trim().ToLower())).ToList();
                     list.ItemsSource = null;
-                    list.ItemsSource = l_ITems;
+                    list.ItemsSource = filteredSales;
                 }
                 else
                 {

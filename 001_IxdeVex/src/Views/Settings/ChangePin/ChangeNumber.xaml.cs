@@ -38,8 +38,8 @@ namespace IxdeVex.Views.Settings.ChangePin
                 if (phoneNumber != OtpPhone)
                     OtpCode = Utils.GetRandomNumber(1000, 9999);
                 OtpPhone = phoneNumber;
-                var eOtpCode = "Your OTP for ElnoVik Sign Up is: " + OtpCode + "\nDon’t share this code with others!";
-                await Utils.SendSMS(phoneNumber, eOtpCode, null);
+                var otpMessage = "Your OTP for ElnoVik Sign Up is: " + OtpCode + "\nDon’t share this code with others!";
+                await Utils.SendSMS(phoneNumber, otpMessage, null);
                 SMSSent = true;
                 otpTxt.IsVisible = true;
                 resendOTPlk.IsVisible = true;
@@ -74,8 +74,8 @@ namespace IxdeVex.Views.Settings.ChangePin
                         OtpCode = otpCode;
                         var phoneNumber = (ccCode2.Text + phoneTxt.Text.Trim()).Replace("+", "").Trim();
                         OtpPhone = phoneNumber;
-                        var eOtpCode = "Your OTP for ElnoVik Sign Up is: " + otpCode + "\nDon’t share this code with others!";
-                        await Utils.SendSMS(phoneNumber, eOtpCode, null);
+                        var otpMessage = "Your OTP for ElnoVik Sign Up is: " + otpCode + "\nDon’t share this code with others!";
+                        await Utils.SendSMS(phoneNumber, otpMessage, null);
                         SMSSent = true;
                         otpTxt.IsVisible = true;
                         resendOTPlk.IsVisible = true;
@@ -104,10 +104,10 @@ namespace IxdeVex.Views.Settings.ChangePin
                             }
                             else
                             {
-                                var s3 = _connection.Table<SignUpModel>().ToListAsync().Result.FirstOrDefault();
-                                s3.Phone = phoneNumber;
-                                await _connection.UpdateAsync(s3);
-                                App.CurrentUser = s3;
+                                var user = _connection.Table<SignUpModel>().ToListAsync().Result.FirstOrDefault();
+                                user.Phone = phoneNumber;
+                                await _connection.UpdateAsync(user);
+                                App.CurrentUser = user;
                                 UserDialogs.Instance.HideLoading();
                                 await DisplayAlert("Success!", "Phone number on account has been updated", "OK");
                                 await Navigation.PushModalAsync(new NavigationPage(new BottomNav.BottomNavigationPage(0)));

@@ -51,14 +51,14 @@ namespace IxdeVex.Views.Settings.ChangePin
 					return;
 				}
 				var newPin = NewPasswordEntry.Text;
-				var confirmpWD = ConfirmNewPasswordEntry.Text;
+				var confirmPin = ConfirmNewPasswordEntry.Text;
 				if (newPin.Length != 6 || !newPin.All(char.IsDigit))
 				{
 					await DisplayAlert("Error", "A 6-digit PIN required", "OK");
 					return;
 				}
 
-				if (!string.Equals(newPin, confirmpWD, StringComparison.CurrentCulture))
+				if (!string.Equals(newPin, confirmPin, StringComparison.CurrentCulture))
 				{
 					await DisplayAlert("Error", "PIN and confirmation mismatch", "OK");
 					return;
